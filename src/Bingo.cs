@@ -97,7 +97,7 @@ public class DailyAttendance
 		checkDayReward ();
 		
 		// SwordMan gets the man table; every other character type falls back to the woman table.
-		if (PlayerManager.shared.pCharacter_.iCharacterType_ == ECHARACTER_TYPE.eCharacter_SwordMan)
+		if (PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.ePoong)
 		{
 			pDicRowReward_ = pDicRowRewardMan_;
 		}

@@ -100,7 +100,7 @@ public class ContentData
 		
 		// eBack puts the unit after the number, as in "1,200.5" plus the unit; any other position
 		// puts it first. The format keeps at most two decimals and shows at least "0".
-		if( c.iPos_ == CurrencyPos.eBack ) return fCashPrice_.ToString("###,##0.##") + GUIManager.GetText(c.sUnit_);
+		if( c.iPos_ == CurrencyPos.eTail ) return fCashPrice_.ToString("###,##0.##") + GUIManager.GetText(c.sUnit_);
 		else                               return GUIManager.GetText(c.sUnit_) + fCashPrice_.ToString("###,##0.##");
 	}
 
@@ -108,7 +108,7 @@ public class ContentData
 	{
 		Currency c = DataManager.shared.pCurrencyTypes_[sCashCurrency_];
 		
-		if( c.iPos_ == CurrencyPos.eBack ) return fOriginalCashPrice_.ToString("###,##0.##") + GUIManager.GetText(c.sUnit_);
+		if( c.iPos_ == CurrencyPos.eTail ) return fOriginalCashPrice_.ToString("###,##0.##") + GUIManager.GetText(c.sUnit_);
 		else                               return GUIManager.GetText(c.sUnit_) + fOriginalCashPrice_.ToString("###,##0.##");
 	}
 

@@ -8,7 +8,7 @@ public class DamageEffect : Zergling
 	public Vector2 vScale_ = new Vector2( 1.0f, 1.0f );
 	public Vector2 vPos_ = new Vector2( );
 	public Texture2D pTex_ = null;
-	public DamageType iType_ = DamageType.eDefault;
+	public DamageType iType_ = DamageType.eNormal;
 
 	public int[] pDamages_ = null;
 

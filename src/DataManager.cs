@@ -1557,7 +1557,7 @@ public class DataManager : MonoBehaviour
         {
             eGender = WearGender.eFemale;
         }
-        else if(PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.eCheolsu)
+        else if(PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.ePoong)
         {
             eGender = WearGender.eMale;
         }

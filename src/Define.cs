@@ -242,6 +242,9 @@ public enum FishSize
 	/// eMax is 5, one past eGiant. It works as a count or loop bound, not as a size.
 	/// </summary>
 	eMax,
+
+	// Any size (quest data); never a fish's size.
+	eAll,
 }
 public enum FishGrade
 {
@@ -256,6 +259,9 @@ public enum FishGrade
     /// eMax is 6, one past eEvent.
     /// </summary>
     eMax,
+
+    // No grade condition (quest data); never a fish's grade.
+    eNone,
 }
 public enum FishLevel
 {
@@ -288,12 +294,6 @@ public enum TransitionKind
 }
 
 // Vending
-public enum VendingKind
-{
-	eEMaterial = 0,
-	eWear,
-}
-
 /// <summary>
 /// Values are 0 and 1, so a cast gives the member's position, not a pull count of 1 or 11.
 /// </summary>
@@ -301,15 +301,6 @@ public enum VendingCount
 {
 	eOneTime,
 	eElevenTime,
-}
-
-public enum VendingState
-{
-	eVendingStandby = 0,
-	eVendingRollingWait,
-	eVendingRolling,
-	eVendingGetItemWait,
-	eVendingGetItem,
 }
 
 public enum RankingKind
@@ -344,18 +335,6 @@ public enum QuestPopupState
 {
 	eReward,
 	eImmediateComplete,
-}
-
-public enum MessageState
-{
-	eMailSendSuccess = 0,
-	eMailItemGet,
-	eMailDelete,
-	eBoastRewardGet,
-	eBoastNormal,
-    eMailGetHook,
-    eAchievementReward,
-	eMax,
 }
 
 public enum WarningState
@@ -486,6 +465,9 @@ public enum FishingState
 	eSuccess,
 	eRunaway,
 	eLineSnapped,
+
+	eClear,
+	eNone,
 }
 
 /// <summary>
@@ -623,15 +605,6 @@ public enum VIPEffect
 	eInvenExpandMax,
 }
 
-public enum PotionType
-{
-	eStun = 0,
-	eTime,
-	eStr,
-	eQuest,
-	eRelease,
-}
-
 public enum QuestKind
 {
 	eMainQuest = 0,
@@ -738,6 +711,40 @@ public enum RewardFrom
 	eFishingDropItem,
 	eAttendance,
 	eEtc,
+}
+
+/// <summary>
+/// Member names are texture names: GUIKey.x.ToString() is passed to getTexture/getTexStyle.
+/// </summary>
+public enum GUIKey
+{
+	btn_firstbuy,
+	btn_shortcut_bg,
+	btn_shortcut_choose,
+	btn_shortcut_reinforce,
+	btn_shortcut_shop,
+	crown_100x80,
+	frame_O_eff,
+	img_pop_bg2,
+	img_scroll_level_bg,
+	img_scroll_level_gage,
+	img_useralert_bg,
+	thum_bannernum,
+	thum_bannernum_bg,
+	vip_infobg,
+}
+
+/// <summary>
+/// Bit flags of an item's iTag_. 1 alone means no tag; limited and bonus are exclusive overlays.
+/// </summary>
+public enum ItemTags
+{
+	_NONE = 1,
+	_BONUS = 2,
+	_HOT = 4,
+	_SALE = 8,
+	_NEW = 16,
+	_LIMITED = 32,
 }
 #endregion
 
@@ -851,6 +858,8 @@ public enum PageTipState
 	eCretaEvent,
 	
 	eHardLevel,
+
+	eNone,
 }
 
 public enum LvUpPopupShopBtnDest
@@ -943,7 +952,17 @@ public enum TARGET
     eLIVE,
     eQA,
     eSALES,
-    eDEV
+    eDEV,
+    eRelease
+}
+
+/// <summary>
+/// Region of the device (PluginManager.Country). eNone is 0, so an unset country is not eSE.
+/// </summary>
+public enum Continent
+{
+	eNone = 0,
+	eSE,
 }
 
 

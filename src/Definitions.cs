@@ -14,29 +14,6 @@ public enum ArchieveGuideState
 /// </summary>
 public enum AwakenAuraKind { eWhite, eScalet, eRed, eThunder, eNone }
 
-public enum BGMKey
-{
-	eMain,
-	eFighting1,
-	eFighting2,
-	eResult1,
-	eResult2,
-	eRiverNormal,
-	eRiverFast,
-	eWave1Beach1,
-	eWave1Beach2,
-	eWave2Beach1,
-	eWave1WaterBreak1,
-	eWave1WaterBreak2,
-	eWave2WaterBreak1,
-	eWave1Rocks1,
-	eWave2Rocks1,
-	/// <summary>
-	/// eNone comes after every track, so the track keys stay 0 to 14.
-	/// </summary>
-	eNone,
-}
-
 public enum CashType
 {
 	eHook,
@@ -104,15 +81,6 @@ public enum AccountType
 	TYPE10			= 20
 }
 
-public enum AmbientKey
-{
-	eBug1,
-	eBug2,
-	eBug3,
-	eWindStrong,
-	eNone
-}
-
 public enum Anchor
 {
 	eUL,
@@ -164,19 +132,10 @@ public enum AndroidMonth
 }
 
 /// <summary>
-/// eMax is last, so it equals the count of real entries.
+/// eMax equals the count of the entries before it; eSpecial and eYA follow it.
 /// </summary>
-public enum AreaKind { eKR, eSP, eNA, ePT, eMS, eSE, eETC, eMax }
+public enum AreaKind { eKR, eSP, eNA, ePT, eMS, eSE, eETC, eMax, eSpecial, eYA }
 public enum AreaLevel { eNormal, eHard, eMax }
-
-public enum AwakenPopupState
-{
-	eWait,
-	eActionSuccess,
-	eConfirm,
-	eAwakening,
-	eResultWait,
-}
 
 public enum Btn
 {
@@ -199,7 +158,20 @@ public enum Btn
 	eNext,
 	eNext_G,
 	
-	eMAX
+	eMAX,
+
+	// Other names of existing styles (pCommonBtn_ holds only the 15 above): enabled/disabled pairs.
+	eCTA = eNext,
+	eCTA_Disable = eNext_G,
+	eBlue = eNext,
+	eBlueDisable = eNext_G,
+	eF01 = eNext,
+	eDisable = eNext_G,
+	eOK = eNext,
+	eNone = eNext_G,
+	eA05 = eA04,
+	e150x60 = eA02,
+	e150x60_INACTIVE = eA04,
 }
 
 public enum BaitGrade { eNormal, eAdvanced, eRare }
@@ -326,13 +298,6 @@ public enum CurrencyPos { eHead, eTail }
 public enum CurrencyType { eCoin, eCash, eMax }
 
 public delegate void DataEventHandlerFunction(CEvent e);
-
-public enum DeliveryState
-{
-	eConfirm,
-	eBonus,
-	eDelivering
-}
 
 public enum EMaterialKind { eBone, ePearl }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using NodeIO;
 
 /// <summary>
 /// Popup shown when the player passes another angler in an area ranking; the player's row is drawn

@@ -96,7 +96,7 @@ public class FishingLoadingScene : UIScene
                 pMyFishPic_ = getTexture("book_" + tFish.sImg_);
                 // Size text is prefixed only for sizes above eMedium; smaller sizes show the bare
                 // fish name.
-                if (tSize > FishSize.eMedium)
+                if (tSize > FishSize.eNormal)
                 {
                     sMyFishName_ = GUIManager.GetText(tSize.ToString()) + " " +  tFish.getColoredNameW();
                 }

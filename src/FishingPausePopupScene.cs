@@ -1,5 +1,4 @@
 using UnityEngine;
-using NodeIO;
 
 /// <summary>
 /// Pause popup during fishing: resume after a 3 second countdown, or quit to standby; the pause

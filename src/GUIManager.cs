@@ -705,6 +705,11 @@ public class GUIManager : MonoBehaviour
 		return sText;
 	}
 
+	public static string GetText(string sKey, string[] pTexts)
+	{
+		return GetText(sKey, new List<string>(pTexts));
+	}
+
 	/// <summary>
 	/// 텍스트
 	/// </summary>
@@ -1227,7 +1232,7 @@ public class GUIManager : MonoBehaviour
 	/// 텍스쳐
 	/// </summary>
 	/// <param name="sID"> 이름 </param>
-	public static Texture2D GetTexture(string sID, string sRef)
+	public static Texture2D GetTexture(string sID, string sRef = "")
 	{
 		return shared.getTexture(sID, sRef);
 	}
@@ -1407,7 +1412,7 @@ public class GUIManager : MonoBehaviour
 	/// <summary>
 	/// 폰트
 	/// </summary>
-	public static Font GetFont(string sID, string sRef)
+	public static Font GetFont(string sID, string sRef = "")
 	{
 		return shared.getFont(sID, sRef);
 	}

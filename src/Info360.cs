@@ -70,7 +70,7 @@ public class Info360
 		ItemInfo kInfo = new ItemInfo();
 		// Matches the bingo rule: SwordMan takes the male reward and every other type the female
 		// one.
-		if ( PlayerManager.shared.pCharacter_.iCharacterType_ == ECHARACTER_TYPE.eCharacter_SwordMan )
+		if ( PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.ePoong )
 			kInfo = pRewards_[ItemGender.eMale];
 		else
 			kInfo = pRewards_[ItemGender.eFemale];

@@ -66,7 +66,7 @@ public class JewelBoxOpenPopupScene : UIScene
 		// initialised. eTreasureBox gets no style here; setBox takes it from the reward icon.
 		switch (iKind_)
 		{
-			case ItemBoxKind.eJewelbox:
+			case ItemBoxKind.eJewel:
 				pJewelBox_ = getTexStyle("jewel_tresurebox");
 				break;
 
@@ -93,7 +93,7 @@ public class JewelBoxOpenPopupScene : UIScene
 		// width and height. Any other kind leaves rJewelBox_ unset.
 		switch (iKind_)
 		{
-			case ItemBoxKind.eJewelbox:
+			case ItemBoxKind.eJewel:
 				rJewelBox_ = Ex.MoveRect(GUIManager.GetRectAResize(-150f, -125f, 300f, 250f, Anchor.eUL), rEffect_, Anchor.eMC);
 				break;
 
@@ -144,7 +144,7 @@ public class JewelBoxOpenPopupScene : UIScene
 	private void drawOutline()
 	{
 		// '보물 상자'가 쓰여진 배경 UI를 교체하여 문구도 바꿈.
-		if (iKind_ == ItemBoxKind.eJewelbox)
+		if (iKind_ == ItemBoxKind.eJewel)
 		{
 			// "보물 상자 획득"
 			LabelMultiLine(rTitle_, GUIManager.GetText("get_item", "<color=#fde627>" + GUIManager.GetText("jewelbox") + "</color>"), pTitle_, 75f, string.Empty);
@@ -193,7 +193,7 @@ public class JewelBoxOpenPopupScene : UIScene
 		if (UIScene.CommonButton(rButton_, GUIManager.GetText("open_jewelbox"), Btn.eA02, bIsPopupOn_, 0, 0))
 		{
 			// 보물상자.
-			if (iKind_ == ItemBoxKind.eJewelbox)	// 작은상자.
+			if (iKind_ == ItemBoxKind.eJewel)	// 작은상자.
 			{
 				// Each handler opens the reward popup first and then uses
 				// GetRewardPopupScene.shared, so the popup must exist before it is used.

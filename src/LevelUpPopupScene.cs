@@ -359,7 +359,7 @@ public class LevelUpPopupScene : UIScene
 		// Female wear is the default for any character type other than the two listed here.
 		WearGender iWearGender = WearGender.eFemale;
 		if( PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.eMyoung ) iWearGender = WearGender.eFemale;
-		else if( PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.eHeagah ) iWearGender = WearGender.eMale;
+		else if( PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.ePoong ) iWearGender = WearGender.eMale;
 
 		foreach(RodData pItem in DataManager.shared.pRodDatas_.Values)
 		{

@@ -82,7 +82,7 @@ public class LevelUpShopNoticePopupScene : UIScene
 			hide();
 		}
 
-		if (iType_ == LevelUpShopNoticeType.eWillClosed)
+		if (iType_ == LevelUpShopNoticeType.eWillClose)
 		{
 			LabelShadow(rPopupBodyBG_, GUIManager.GetText("levelupshop_will_close_msg"), pNotice_);
 		

@@ -123,7 +123,7 @@ public class LevelUpShopPopupScene : UIScene
         {
             iSex_ = ItemGender.eFemale;
         }
-        else if(PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.eBoy)
+        else if(PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.ePoong)
         {
             iSex_ = ItemGender.eMale;
         }

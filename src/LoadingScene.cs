@@ -148,7 +148,7 @@ public class LoadingScene : UIScene
             bLoadingEnd_ = true;
         }
 
-        if (LoadingManager.shared.iState_ > LoadingState.eLoadedVersion)
+        if (LoadingManager.shared.iState_ > LoadingState.eLoadVersion)
         {
             // Fade-in is capped at 0.1 per frame so a long frame cannot jump straight to full
             // opacity.

@@ -1,5 +1,4 @@
 using System.Security.Cryptography.X509Certificates;
-using Facebook.MiniJSON;
 using UnityEngine;
 
 public class MenuScene : UIScene

@@ -1584,7 +1584,7 @@ public class PlayerManager : MonoBehaviour
 
         if (QuestManager.shared.isQuestTarget(pFish.data.sName_))
             return true;
-        if ((int)(pFish.data.iFishGrade_) >= (int)(FishGrade.eScarce))
+        if ((int)(pFish.data.iFishGrade_) >= (int)(FishGrade.eRare))
             return true;
         if ((int)(pFish.iFishSize_) >= (int)(FishSize.eBig))
             return true;
@@ -4401,7 +4401,7 @@ public class PlayerManager : MonoBehaviour
         return false;
     }
 
-    public bool doesBagHaveSpaceFor(string sItem, int iCount, bool bWarning = true)
+    public bool doesBagHaveSpaceFor(string sItem, int iCount = 1, bool bWarning = true)
     {
         if(sItem.Contains("cash") || sItem.Contains("gold") || sItem.Contains("hook"))
         {
@@ -4472,7 +4472,7 @@ public class PlayerManager : MonoBehaviour
     #endregion
 
     // open purchasing on scene ie. shop
-    public void purchaseIAP(string sName, string sStamp)
+    public void purchaseIAP(string sName, string sStamp = "")
     {
         bPurchaseIapCurrTime_ = 0;
         bPurchaseIAP_ = true;
@@ -5061,7 +5061,7 @@ public class PlayerManager : MonoBehaviour
     }
 
     #region Manage Items
-    public void addChangeList(Item pItem, int iAmount)
+    public void addChangeList(Item pItem, int iAmount = 1)
     {
         switch(pItem.data.iType2_)
         {

@@ -231,7 +231,7 @@ public class QuestInfoPopupScene : UIScene
 		// under the last line; initDialogue uses the same spacing to size the scroll area.
 		Rect rTemp = new Rect(rInfoChallenge_);
 		
-		if(pSelectedQuest_.data.iQuestKind_ == QuestKind.eStoryQuest)
+		if(pSelectedQuest_.data.iQuestKind_ == QuestKind.eMainQuest)
 		{			
 			GUI.Label(rInfoTitle_, GUIManager.GetText("quest_" + pSelectedQuest_.data.sTitle_), pTitle_);
 

@@ -177,33 +177,33 @@ public class ShopBuyPopupScene : UIScene
 		// rRecommendMsg_ and rCount_ are set here before rItemBG_ is recomputed below, so rCount_
 		// is placed against the rItemBG_ left from the previous setRects call (or a zero rect on
 		// the first call).
-		rRecommendMsg_		= GUIManager.GetRectAResize( 50, 200, 500, 60).MovedRect(rPopupBodyBG_, Anchor.eUL);		
-		rCount_				= GUIManager.GetRectAResize(-100, -45, 85, 30).MovedRect(rItemBG_, Anchor.eLR);
+		rRecommendMsg_		= GUIManager.GetRectAResize( 50, 200, 500, 60).MoveRect(rPopupBodyBG_, Anchor.eUL);		
+		rCount_				= GUIManager.GetRectAResize(-100, -45, 85, 30).MoveRect(rItemBG_, Anchor.eLR);
 		
-		rItemBG_ 			= GUIManager.GetRectAResize( 44, 15, 178, 178).MovedRect(rPopupBodyBG_, Anchor.eUL);
-		rItemName_ 			= GUIManager.GetRectAResize(230, 24, 200, 28).MovedRect(rPopupBodyBG_, Anchor.eUL);
-		rItemInfo_ 			= GUIManager.GetRectAResize(230, 64, 100, 24).MovedRect(rPopupBodyBG_, Anchor.eUL);
+		rItemBG_ 			= GUIManager.GetRectAResize( 44, 15, 178, 178).MoveRect(rPopupBodyBG_, Anchor.eUL);
+		rItemName_ 			= GUIManager.GetRectAResize(230, 24, 200, 28).MoveRect(rPopupBodyBG_, Anchor.eUL);
+		rItemInfo_ 			= GUIManager.GetRectAResize(230, 64, 100, 24).MoveRect(rPopupBodyBG_, Anchor.eUL);
 		rItemInfo_.width 	= rPopupBodyBG_.width - GUIManager.GetX(279);
 		
-		rPriceText_ 		= GUIManager.GetRectAResize( 50, 20, 100, 30).MovedRect(rPopupBottomBG_, Anchor.eUL);
-		rPriceNotice_ 		= GUIManager.GetRectAResize(162, 25, 200, 20).MovedRect(rPopupBottomBG_, Anchor.eUL);
+		rPriceText_ 		= GUIManager.GetRectAResize( 50, 20, 100, 30).MoveRect(rPopupBottomBG_, Anchor.eUL);
+		rPriceNotice_ 		= GUIManager.GetRectAResize(162, 25, 200, 20).MoveRect(rPopupBottomBG_, Anchor.eUL);
 		// The style may be null if setRects runs before init has built it.
 		if(null != pPriceText_)
 			rPriceNotice_.x = pPriceText_.CalcSize(new GUIContent(GUIManager.GetText("text_buycost"))).x + rPriceText_.x + GUIManager.GetX(10);
-		rIAPPrice_			= GUIManager.GetRectAResize(-150, 20, 100, 30).MovedRect(rPopupBottomBG_, Anchor.eUR);
-		rIcon_				= GUIManager.GetRectAResize(0, 8, 60, 54).MovedRect(rPopupBottomBG_, Anchor.eUL);
-		rPrice_				= GUIManager.GetRectAResize(-150, 20, 100, 30).MovedRect(rPopupBottomBG_, Anchor.eUR);
-		rOriginalPrice_		= GUIManager.GetRectAResize(-150, 20, 100, 30).MovedRect(rPopupBottomBG_, Anchor.eUR);
-		rBuyBtn_			= GUIManager.GetRectAResize(-266, -118, 532, 94).MovedRect(rPopupBottomBG_, Anchor.eLC);
+		rIAPPrice_			= GUIManager.GetRectAResize(-150, 20, 100, 30).MoveRect(rPopupBottomBG_, Anchor.eUR);
+		rIcon_				= GUIManager.GetRectAResize(0, 8, 60, 54).MoveRect(rPopupBottomBG_, Anchor.eUL);
+		rPrice_				= GUIManager.GetRectAResize(-150, 20, 100, 30).MoveRect(rPopupBottomBG_, Anchor.eUR);
+		rOriginalPrice_		= GUIManager.GetRectAResize(-150, 20, 100, 30).MoveRect(rPopupBottomBG_, Anchor.eUR);
+		rBuyBtn_			= GUIManager.GetRectAResize(-266, -118, 532, 94).MoveRect(rPopupBottomBG_, Anchor.eLC);
 		
-		rSetBG_ 			= GUIManager.GetRectAResize( 49, -412, 532, 392).MovedRect(rPopupBodyBG_, Anchor.eLL);
+		rSetBG_ 			= GUIManager.GetRectAResize( 49, -412, 532, 392).MoveRect(rPopupBodyBG_, Anchor.eLL);
 		rSetLine_ 			= GUIManager.GetRectAResize( 29, 26, 488, 28);
 		
-		rRadio_				= GUIManager.GetRectAResize(44, -78, 60, 60).MovedRect(rPopupBodyBG_, Anchor.eLL);
-		rBundle_			= GUIManager.GetRectAResize(104, -78, 200, 60).MovedRect(rPopupBodyBG_, Anchor.eLL);
+		rRadio_				= GUIManager.GetRectAResize(44, -78, 60, 60).MoveRect(rPopupBodyBG_, Anchor.eLL);
+		rBundle_			= GUIManager.GetRectAResize(104, -78, 200, 60).MoveRect(rPopupBodyBG_, Anchor.eLL);
 		fBundleOffset_		= GUIManager.GetX(194);
 		
-		rArrow_				= GUIManager.GetRectAResize(-35, 0, 30, 30).MovedRect(rOriginalPrice_, Anchor.eUC);
+		rArrow_				= GUIManager.GetRectAResize(-35, 0, 30, 30).MoveRect(rOriginalPrice_, Anchor.eUC);
 		
 		setScrollViewRect("set", rSetBG_, GUIManager.GetRectAResize( 0, 0, 532, 392));
 	}
@@ -398,16 +398,16 @@ public class ShopBuyPopupScene : UIScene
 				{
 					if(CharacterType.eMyoung == PlayerManager.shared.pCharacter_.iCharacterType_)
 					{
-						GUI.Label(GUIManager.GetRectAResize(0,20,0,0).AddedRect(rItemInfo_), GUIManager.GetText("info_firstbuy_"+pItem_.sName_.Replace("_sale", "")+"_w"), pStatNameStrong_);
+						GUI.Label(GUIManager.GetRectAResize(0,20,0,0).AddRect(rItemInfo_), GUIManager.GetText("info_firstbuy_"+pItem_.sName_.Replace("_sale", "")+"_w"), pStatNameStrong_);
 					}
 					else
 					{
-						GUI.Label(GUIManager.GetRectAResize(0,20,0,0).AddedRect(rItemInfo_), GUIManager.GetText("info_firstbuy_"+pItem_.sName_.Replace("_sale", "")+"_m"), pStatNameStrong_);
+						GUI.Label(GUIManager.GetRectAResize(0,20,0,0).AddRect(rItemInfo_), GUIManager.GetText("info_firstbuy_"+pItem_.sName_.Replace("_sale", "")+"_m"), pStatNameStrong_);
 					}
 				}	
 				else
 				{
-					GUI.Label(GUIManager.GetRectAResize(0,20,0,0).AddedRect(rItemInfo_), GUIManager.GetText("info_firstbuy_"+pItem_.sName_.Replace("_sale", "")), pStatNameStrong_);
+					GUI.Label(GUIManager.GetRectAResize(0,20,0,0).AddRect(rItemInfo_), GUIManager.GetText("info_firstbuy_"+pItem_.sName_.Replace("_sale", "")), pStatNameStrong_);
 				}
 			}	
 		}
@@ -451,8 +451,8 @@ public class ShopBuyPopupScene : UIScene
 	// 아이템 이미지
 	private void drawItemImage(Rect rItemBG)
 	{
-		rItemImg_ 			= GUIManager.GetRectAResize(37, 37, 104, 104).MovedRect(rItemBG);
-		rItemTag_ 			= GUIManager.GetRectAResize(17, 107, 44, 21).MovedRect(rItemBG);
+		rItemImg_ 			= GUIManager.GetRectAResize(37, 37, 104, 104).MoveRect(rItemBG);
+		rItemTag_ 			= GUIManager.GetRectAResize(17, 107, 44, 21).MoveRect(rItemBG);
 		
 		GUI.DrawTexture(rItemBG, pItemBG_);
 		GUI.Box(rItemImg_, "", pItem_.pInvenImg_);
@@ -495,7 +495,7 @@ public class ShopBuyPopupScene : UIScene
 				// zeros.
 				if(14 == pItem_.sSaleLimitTime_.Length)
 				{
-					rLimitedTextTag_ 	= GUIManager.GetRectAResize(79, 69, 92, 18).MovedRect(rItemBG);
+					rLimitedTextTag_ 	= GUIManager.GetRectAResize(79, 69, 92, 18).MoveRect(rItemBG);
 					GUI.Label(rLimitedTextTag_, "~"+int.Parse(pItem_.sSaleLimitTime_.Substring(4,2)) + "."+int.Parse(pItem_.sSaleLimitTime_.Substring(6,2)) + GUIManager.GetText("time_day") +" "+int.Parse(pItem_.sSaleLimitTime_.Substring(8,2))+GUIManager.GetText("time_hour2"), pLimited_);
 				}
 			}

@@ -179,7 +179,7 @@ public class ShopScene : UIScene
 		{
 			iSex_ = WearGender.eFemale;
 		}
-		else if(PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.eDaepal)
+		else if(PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.ePoong)
 		{
 			iSex_ = WearGender.eMale;
 		}
@@ -1219,7 +1219,7 @@ public class ShopScene : UIScene
 		case ShopState.ePackage:
 			ItemGender iGender = ItemGender.eNone;
 			
-			if(PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.eDaepal)
+			if(PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.ePoong)
 			{
 				iGender = ItemGender.eMale;
 			}

@@ -528,7 +528,7 @@ public class TreasureTutorialPopupScene : UIScene
 
     void drawBottom()
     {
-        if (iStep_ == TreasureTutorialStep.eTutorialInit)
+        if (iStep_ == TreasureTutorialStep.eFirstFishing)
         {
             if (CommonButton(rButton_, GUIManager.GetText("text_button_tutorial")
                   , Btn.eA01, bIsPopupOn_, 0f, 0f))

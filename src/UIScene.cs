@@ -197,7 +197,7 @@ public class UIScene : MonoBehaviour
 	/// style unchanged. Rects are rebuilt after the heights are stored, because setPopupRects reads
 	/// vHeights_.
 	/// </summary>
-	protected void initPopup( string sTop, string sBody, string sBottom, float fTop, float fBody, float fBottom, string sTitle, float fTitleOffset )
+	protected void initPopup( string sTop, string sBody, string sBottom, float fTop, float fBody, float fBottom, string sTitle = "", float fTitleOffset = 0 )
 	{
 		pPopupTopBG_ = getTexStyle(sTop, new RectOffset(40, 40, 45, 0));
 		pPopupBodyBottomLine_ = getTexStyle("img_line", new RectOffset(40, 40, 0, 0));
@@ -249,7 +249,18 @@ public class UIScene : MonoBehaviour
 		return ScalingButton(rPopupClose_, string.Empty, pPopupClose_, bIsPopupOn);
 	}
 	
-	public void drawPopupNoExit( bool bBodyBottomLine )
+	public bool isPopupOn()
+	{
+		return bIsPopupOn_;
+	}
+	
+	// Without arguments: the body line on and this scene's popup flag, as TermsViewPopupScene draws.
+	public bool drawPopup()
+	{
+		return drawPopup(true, bIsPopupOn_);
+	}
+	
+	public void drawPopupNoExit( bool bBodyBottomLine = true )
 	{
 		GUI.Box(rPopupTopBG_, string.Empty, pPopupTopBG_);
 		if( !string.IsNullOrEmpty( sPopupTitle_ ) ) LabelShadow(rPopupTitle_, sPopupTitle_, pPopupTitle_);
@@ -325,6 +336,11 @@ public class UIScene : MonoBehaviour
 		{
 			pScrollViews_[sID].begin( fSize, bIsPopupOn );
 		}
+	}
+	
+	public void beginScrollView( string sID, float fSize )
+	{
+		beginScrollView(sID, fSize, bIsPopupOn_);
 	}
 	
 	// 덩어리를 개별 뷰에 전달
@@ -407,7 +423,7 @@ public class UIScene : MonoBehaviour
 		return newStyle;
 	}
 	
-	public GUIStyle getFontStyle(string sFont, float fSize, Color cColor, TextAnchor iAlign, bool bRichText = true)
+	public GUIStyle getFontStyle(string sFont, float fSize, Color cColor, TextAnchor iAlign = TextAnchor.UpperLeft, bool bRichText = true)
 	{
 		GUIStyle newStyle = new GUIStyle();
 		if( GUIManager.iLanguage_ == Language.eCN && sFont.Contains("Nanum") ) sFont = "YouYuan";
@@ -630,9 +646,9 @@ public class UIScene : MonoBehaviour
 							if( !SceneManager.shared.hasAnyPopup() && !SceneManager.shared.hasWarningPopup() ) 
 							{
 								// The vending scene ignores the back key unless its state is
-								// eDefault.
+								// eVendingStandby.
 								if(iID_ == SceneID.eVending &&
-								   VendingScene.iState_ != VendingSceneState.eDefault)
+								   VendingScene.iState_ != VendingState.eVendingStandby)
 									return; 
 								
 								SceneManager.shared.loadScene(SceneManager.shared.iRecentMainScene_);
@@ -815,6 +831,12 @@ public class UIScene : MonoBehaviour
 		}
 	}
 	
+	// Font size 22 as the other count badges use.
+	public static void DrawBadge(Rect rRect, GUIStyle pBadge, int iCount)
+	{
+		DrawBadge(rRect, pBadge, iCount, GUIManager.GetFontSize(22));
+	}
+	
 	// 버튼 오른쪽 상단에 붙은 숫자표시 뱃지를 그린다.
 	public static void DrawBadge(Rect rRect, GUIStyle pBadge, string sText, float fFontSize)
 	{
@@ -903,7 +925,7 @@ public class UIScene : MonoBehaviour
 	}
 	
 	// 공용 버튼
-	public static bool CommonButton(Rect cRect, string sText, Btn iType, bool bIsPopupOn, float fPaddingX = 0, float fPaddingY = 0)
+	public static bool CommonButton(Rect cRect, string sText, Btn iType, bool bIsPopupOn = false, float fPaddingX = 0, float fPaddingY = 0)
 	{
 		if( !bIsPopupOn )
 		{
@@ -1393,7 +1415,7 @@ public class UIScene : MonoBehaviour
 	}
 	
 	// 기본형 여러줄 출력
-	public static float LabelMultiLine(Rect cRect, string sText, GUIStyle pStyle, float fLineHeight, string sID = "")
+	public static float LabelMultiLine(Rect cRect, string sText, GUIStyle pStyle, float fLineHeight = 34f, string sID = "")
 	{
 		// fLineHeight is given in layout units and is scaled to the screen here, before both
 		// stepping and the returned height.
@@ -1724,7 +1746,7 @@ public class UIScene : MonoBehaviour
 	// 숫자 텍스처로 숫자 그리기
 	//------------------------------------------------------------------------------------------------------
 	
-	public static Rect DrawNumbers(int iNum, Rect rRect, Texture2D pTex, TextAlignment iAlign, float fPadding)
+	public static Rect DrawNumbers(int iNum, Rect rRect, Texture2D pTex, TextAlignment iAlign, float fPadding = 0)
 	{
 		// 입력된 숫자를 문자열로 만든다.
 		string n = iNum.ToString();

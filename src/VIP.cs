@@ -304,7 +304,7 @@ public class VIP
 
             // Gendered items are kept only when they match the character type; eNone items always
             // go in.
-            if (pInfo.iGender_ == ItemGender.eMale && PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.eMan)
+            if (pInfo.iGender_ == ItemGender.eMale && PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.ePoong)
                 pGifts_.Add(pItem);
             else if (pInfo.iGender_ == ItemGender.eFemale && PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.eMyoung)
                 pGifts_.Add(pItem);
@@ -323,7 +323,7 @@ public class VIP
             Item pItem = Item.InitItemWithName(pInfo.sName_);
             pItem.iCount_.setValue(pInfo.iCount_);
 
-            if (pInfo.iGender_ == ItemGender.eMale && PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.eMan)
+            if (pInfo.iGender_ == ItemGender.eMale && PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.ePoong)
             {
                 pDailyRewards_.Add(pItem);
                 // The first message stored for an item name is kept; later entries with the same
@@ -352,7 +352,7 @@ public class VIP
             Item pItem = Item.InitItemWithName(pInfo.sName_);
             pItem.iCount_.setValue(pInfo.iCount_);
 
-            if (pInfo.iGender_ == ItemGender.eMale && PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.eMan)
+            if (pInfo.iGender_ == ItemGender.eMale && PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.ePoong)
             {
                 pUpgradedDailyRewards_.Add(pItem);
                 if (!pMailMsgDic_.ContainsKey(pInfo.sName_))

@@ -84,7 +84,7 @@ public class VIPInfoPopupScene : UIScene
 
         // With no grade yet, browsing starts at VIP 1. setState must run before setRects so the
         // crown and grade label get placed.
-        if (PlayerManager.shared.pVIP_.data.iGrade_ != VIPGrade.eNone)
+        if (PlayerManager.shared.pVIP_.data.iGrade_ != VIPGrade.eVIP_0)
             setState(PlayerManager.shared.pVIP_.data.iGrade_);
         else
             setState(VIPGrade.eVIP_1);

@@ -3,64 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 
-public enum SFXKey
-{
-	eShow_BossWarning,
-	eShow_Popup,
-	eShow_Warning,
-	eShow_Select,
-	eUse_Money,
-	eReward,
-	eSell,
-	eItem_Drop,
-	eItem_Get,
-	eUse_Token,
-	eSmithProgress,
-	eEnchantSuccess,
-	eEnchantFailed,
-	eEquip,
-	eItem_Repair,
-	eSell_Fish,
-	eBonus_Fish,
-	eQuest_Activate,
-	eQuest_Complete,
-	eLevelUp,
-	eReleaseBuff,
-	eCasting_Start,
-	eCasting_Flying,
-	eCasting_Sinking,
-	eCasting_Toss,
-	eHooking_Effect,
-	eFishing_HookLevel_Changed,
-	eFishing_HookLevel_None,
-	eFishing_HookLevel_Perfect,
-	eFishing_Hooking_Success,
-	eFishing_Hooking_Failed,
-	eReeling_Loop,
-	eReeling_Title_Loop,
-	eReeling_SuperFish_Loop,
-	eReeling_Tension_HighLoop,
-	eReeling_Tension_HighLoopEnd,
-	eReeling_Tension_LowWarningLoop,
-	eReeling_Tension_High_01,
-	eReeling_Tension_High_02,
-	eReeling_Tension_High_03,
-	eReeling_Tension_High_04,
-	eReeling_Tension_High_05,
-	eReeling_Tension_High_06,
-	eReeling_Tension_Hor_ToVert,
-	eReeling_Tension_CounterSuccess,
-	eReeling_Critical,
-	eReeling_Time_SpeedUp_Loop,
-	eReeling_Time_SpeedWarning_Loop,
-	eReeling_Pullup_Small,
-	eReeling_Pullup_Big,
-	eReeling_Pullup_Water,
-	eReeling_Cut,
-	eReeling_Failed,
-	eSFXMAX
-}
-
 public class SFXInfo
 {
 	public SFXKey iKey_;
@@ -348,10 +290,10 @@ public class SFXManager : MonoBehaviour
 		// int is a valid index. Adding a key to the enum means growing this size too.
 		pSFXs_ = new AudioClip[53];
 
-		pSFXs_[(int)SFXKey.eShow_BossWarning] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Menu_OK", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eShow_Popup] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Menu_Popup", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eShow_Warning] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Menu_Warning", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eShow_Select] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Menu_Select", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eMenuOK] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Menu_OK", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eMenuPopup] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Menu_Popup", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eMenuWarning] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Menu_Warning", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eMenuSelect] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Menu_Select", typeof(AudioClip)));
 	}
 
 	/// <summary>
@@ -360,21 +302,21 @@ public class SFXManager : MonoBehaviour
 	/// </summary>
 	public void initSounds() 
 	{
-		pSFXs_[(int)SFXKey.eUse_Money] 			= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Use_Money", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReward] 			= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Reward_Medium", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eSell] 				= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Paper", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eItem_Drop] 			= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Item_Drop", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eItem_Get] 			= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Item_Get", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eUse_Token] 			= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Use_Token", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eUseMoney] 			= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Use_Money", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eRewardMedium] 			= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Reward_Medium", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.ePaper] 				= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Paper", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eItemDrop] 			= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Item_Drop", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eItemGet] 			= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Item_Get", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eItemToken] 			= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Use_Token", typeof(AudioClip)));
 		pSFXs_[(int)SFXKey.eSmithProgress] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Smith_Progress", typeof(AudioClip)));
 		pSFXs_[(int)SFXKey.eEnchantSuccess] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Enchant_Success", typeof(AudioClip)));
 		pSFXs_[(int)SFXKey.eEnchantFailed] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Enchant_Fail", typeof(AudioClip)));
 		pSFXs_[(int)SFXKey.eEquip] 				= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Equip", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eItem_Repair] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Item_Repair", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eSell_Fish] 			= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Sell_Fish", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eBonus_Fish] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Bonus_Fish", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eQuest_Activate] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Quest_Activate1", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eQuest_Complete] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Quest_Complete", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eItemRepair] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Item_Repair", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eSellFish] 			= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Sell_Fish", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eBonusFish] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Bonus_Fish", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eQuestActivated] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Quest_Activate1", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eQuestComplete] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Quest_Complete", typeof(AudioClip)));
 		pSFXs_[(int)SFXKey.eLevelUp] 			= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_LevelUp", typeof(AudioClip)));
 		pSFXs_[(int)SFXKey.eReleaseBuff]		 = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_ReleaseBuff", typeof(AudioClip)));
 
@@ -399,25 +341,25 @@ public class SFXManager : MonoBehaviour
 		pPlayedSFX_.Clear();
 
 		if (pSFXs_ != null) {
-			pSFXs_[(int)SFXKey.eShow_BossWarning] = null;
-			pSFXs_[(int)SFXKey.eShow_Popup] = null;
-			pSFXs_[(int)SFXKey.eShow_Warning] = null;
-			pSFXs_[(int)SFXKey.eShow_Select] = null;
-			pSFXs_[(int)SFXKey.eUse_Money] = null;
-			pSFXs_[(int)SFXKey.eReward] = null;
-			pSFXs_[(int)SFXKey.eSell] = null;
-			pSFXs_[(int)SFXKey.eItem_Drop] = null;
-			pSFXs_[(int)SFXKey.eItem_Get] = null;
-			pSFXs_[(int)SFXKey.eUse_Token] = null;
+			pSFXs_[(int)SFXKey.eMenuOK] = null;
+			pSFXs_[(int)SFXKey.eMenuPopup] = null;
+			pSFXs_[(int)SFXKey.eMenuWarning] = null;
+			pSFXs_[(int)SFXKey.eMenuSelect] = null;
+			pSFXs_[(int)SFXKey.eUseMoney] = null;
+			pSFXs_[(int)SFXKey.eRewardMedium] = null;
+			pSFXs_[(int)SFXKey.ePaper] = null;
+			pSFXs_[(int)SFXKey.eItemDrop] = null;
+			pSFXs_[(int)SFXKey.eItemGet] = null;
+			pSFXs_[(int)SFXKey.eItemToken] = null;
 			pSFXs_[(int)SFXKey.eSmithProgress] = null;
 			pSFXs_[(int)SFXKey.eEnchantSuccess] = null;
 			pSFXs_[(int)SFXKey.eEnchantFailed] = null;
 			pSFXs_[(int)SFXKey.eEquip] = null;
-			pSFXs_[(int)SFXKey.eItem_Repair] = null;
-			pSFXs_[(int)SFXKey.eSell_Fish] = null;
-			pSFXs_[(int)SFXKey.eBonus_Fish] = null;
-			pSFXs_[(int)SFXKey.eQuest_Activate] = null;
-			pSFXs_[(int)SFXKey.eQuest_Complete] = null;
+			pSFXs_[(int)SFXKey.eItemRepair] = null;
+			pSFXs_[(int)SFXKey.eSellFish] = null;
+			pSFXs_[(int)SFXKey.eBonusFish] = null;
+			pSFXs_[(int)SFXKey.eQuestActivated] = null;
+			pSFXs_[(int)SFXKey.eQuestComplete] = null;
 			pSFXs_[(int)SFXKey.eLevelUp] = null;
 			pSFXs_[(int)SFXKey.eReleaseBuff] = null;
 		}
@@ -430,77 +372,77 @@ public class SFXManager : MonoBehaviour
 			this.initSounds();
 		}
 
-		pSFXs_[(int)SFXKey.eCasting_Start] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Casting_Swing_1", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eCasting_Flying] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Casting_Fly_1", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eCasting_Sinking] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Casting_Sink_1", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eCasting_Toss] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Casting_Point", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eHooking_Effect] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Bite", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eFishing_HookLevel_Changed] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_HookLevel_Changed", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eFishing_HookLevel_None] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_HookLevel_None", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eFishing_HookLevel_Perfect] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_HookLevel_Perfect", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eFishing_Hooking_Success] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Hooking_Success", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eFishing_Hooking_Failed] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Hooking_Fail", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Loop] 				= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_Reeling_loop", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Title_Loop] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_Release_Loop_1", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_SuperFish_Loop] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_Release_Loop_2", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Tension_HighLoop] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_Warning_Loop", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Tension_HighLoopEnd] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_Warning_End", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Tension_LowWarningLoop] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_LowTension_Warning", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Tension_High_01] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_1", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Tension_High_02] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_2", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Tension_High_03] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_3", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Tension_High_04] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_4", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Tension_High_05] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_5", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Tension_High_06] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_6", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Tension_Hor_ToVert] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Warning", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Tension_CounterSuccess] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Counter_Success", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Critical] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Critical", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eCastingSwing] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Casting_Swing_1", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eCastingFly] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Casting_Fly_1", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eCastingSink] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Casting_Sink_1", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eCastingPoint] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Casting_Point", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eBite] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Bite", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eHookLevelChanged] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_HookLevel_Changed", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eHookLevelNone] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_HookLevel_None", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eHookLevelPerfect] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_HookLevel_Perfect", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eHookingSuccess] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Hooking_Success", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eHookingFailed] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Hooking_Fail", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eWinding] 				= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_Reeling_loop", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eRelease] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_Release_Loop_1", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eBackOff] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_Release_Loop_2", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eHighTensionWarning] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_Warning_Loop", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eHighTensionWarningLoop] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_Warning_End", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eLowTension] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_LowTension_Warning", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eHighTension1] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_1", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eHighTension2] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_2", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eHighTension3] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_3", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eHighTension4] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_4", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eHighTension5] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_5", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eHighTension6] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fighting_HighTension_6", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eRageWarning] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Warning", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eCounterSuccess] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Counter_Success", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eCritical] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Critical", typeof(AudioClip)));
 		// Both timer keys share one clip, so stopping or checking either affects only entries
 		// started under that key.
-		pSFXs_[(int)SFXKey.eReeling_Time_SpeedUp_Loop] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Timer", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Time_SpeedWarning_Loop] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Timer", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Pullup_Small] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Pullup_Small", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Pullup_Big] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Pullup_Big", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Pullup_Water] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fish_Splash_Small1", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Cut] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fishing_Cut", typeof(AudioClip)));
-		pSFXs_[(int)SFXKey.eReeling_Failed] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fishing_Fail", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eTimer] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Timer", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eLandingTimer] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Timer", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.ePullupSmall] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Pullup_Small", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.ePullupBig] = (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Pullup_Big", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eFishFlop] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fish_Splash_Small1", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eFishingCut] 		= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fishing_Cut", typeof(AudioClip)));
+		pSFXs_[(int)SFXKey.eFishingFailed] 	= (AudioClip)(DataManager.GetResource("Sound/Effect/Effect_Fishing_Fail", typeof(AudioClip)));
 	}
 
 	public void releaseFishingSounds() 
 	{
 		if (pSFXs_ != null) {
-			pSFXs_[(int)SFXKey.eCasting_Start] = null;
-			pSFXs_[(int)SFXKey.eCasting_Flying] = null;
-			pSFXs_[(int)SFXKey.eCasting_Sinking] = null;
-			pSFXs_[(int)SFXKey.eCasting_Toss] = null;
-			pSFXs_[(int)SFXKey.eHooking_Effect] = null;
-			pSFXs_[(int)SFXKey.eFishing_HookLevel_Changed] = null;
-			pSFXs_[(int)SFXKey.eFishing_HookLevel_None] = null;
-			pSFXs_[(int)SFXKey.eFishing_HookLevel_Perfect] = null;
-			pSFXs_[(int)SFXKey.eFishing_Hooking_Success] = null;
-			pSFXs_[(int)SFXKey.eFishing_Hooking_Failed] = null;
-			pSFXs_[(int)SFXKey.eReeling_Loop] = null;
-			pSFXs_[(int)SFXKey.eReeling_Title_Loop] = null;
-			pSFXs_[(int)SFXKey.eReeling_SuperFish_Loop] = null;
-			pSFXs_[(int)SFXKey.eReeling_Tension_HighLoop] = null;
-			pSFXs_[(int)SFXKey.eReeling_Tension_HighLoopEnd] = null;
-			pSFXs_[(int)SFXKey.eReeling_Tension_LowWarningLoop] = null;
-			pSFXs_[(int)SFXKey.eReeling_Tension_High_01] = null;
-			pSFXs_[(int)SFXKey.eReeling_Tension_High_02] = null;
-			pSFXs_[(int)SFXKey.eReeling_Tension_High_03] = null;
-			pSFXs_[(int)SFXKey.eReeling_Tension_High_04] = null;
-			pSFXs_[(int)SFXKey.eReeling_Tension_High_05] = null;
-			pSFXs_[(int)SFXKey.eReeling_Tension_High_06] = null;
-			pSFXs_[(int)SFXKey.eReeling_Tension_Hor_ToVert] = null;
-			pSFXs_[(int)SFXKey.eReeling_Tension_CounterSuccess] = null;
-			pSFXs_[(int)SFXKey.eReeling_Critical] = null;
-			pSFXs_[(int)SFXKey.eReeling_Time_SpeedUp_Loop] = null;
-			pSFXs_[(int)SFXKey.eReeling_Time_SpeedWarning_Loop] = null;
-			pSFXs_[(int)SFXKey.eReeling_Pullup_Small] = null;
-			pSFXs_[(int)SFXKey.eReeling_Pullup_Big] = null;
-			pSFXs_[(int)SFXKey.eReeling_Pullup_Water] = null;
-			pSFXs_[(int)SFXKey.eReeling_Cut] = null;
-			pSFXs_[(int)SFXKey.eReeling_Failed] = null;
+			pSFXs_[(int)SFXKey.eCastingSwing] = null;
+			pSFXs_[(int)SFXKey.eCastingFly] = null;
+			pSFXs_[(int)SFXKey.eCastingSink] = null;
+			pSFXs_[(int)SFXKey.eCastingPoint] = null;
+			pSFXs_[(int)SFXKey.eBite] = null;
+			pSFXs_[(int)SFXKey.eHookLevelChanged] = null;
+			pSFXs_[(int)SFXKey.eHookLevelNone] = null;
+			pSFXs_[(int)SFXKey.eHookLevelPerfect] = null;
+			pSFXs_[(int)SFXKey.eHookingSuccess] = null;
+			pSFXs_[(int)SFXKey.eHookingFailed] = null;
+			pSFXs_[(int)SFXKey.eWinding] = null;
+			pSFXs_[(int)SFXKey.eRelease] = null;
+			pSFXs_[(int)SFXKey.eBackOff] = null;
+			pSFXs_[(int)SFXKey.eHighTensionWarning] = null;
+			pSFXs_[(int)SFXKey.eHighTensionWarningLoop] = null;
+			pSFXs_[(int)SFXKey.eLowTension] = null;
+			pSFXs_[(int)SFXKey.eHighTension1] = null;
+			pSFXs_[(int)SFXKey.eHighTension2] = null;
+			pSFXs_[(int)SFXKey.eHighTension3] = null;
+			pSFXs_[(int)SFXKey.eHighTension4] = null;
+			pSFXs_[(int)SFXKey.eHighTension5] = null;
+			pSFXs_[(int)SFXKey.eHighTension6] = null;
+			pSFXs_[(int)SFXKey.eRageWarning] = null;
+			pSFXs_[(int)SFXKey.eCounterSuccess] = null;
+			pSFXs_[(int)SFXKey.eCritical] = null;
+			pSFXs_[(int)SFXKey.eTimer] = null;
+			pSFXs_[(int)SFXKey.eLandingTimer] = null;
+			pSFXs_[(int)SFXKey.ePullupSmall] = null;
+			pSFXs_[(int)SFXKey.ePullupBig] = null;
+			pSFXs_[(int)SFXKey.eFishFlop] = null;
+			pSFXs_[(int)SFXKey.eFishingCut] = null;
+			pSFXs_[(int)SFXKey.eFishingFailed] = null;
 		}
 	}
 

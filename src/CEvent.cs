@@ -1,0 +1,4 @@
+// Argument of the DataEventHandlerFunction delegate (Definitions.cs); no member is read.
+public class CEvent
+{
+}

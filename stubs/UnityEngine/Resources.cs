@@ -1,0 +1,122 @@
+// Stand-in for the Unity engine: Resources (text assets from Assets/Resources under UnityPlayer.DataRoot; art as blank placeholders).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		static readonly string[] pExtensions_ = { ".xml", ".txt", ".bytes", ".json", "" };
+		static Dictionary<string, Object> pLoaded_ = new Dictionary<string, Object>();
+
+		// With no type: the text asset when its file exists, else null.
+		public static Object Load(string path)
+		{
+			return LoadText(path);
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (systemTypeInstance == typeof(TextAsset))
+			{
+				return LoadText(path);
+			}
+			if (systemTypeInstance == typeof(Object))
+			{
+				Object pText = LoadText(path);
+				if (pText != null)
+				{
+					return pText;
+				}
+			}
+			string sKey = systemTypeInstance.FullName + ":" + path;
+			Object pAsset;
+			if (!pLoaded_.TryGetValue(sKey, out pAsset) || !pAsset)
+			{
+				pAsset = CreatePlaceholder(path, systemTypeInstance);
+				pLoaded_[sKey] = pAsset;
+			}
+			return pAsset;
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return (T)Load(path, typeof(T));
+		}
+
+		// The loaded placeholder assets and the live objects of that type.
+		public static Object[] FindObjectsOfTypeAll(Type type)
+		{
+			List<Object> pList = new List<Object>();
+			foreach (Object pAsset in pLoaded_.Values)
+			{
+				if (pAsset && type.IsInstanceOfType(pAsset))
+				{
+					pList.Add(pAsset);
+				}
+			}
+			foreach (GameObject go in UnityPlayer.pObjects_)
+			{
+				if (type.IsInstanceOfType(go))
+				{
+					pList.Add(go);
+				}
+				foreach (Component c in go.pComponents_)
+				{
+					if (type.IsInstanceOfType(c))
+					{
+						pList.Add(c);
+					}
+				}
+			}
+			return pList.ToArray();
+		}
+
+		public static void UnloadUnusedAssets()
+		{
+		}
+
+		internal static void Reset()
+		{
+			pLoaded_.Clear();
+		}
+
+		static TextAsset LoadText(string path)
+		{
+			string sBase = UnityPlayer.DataRoot + "/Assets/Resources/" + path;
+			foreach (string sExt in pExtensions_)
+			{
+				if (File.Exists(sBase + sExt))
+				{
+					TextAsset pText = new TextAsset();
+					pText.sName_ = Path.GetFileName(path);
+					pText.pBytes_ = File.ReadAllBytes(sBase + sExt);
+					return pText;
+				}
+			}
+			return null;
+		}
+
+		// A blank asset of the asked type named after its path; a prefab is a template GameObject.
+		static Object CreatePlaceholder(string path, Type type)
+		{
+			Object pAsset;
+			if (type == typeof(GameObject))
+			{
+				int iSlash = path.LastIndexOf('/');
+				return new GameObject(path.Substring(iSlash + 1), true);
+			}
+			if (type == typeof(Object) || type == typeof(Texture) || type == typeof(Texture2D))
+			{
+				pAsset = new Texture2D(64, 64);
+			}
+			else
+			{
+				pAsset = (Object)Activator.CreateInstance(type, true);
+			}
+			pAsset.sName_ = path;
+			return pAsset;
+		}
+	}
+}

@@ -1,0 +1,39 @@
+// Runs the start program (host/) in its own process on typed commands, as a player would,
+// and returns what it printed. Each run starts the game from its first level.
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+namespace Game.Tests
+{
+	public static class Play
+	{
+		public static readonly string PrefsFile = "/data/data/" + PluginManager.sPackageName_ + "/shared_prefs/" + PluginManager.sPackageName_ + ".xml";
+
+		// Forgets the saved player: the next start is a new player's.
+		public static void NewPlayer()
+		{
+			if( File.Exists( PrefsFile ) )
+				File.Delete( PrefsFile );
+		}
+
+		public static string Run( params string[] pCommands )
+		{
+			ProcessStartInfo pInfo = new ProcessStartInfo( "dotnet", "\"" + typeof( Host.Program ).Assembly.Location + "\"" );
+			pInfo.RedirectStandardInput = true;
+			pInfo.RedirectStandardOutput = true;
+			pInfo.RedirectStandardError = true;
+			pInfo.WorkingDirectory = Path.GetDirectoryName( typeof( Host.Program ).Assembly.Location );
+			using( Process pProcess = Process.Start( pInfo ) )
+			{
+				var pErr = pProcess.StandardError.ReadToEndAsync();
+				foreach( string sCommand in pCommands.Concat( new[] { "quit" } ) )
+					pProcess.StandardInput.WriteLine( sCommand );
+				pProcess.StandardInput.Close();
+				string sOut = pProcess.StandardOutput.ReadToEnd();
+				pProcess.WaitForExit();
+				return sOut + pErr.Result;
+			}
+		}
+	}
+}
