@@ -1865,7 +1865,7 @@ public class DataManager : MonoBehaviour
                     return pBundle.bundle.Load(sResNameLocale, pType);
                 }
             }
-            pO = Resources.Load(sNameLocale);
+            pO = Resources.Load(sNameLocale, pType);
             if (pO != null)
             {
                 return pO;
@@ -1894,7 +1894,7 @@ public class DataManager : MonoBehaviour
         }
 
         // load in local resource folder
-        pO = Resources.Load(sName);
+        pO = Resources.Load(sName, pType);
         if (pO != null)
         {
             return pO;

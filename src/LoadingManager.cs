@@ -45,9 +45,11 @@ public class LoadingManager : MonoBehaviour
 	{
 		switch (iState_) {
 		case LoadingState.eInit:
-			// Waits for the loading scene before the first step.
-			if (LoadingScene.shared != null)
+			// Waits for the loading scene; the menu sounds are needed from the first popup.
+			if (LoadingScene.shared != null) {
+				SFXManager.shared.initSystemSounds();
 				setState(LoadingState.eTelecomLogo);
+			}
 			return;
 
 		case LoadingState.eTelecomLogo:
@@ -60,7 +62,7 @@ public class LoadingManager : MonoBehaviour
 
 		case LoadingState.eInitPlayerInfo2:
 			// The last step waits for the gauge to fill.
-			if (bStateStarted_ && LoadingScene.shared != null && LoadingScene.shared.bLoadingEnd_)
+			if (bStateStarted_ && LoadingScene.shared.bLoadingEnd_)
 				setState(LoadingState.eGameStart);
 			break;
 		}

@@ -8,7 +8,7 @@ public class SplashScreen : MonoBehaviour {
 	// Use this for initialization
 	void Start() {
 		Log.Print("splash...");
-		pTex_				= Resources.Load("GUI/Loading/login_bg_1280_01") as Texture2D;
+		pTex_				= Resources.Load("GUI/Loading/login_bg_1280_01", typeof(Texture2D)) as Texture2D;
 	}
 	
 	// Update is called once per frame

@@ -105,7 +105,12 @@ namespace UnityEngine
 			if (type == typeof(GameObject))
 			{
 				int iSlash = path.LastIndexOf('/');
-				return new GameObject(path.Substring(iSlash + 1), true);
+				// A blank model or effect: the parts that models and effects carry, with nothing to show.
+				GameObject pPrefab = new GameObject(path.Substring(iSlash + 1), true);
+				pPrefab.AddComponent<Renderer>();
+				pPrefab.AddComponent<Animation>();
+				pPrefab.AddComponent<ParticleSystem>();
+				return pPrefab;
 			}
 			if (type == typeof(Object) || type == typeof(Texture) || type == typeof(Texture2D))
 			{

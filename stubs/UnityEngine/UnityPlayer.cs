@@ -670,9 +670,13 @@ namespace UnityEngine
 			}
 		}
 
+		// The same exception from the same place is printed once, like the console's collapse.
+		static HashSet<string> pPrinted_ = new HashSet<string>();
+
 		internal static void PrintException(Exception e)
 		{
-			Log.WriteLine(e.ToString());
+			if (pPrinted_.Add(e.ToString()))
+				Log.WriteLine(e.ToString());
 		}
 
 		// ---- coroutines ----
