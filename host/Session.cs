@@ -22,6 +22,8 @@ namespace Host
 		public void Start()
 		{
 			Levels.Setup();
+			// The game's log goes into the same transcript as the screens, in order.
+			UnityPlayer.Log = pOut_;
 			UnityPlayer.Boot( Levels.First );
 			UnityPlayer.Frame();
 		}

@@ -208,17 +208,57 @@ public class RankingManager : MonoBehaviour
 		}
 	}
 
-	public void updateRank( int iTopnid, int iMyScore )
+	// No ranking server: the player's boards are stats "rankscore_<topnid>_<period code>", so a
+	// new week or month starts from zero.
+	string getScoreKey( int iTopnid )
 	{
-		
+		DateTime tNow = TimeManager.shared.getCurrDateTime();
+		string sCode = "0";
+		if ( getPeriodByTopnid( iTopnid ) == RankingPeriod.eWeekly )
+			sCode = TimeManager.GetWeeklyClosestDate( tNow, TimeManager.iResetDayOfWeek_, TimeManager.iResetWeeklyHour, TimeManager.iResetWeeklyMin ).ToString( "yyyyMMdd" );
+		else if ( getPeriodByTopnid( iTopnid ) == RankingPeriod.eMonthly )
+			sCode = tNow.ToString( "yyyyMM" );
+		return "rankscore_" + iTopnid + "_" + sCode;
+	}
+
+	// Adds a catch to a board; the length-king board keeps the best catch and its fish.
+	public void updateRank( int iTopnid, int iMyScore, string sFishName = null )
+	{
+		string sKey = getScoreKey( iTopnid );
+		if ( getKindByTopnid( iTopnid ) != RankingKind.eKing )
+		{
+			StatManager.shared.updateValue( sKey, iMyScore, true );
+		}
+		else if ( iMyScore > StatManager.shared.getStatValue( sKey ) )
+		{
+			StatManager.shared.setStatValue( sKey, iMyScore, true );
+			StatManager.shared.updateValue( sKey + "_fish", sFishName, true );
+		}
 	}
 
 
 	#region request WWW
 	
+	// Answers at once from the player's local board.
 	public void requestRanking( RankingPeriod iPeriod, RankingKind iKind )
 	{
-		
+		int iTopnid = (int)iPeriod * 3 + (int)iKind;
+		RankingInfoData pData = new RankingInfoData();
+		pData.initMyRank();
+		pData.iScore_ = StatManager.shared.getStatValue( getScoreKey( iTopnid ) );
+		if ( iKind == RankingKind.eKing && pData.iScore_ > 0 )
+			pData.sFishName_ = StatManager.shared.getStringValue( getScoreKey( iTopnid ) + "_fish" );
+		myInfo.data.sFishName_ = pData.sFishName_;
+
+		initRankingInfo( iPeriod, iKind );
+		if ( pData.iScore_ > 0 )
+		{
+			RankingInfo pInfo = new RankingInfo();
+			pInfo.setData( pData );
+			putRankingInfo( iPeriod, iKind, pInfo );
+		}
+
+		RankingScene.shared.didGotRanking( iPeriod, iKind );
 	}
 	#endregion
 

@@ -252,8 +252,13 @@ public class ResultPopupScene : UIScene
 		rFish_.height = Screen.height - GUIManager.GetY(500, Anchor.eUL);
 	}
 	
+	// No ranking server: the catch goes to the player's local boards.
 	private void sendRanking()
 	{
+		foreach (KeyValuePair<int, int> pScore in RankingManager.shared.pScores_)
+			RankingManager.shared.updateRank(pScore.Key, pScore.Value);
+		for (int iPeriod = 0; iPeriod < (int)RankingPeriod.eMax; iPeriod++)
+			RankingManager.shared.updateRank(iPeriod * 3 + (int)RankingKind.eKing, (int)pFish_.point, pFish_.data.sName_);
 	}
 	
 	public override void release()

@@ -85,7 +85,8 @@ namespace Procurios.Public
                 b.Append(']');
                 return;
             }
-            if (value is IConvertible number && !(value is DateTime) && !(value is Enum))
+            // Numbers, and enums as their number (the game reads them back as double).
+            if (value is IConvertible number && !(value is DateTime))
             {
                 b.Append(System.Convert.ToDouble(number, CultureInfo.InvariantCulture).ToString("R", CultureInfo.InvariantCulture));
                 return;

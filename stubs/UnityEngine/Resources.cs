@@ -98,6 +98,16 @@ namespace UnityEngine
 			return null;
 		}
 
+		// A blank part of a model or effect: what models and effects carry, with nothing to show.
+		static GameObject BlankNode(string sName)
+		{
+			GameObject pNode = new GameObject(sName, true);
+			pNode.AddComponent<Renderer>();
+			pNode.AddComponent<Animation>();
+			pNode.AddComponent<ParticleSystem>();
+			return pNode;
+		}
+
 		// A blank asset of the asked type named after its path; a prefab is a template GameObject.
 		static Object CreatePlaceholder(string path, Type type)
 		{
@@ -105,11 +115,26 @@ namespace UnityEngine
 			if (type == typeof(GameObject))
 			{
 				int iSlash = path.LastIndexOf('/');
-				// A blank model or effect: the parts that models and effects carry, with nothing to show.
-				GameObject pPrefab = new GameObject(path.Substring(iSlash + 1), true);
-				pPrefab.AddComponent<Renderer>();
-				pPrefab.AddComponent<Animation>();
-				pPrefab.AddComponent<ParticleSystem>();
+				GameObject pPrefab = BlankNode(path.Substring(iSlash + 1));
+				// The named parts of the model, one child path a line, from <path>.prefab.txt.
+				string sFile = Path.Combine(UnityPlayer.DataRoot, "Assets", "Resources", path + ".prefab.txt");
+				if (File.Exists(sFile))
+				{
+					foreach (string sLine in File.ReadAllLines(sFile))
+					{
+						Transform pParent = pPrefab.transform;
+						foreach (string sPart in sLine.Trim().Split('/', StringSplitOptions.RemoveEmptyEntries))
+						{
+							Transform pChild = pParent.Find(sPart);
+							if (pChild == null)
+							{
+								pChild = BlankNode(sPart).transform;
+								pChild.parent = pParent;
+							}
+							pParent = pChild;
+						}
+					}
+				}
 				return pPrefab;
 			}
 			if (type == typeof(Object) || type == typeof(Texture) || type == typeof(Texture2D))

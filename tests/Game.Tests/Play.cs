@@ -10,6 +10,11 @@ namespace Game.Tests
 	{
 		public static readonly string PrefsFile = "/data/data/" + PluginManager.sPackageName_ + "/shared_prefs/" + PluginManager.sPackageName_ + ".xml";
 
+		// A new player agrees to the terms, picks the first character with nickname Angler1 and reaches the title.
+		public static readonly string[] ToTitle = {
+			"wait 3", "tap 100 787", "tap 320 869", "wait 5",
+			"tap 320 913", "type Angler1", "tap 320 1033", "wait 2", "tap 475 1033", "wait 5" };
+
 		// Forgets the saved player: the next start is a new player's.
 		public static void NewPlayer()
 		{
