@@ -90,11 +90,12 @@ namespace Host
 			Add<EffectManager>( "EffectManager" );
 			GameObject pCamera = new GameObject( "CameraManager" );
 			Child( pCamera, "FishCamera" ).AddComponent<Camera>();
+			pCamera.AddComponent<Camera>();
 			pCamera.AddComponent<CameraManager>();
 			Add<CurrRod>( "CurrRod" );
 			Add<RodTransformRef>( "RodTransformRef" );
 			GameObject pBait = new GameObject( "CurrBait" );
-			Child( pBait, "Float" );
+			Child( pBait, "Float" ).AddComponent<Renderer>();
 			pBait.AddComponent<CurrBait>();
 			GameObject pFishGroup = new GameObject( "FishGroup" );
 			Child( pFishGroup, "FishGroup_point_new" ).AddComponent<ParticleSystem>();
@@ -102,8 +103,14 @@ namespace Host
 			pFishGroup.AddComponent<FishGroup>();
 			GameObject pBoat = new GameObject( "Boat" );
 			pBoat.AddComponent<Boat>().pCamera_ = pCamera.transform;
-			Add<Rain>( "Rain" );
-			Add<Snow>( "Snow" );
+			// Rain and Snow are particle effects.
+			foreach( GameObject pWeather in new GameObject[] { new GameObject( "Rain" ), new GameObject( "Snow" ) } )
+			{
+				pWeather.AddComponent<Renderer>();
+				pWeather.AddComponent<ParticleSystem>();
+			}
+			GameObject.Find( "Rain" ).AddComponent<Rain>();
+			GameObject.Find( "Snow" ).AddComponent<Snow>();
 		}
 	}
 }
