@@ -44,6 +44,16 @@ namespace Host
 			return pObj;
 		}
 
+		// A blank picture named after the effect, over the upper screen, so `screen` shows it while it plays.
+		static void Effect( GameObject pEffects, string sName )
+		{
+			TextureAnimation pAni = Child( pEffects, sName ).AddComponent<TextureAnimation>();
+			Texture2D pTex = new Texture2D( 1, 1 );
+			pTex.name = sName;
+			pAni.pTextures_ = new Texture2D[] { pTex };
+			pAni.cRect_ = new Rect( 0, 200, 640, 200 );
+		}
+
 		static void BuildSplash()
 		{
 			Add<SplashScreen>( "SplashScreen" );
@@ -87,7 +97,15 @@ namespace Host
 			pWater.AddComponent<Renderer>();
 			pWater.AddComponent<Water>();
 			Add<LightManager>( "LightManager" );
-			Add<EffectManager>( "EffectManager" );
+			// The effects whose end the game waits for (the bite, the tutorial rage warnings): blank
+			// one-second texture animations under EffectManager, which collects its children in Awake.
+			GameObject pEffects = new GameObject( "EffectManager" );
+			foreach( string sBite in new string[] { "new1_", "new2_", "normal_", "big_", "huge_", "giant_" } )
+				foreach( string sColor in new string[] { "yellow", "red", "purple" } )
+					Effect( pEffects, "bite_" + sBite + sColor );
+			foreach( string sRage in new string[] { "rage_warning", "rage2_warning", "rage3_warning", "rage4_warning" } )
+				Effect( pEffects, sRage );
+			pEffects.AddComponent<EffectManager>();
 			GameObject pCamera = new GameObject( "CameraManager" );
 			Child( pCamera, "FishCamera" ).AddComponent<Camera>();
 			pCamera.AddComponent<Camera>();
@@ -100,17 +118,17 @@ namespace Host
 			GameObject pFishGroup = new GameObject( "FishGroup" );
 			Child( pFishGroup, "FishGroup_point_new" ).AddComponent<ParticleSystem>();
 			Child( pFishGroup, "FishGourp_point_back" ).AddComponent<ParticleSystem>();
+			pFishGroup.AddComponent<ParticleSystem>();
 			pFishGroup.AddComponent<FishGroup>();
 			GameObject pBoat = new GameObject( "Boat" );
 			pBoat.AddComponent<Boat>().pCamera_ = pCamera.transform;
 			// Rain and Snow are particle effects.
-			foreach( GameObject pWeather in new GameObject[] { new GameObject( "Rain" ), new GameObject( "Snow" ) } )
-			{
-				pWeather.AddComponent<Renderer>();
-				pWeather.AddComponent<ParticleSystem>();
-			}
-			GameObject.Find( "Rain" ).AddComponent<Rain>();
-			GameObject.Find( "Snow" ).AddComponent<Snow>();
+			GameObject pRain = Add<Renderer>( "Rain" );
+			pRain.AddComponent<ParticleSystem>();
+			pRain.AddComponent<Rain>();
+			GameObject pSnow = Add<Renderer>( "Snow" );
+			pSnow.AddComponent<ParticleSystem>();
+			pSnow.AddComponent<Snow>();
 		}
 	}
 }

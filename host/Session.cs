@@ -1,5 +1,5 @@
 // Typed commands, one a line, that stand for a player's hand on the device:
-// wait SECONDS | tap X Y | drag X1 Y1 X2 Y2 SECONDS | hold X Y SECONDS | back | type TEXT | screen | quit
+// wait SECONDS | tap X Y | drag X1 Y1 X2 Y2 SECONDS | hold X Y SECONDS | back | pause | resume | type TEXT | screen | quit
 // X and Y are GUI coordinates of the 640 x 1136 screen (origin top left).
 using System;
 using System.Collections.Generic;
@@ -61,6 +61,12 @@ namespace Host
 			case "back":
 				UnityPlayer.KeyDown( KeyCode.Escape );
 				UnityPlayer.Frame();
+				UnityPlayer.Frame();
+				break;
+			case "pause":
+			case "resume":
+				// The device's home key: the game goes to the background and comes back.
+				UnityPlayer.Pause( pArgs[0] == "pause" );
 				UnityPlayer.Frame();
 				break;
 			case "type":

@@ -136,6 +136,8 @@ public class AreaLevelSelectPopupScene : UIScene
 		{
 			hide();
 			LobbyScene.shared.iAreaLevel_ = AreaLevel.eHard;
+			// The hard level is fished in the area's hard twin.
+			AreaManager.SetArea(pSelectedHardArea_);
 			LobbyScene.shared.goFishing();
 
 			if(AreaSelectPopupScene.shared != null)

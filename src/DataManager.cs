@@ -1721,6 +1721,10 @@ public class DataManager : MonoBehaviour
         {
             return pBlueprintDatas_[sItem];
         }
+        if (sItem.Contains("exp") && pExpDatas_.ContainsKey(sItem))
+        {
+            return pExpDatas_[sItem];
+        }
 
 		if (sItem.Contains("gold") || sItem.Contains("cash") || sItem.Contains("hook"))
         {

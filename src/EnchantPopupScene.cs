@@ -1069,9 +1069,9 @@ public class EnchantPopupScene : UIScene
 
 	void useMaterials()
 	{
-		// On failure the level is not raised, so this reads the previous level's data after a
-		// failed roll as well; the charge is taken from whatever that data holds.
-		foreach(Item pItem in pGear_.pEnchant_.getPrevDetailData().pMaterials_)
+		// The step just tried: only a success has raised the level.
+		EnchantDetailData pDetail = iResult_ == EnchantResult.eSuc ? pGear_.pEnchant_.getPrevDetailData() : pGear_.pEnchant_.getDetailData();
+		foreach(Item pItem in pDetail.pMaterials_)
 		{
 			PlayerManager.shared.addChangeList(pItem, pItem.iCount_.iRealValue);
 			
@@ -1084,9 +1084,10 @@ public class EnchantPopupScene : UIScene
 	
 	void useGold()
 	{
-		PlayerManager.shared.updateGold(-pGear_.pEnchant_.getPrevDetailData().getCoinCost(pGear_.getMinLevel()), "normal_enchant");
+		EnchantDetailData pDetail = iResult_ == EnchantResult.eSuc ? pGear_.pEnchant_.getPrevDetailData() : pGear_.pEnchant_.getDetailData();
+		PlayerManager.shared.updateGold(-pDetail.getCoinCost(pGear_.getMinLevel()), "normal_enchant");
 
-		int iCost = pGear_.pEnchant_.getPrevDetailData().getCoinCost(pGear_.getMinLevel());
+		int iCost = pDetail.getCoinCost(pGear_.getMinLevel());
 
 		PluginManager.shared.TDUseItem( "Gold", iCost );
 	}

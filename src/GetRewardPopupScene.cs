@@ -202,6 +202,10 @@ public class GetRewardPopupScene : UIScene
 		PlayerManager.shared.addChangeList(pBox, 1);
 		PlayerManager.shared.subtractItem();
 
+		// The treasure tutorial's reward box is opened (as EnchantPopupScene marks its enchant).
+		if(PlayerManager.shared.willTreasureTutorialOpenReward())
+			PlayerManager.shared.bTreasureTutorialDidOpenReward_ = true;
+
 		putItemList(pReward);
 		giveItem(pReward, "treasurereward");
 	}

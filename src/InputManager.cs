@@ -46,6 +46,8 @@ public class InputManager
 	{
 		if (iLastFrame_ == Time.frameCount)
 			return;
+		// A frame went by unsampled: the touch seen now may be a new one.
+		bool bGap = iLastFrame_ != Time.frameCount - 1;
 		iLastFrame_ = Time.frameCount;
 
 		Vector2 vMousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
@@ -59,7 +61,7 @@ public class InputManager
 		}
 
 		Vector2 vPos = GetTouchPosition(0);
-		if (!bTouching_ || GetTouchPhase(0) == TouchPhase.Began) {
+		if (!bTouching_ || bGap || GetTouchPhase(0) == TouchPhase.Began) {
 			bTouching_ = true;
 			bMoved_ = false;
 			vBeginPos_ = vPos;

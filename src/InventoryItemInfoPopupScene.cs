@@ -431,6 +431,9 @@ public class InventoryItemInfoPopupScene : UIScene
 					PlayerManager.shared.getBagEmptySpace(ContentTypeDepth2.eEtc) > 0)
 				{
 					SFXManager.shared.play(SFXKey.eMenuOK);
+					// Opening uses up the bag.
+					PlayerManager.shared.addChangeList(pItem_, 1);
+					PlayerManager.shared.subtractItem();
 					hide();
 					JewelBoxOpenPopupScene.iKind_ = ItemBoxKind.eLuckybag;
 					SceneManager.shared.addPopupOnMainThread(SceneID.eJewelBoxOpenPopup);

@@ -260,7 +260,7 @@ public class JewelBoxOpenPopupScene : UIScene
 	private void drawGUI()
 	{
 		// 예외 처리.
-		if (pFish_ == null)
+		if (iKind_ == ItemBoxKind.eJewel && pFish_ == null)
 		{
 			// 함수 종료.
 			return;

@@ -169,7 +169,10 @@ public class LoadingManager : MonoBehaviour
 			FishbookManager.shared.updateFishbookSet();
 			FishbookManager.shared.initEmblem();
 			TimeManager.shared.startTimeCheck();
+			// A daily reset passed since the player was last saved is done now.
+			TimeManager.shared.checkResetTimeNow(PlayerManager.shared.tLastHPUpdate_);
 			RallyManager.shared.findTodayRallyInfo();
+			PlayerManager.shared.checkFirstBuyItems();
 			setState(LoadingState.eInitPlayerInfo2);
 			break;
 
@@ -178,6 +181,8 @@ public class LoadingManager : MonoBehaviour
 			break;
 
 		case LoadingState.eGameStart:
+			// From here on the game is ready to fish.
+			FishingManager.shared.setReadyToPrepare();
 			if (PlayerManager.shared.bSetCharacter_)
 				SceneManager.shared.loadScene(SceneID.eTitle);
 			else

@@ -8,7 +8,7 @@ public class PageTipPopupScene : UIScene {
 	/// Static so callers set the tip type before the scene is created; init and setRects read it to
 	/// pick text and layout.
 	/// </summary>
-	public static PageTipState iState_ = PageTipState.eNone;
+	public static PageTipState iState_ = PageTipState.eRanking;
 
 	Rect rScrollRect_;
 	Rect rScrollArea_;
@@ -97,7 +97,7 @@ public class PageTipPopupScene : UIScene {
 		// Help tips have no subtitle or picture, so the content box starts at y 20 and fills 473
 		// high. Event tips start it at y 120 with 323 high to leave room for the picture and
 		// subtitle above.
-		if(iState_ == PageTipState.eFriendList || iState_ == PageTipState.eNone)
+		if(iState_ == PageTipState.eFriendList || iState_ == PageTipState.eRanking)
 		{
 			rContentBG_ = (GUIManager.GetRectAResize(49, 20, 532, 473, Anchor.eUL)).MoveRect(rPopupBodyBG_);
 			rScrollRect_ = (GUIManager.GetRectAResize(49, 20, 532, 473, Anchor.eUL)).MoveRect(rPopupBodyBG_);
@@ -133,7 +133,7 @@ public class PageTipPopupScene : UIScene {
 	void drawGUI() {
 		drawOutline();
 
-		if(iState_ == PageTipState.eFriendList || iState_ == PageTipState.eNone) drawTip ();	
+		if(iState_ == PageTipState.eFriendList || iState_ == PageTipState.eRanking) drawTip ();	
 		else if(iState_ == PageTipState.eTreasureIsland || iState_ == PageTipState.eCretaEvent || iState_ == PageTipState.eCretaLowLevel || iState_ == PageTipState.eHardLevel) drawEventArea ();	
 
 		drawButtons();
@@ -260,7 +260,7 @@ public class PageTipPopupScene : UIScene {
 
 	void initStrings() {
 
-		if (iState_ == PageTipState.eNone) {
+		if (iState_ == PageTipState.eRanking) {
 			sTitle_ = GUIManager.GetText("tip_rank_title");
 			sContent_ = GUIManager.GetText("tip_rank_content");
 		}

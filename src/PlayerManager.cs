@@ -893,6 +893,11 @@ public class PlayerManager : MonoBehaviour
         shared.fStunGauge_.setValue(StatManager.shared.getStatValue("Stun_Gauge") / 100f);
         shared.calcStat();
 
+        // hooks regenerated while the game was closed, once calcStat knows the full count
+        TimeSpan pTS = TimeManager.shared.getCurrDateTime() - tLastHPUpdate_;
+
+        regenerateHP((float)(pTS.TotalSeconds));
+
         ConfigManager.shared.loadConfig();
 
         MailManager.shared.loadMails();
@@ -963,10 +968,6 @@ public class PlayerManager : MonoBehaviour
 
         // save current buff
         tLastHPUpdate_ = DateTime.ParseExact((string)pPlayer["tLastUpdate"], "yyyyMMddHHmmss", null);
-
-        TimeSpan pTS = TimeManager.shared.getCurrDateTime() - tLastHPUpdate_;
-
-        regenerateHP((float)(pTS.TotalSeconds));
 
         sProfilePictureUrl_ = "thum_user_basic";
 
@@ -4487,7 +4488,7 @@ public class PlayerManager : MonoBehaviour
 
             pPurchasingCashes_.Add(pCash);
 
-            if (PluginManager.Target == TARGET.eQA || PluginManager.Target == TARGET.eRelease)
+            if (PluginManager.Target == TARGET.eLIVE || PluginManager.Target == TARGET.eQA || PluginManager.Target == TARGET.eRelease)
             {
                 purchaseWithUP(sName, pCash, string.Empty);
             }
@@ -4503,7 +4504,7 @@ public class PlayerManager : MonoBehaviour
 
             pPurchasingCashes_.Add(pPackage);
 
-            if (PluginManager.Target == TARGET.eQA || PluginManager.Target == TARGET.eRelease)
+            if (PluginManager.Target == TARGET.eLIVE || PluginManager.Target == TARGET.eQA || PluginManager.Target == TARGET.eRelease)
             {
                 purchaseWithUP(sName, pPackage, string.Empty);
             }

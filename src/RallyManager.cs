@@ -84,10 +84,30 @@ public class RallyManager : MonoBehaviour
 		iCurRallyPoint_ = StatManager.shared.getStatValue("competition_point");
 	}
 
+	// The points belong to the rally of day "competition_day"; a new rally day starts from zero.
 	public void addCompPoint( int i )
 	{
+		if ( StatManager.shared.getStatValue( "competition_day" ) != TimeManager.shared.iRallyDate_ )
+		{
+			iCurRallyPoint_ = 0;
+			StatManager.shared.setStatValue( "competition_point", 0, false );
+			StatManager.shared.setStatValue( "competition_type", pTodayRally_.iID_, false );
+			StatManager.shared.setStatValue( "competition_day", TimeManager.shared.iRallyDate_, false );
+			// The rally the result popup reports next (as RallyResultPopupScene stores it).
+			StatManager.shared.setStatValue( "last_competition_type", pTodayRally_.iID_, false );
+			StatManager.shared.setStatValue( "last_competition_period", TimeManager.shared.iRallyDate_, true );
+		}
 		iCurRallyPoint_ += i;
 		StatManager.shared.updateValue( "competition_point" , i, true );
+	}
+
+	// A rally the player scored in is over and its result not shown yet.
+	public bool hasRallyResult()
+	{
+		int iDay = StatManager.shared.getStatValue( "last_competition_period" );
+		return iDay != TimeManager.shared.iRallyDate_
+			&& iDay == StatManager.shared.getStatValue( "competition_day" )
+			&& StatManager.shared.getStatValue( "competition_point" ) > 0;
 	}
 	#endregion
 

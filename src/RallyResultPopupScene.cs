@@ -81,6 +81,8 @@ public class RallyResultPopupScene : UIScene
 		this.pName_ = base.getFontStyle("Nanum", 26f, GUIManager.ColorFromHex("333333ff"), TextAnchor.MiddleLeft, true);
 		this.pDest_ = base.getFontStyle("Nanum", 26f, GUIManager.ColorFromHex("333333ff"), TextAnchor.MiddleRight, true);
 		this.pListBG_ = base.getTexStyle("popup_result_contents_bg");
+		CompetitionRequest.GetRallyResult(this.iCurDate_, this.iCurType_, this.pRankinInfo_);
+		this.loadData();
 	}
 
 	public override void setRects()

@@ -249,6 +249,7 @@ public class RankingManager : MonoBehaviour
 		if ( iKind == RankingKind.eKing && pData.iScore_ > 0 )
 			pData.sFishName_ = StatManager.shared.getStringValue( getScoreKey( iTopnid ) + "_fish" );
 		myInfo.data.sFishName_ = pData.sFishName_;
+		myInfo.iRank_ = 0;
 
 		initRankingInfo( iPeriod, iKind );
 		if ( pData.iScore_ > 0 )
@@ -256,6 +257,7 @@ public class RankingManager : MonoBehaviour
 			RankingInfo pInfo = new RankingInfo();
 			pInfo.setData( pData );
 			putRankingInfo( iPeriod, iKind, pInfo );
+			myInfo.iRank_ = pInfo.iRank_;
 		}
 
 		RankingScene.shared.didGotRanking( iPeriod, iKind );

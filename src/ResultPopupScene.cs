@@ -202,6 +202,10 @@ public class ResultPopupScene : UIScene
 			RankingManager.shared.refresh();
 			
 			sendRanking();
+
+			// Today's rally fish caught in rally time scores for the rally.
+			if (RallyManager.shared.isRallyTime() && RallyManager.shared.isRallyFish(pFish_.data))
+				RallyManager.shared.addCompPoint((int)pFish_.point);
 		}
 		
 		// Every FishGrade drawn in drawUI needs an entry, or the dictionary lookup there throws.

@@ -44,6 +44,8 @@ public class TimeManager {
 
 		// Day 1 of a competition maps to this date at 06:00. GetCompTime counts from it.
 		tCompBaseTime_ = new DateTime(2013, 1, 1, 6, 0, 0);
+		// Today's rally day, counted as GetCompTime reads it (day 1 = the base date).
+		shared.iRallyDate_ = (int)(shared.getCurrDateTime() - tCompBaseTime_).TotalDays + 1;
 	}
 	
 	public static string GetCompTime(int i)

@@ -295,6 +295,16 @@ public class TitleScene : UIScene
 					showBingoPopup();
 				}
 			}
+			else if (!bCompetitionShown_)
+			{
+				if (!SceneManager.shared.hasAnyPopup())
+				{
+					// The result of the last rally the player scored in, once it is over.
+					if (RallyManager.shared.hasRallyResult())
+						SceneManager.shared.addPopupOnMainThread(SceneID.eRallyResultPopup);
+					bCompetitionShown_ = true;
+				}
+			}
 			else if (!bTutorialShown_)
 			{
 				if (!SceneManager.shared.hasAnyPopup()

@@ -111,6 +111,21 @@ namespace UnityEngine
 			BeginOnGUI();
 		}
 
+		// A touch ended this frame: Unity hands that event to the behaviours front first (lowest
+		// GUI.depth) before it repaints them back to front, so the frontmost button gets the click.
+		internal static bool ClickPending
+		{
+			get { return s_TouchEnded; }
+		}
+
+		// The event pass draws nothing; the repaint pass after it gets no click.
+		internal static void EndInputPass()
+		{
+			s_Lines.Clear();
+			s_TextFieldIndex = 0;
+			s_ClickUsed = true;
+		}
+
 		// Before each behaviour's OnGUI: the per-call state starts over as in Unity (GUI.depth is kept).
 		internal static void BeginOnGUI()
 		{

@@ -89,10 +89,31 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			Component pComponent = (Component)Activator.CreateInstance(componentType, true);
+			if (pComponent is MonoBehaviour)
+				FillSerializedFields(pComponent);
 			pComponent.pGameObject_ = this;
 			pComponents_.Add(pComponent);
 			UnityPlayer.ComponentAdded(pComponent);
 			return pComponent;
+		}
+
+		// Unity's serializer gives each public field of a [Serializable] class type an instance
+		// (default constructor if any, else no constructor runs).
+		static void FillSerializedFields(object pTarget)
+		{
+			for (Type t = pTarget.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					Type ft = f.FieldType;
+					if (f.IsNotSerialized || !ft.IsClass || ft.IsAbstract || ft.IsGenericType || ft.IsArray || typeof(Object).IsAssignableFrom(ft)
+						|| typeof(Delegate).IsAssignableFrom(ft) || ft.Assembly == typeof(object).Assembly
+						|| !ft.IsDefined(typeof(SerializableAttribute), false) || f.GetValue(pTarget) != null)
+						continue;
+					f.SetValue(pTarget, ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft)
+						: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft));
+				}
+			}
 		}
 
 		// The class of that simple name in any loaded assembly (Unity 4).

@@ -113,6 +113,22 @@ namespace UnityEngine
 			// OnGUI by the GUI.depth each behaviour left last time, higher first.
 			GUI.BeginFrame();
 			List<MonoBehaviour> pGUIs = pBehaviours_.Where(mb => mb.bStarted_ && GetMessages(mb).pOnGUI_ != null).OrderByDescending(mb => mb.iGUIDepth_).ToList();
+			if (GUI.ClickPending)
+			{
+				for (int i = pGUIs.Count - 1; i >= 0; i--)
+				{
+					MonoBehaviour mb = pGUIs[i];
+					if (IsRunnable(mb))
+					{
+						GUI.depth = mb.iGUIDepth_;
+						GUI.BeginOnGUI();
+						Event.current.type = EventType.MouseUp;
+						Call(mb, GetMessages(mb).pOnGUI_, null);
+						mb.iGUIDepth_ = GUI.depth;
+					}
+				}
+				GUI.EndInputPass();
+			}
 			foreach (MonoBehaviour mb in pGUIs)
 			{
 				if (IsRunnable(mb))

@@ -15,6 +15,22 @@ namespace Game.Tests
 			"wait 3", "tap 100 787", "tap 320 869", "wait 5",
 			"tap 320 913", "type Angler1", "tap 320 1033", "wait 2", "tap 475 1033", "wait 5" };
 
+		static byte[] pPastTutorial_;
+
+		// A new player who has played the treasure tutorial through and stands on the free title.
+		// Played once a test run; later calls put that saved player back.
+		public static void PastTutorial()
+		{
+			if( pPastTutorial_ == null )
+			{
+				NewPlayer();
+				Run( MenuJobsTests.Tutorial );
+				pPastTutorial_ = File.ReadAllBytes( PrefsFile );
+				return;
+			}
+			File.WriteAllBytes( PrefsFile, pPastTutorial_ );
+		}
+
 		// Forgets the saved player: the next start is a new player's.
 		public static void NewPlayer()
 		{

@@ -1,0 +1,249 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Fishing from the lobby (issue 5), played by a hand that reads the screen before it acts:
+	// the bite comes after a random wait, so the hook is tapped when PERFECT shows.
+	public class FishingTests
+	{
+		class Hand : IDisposable
+		{
+			readonly Process pProcess_;
+			int iMark_;
+
+			// A player past the treasure tutorial, from the title to the lobby with the area popup open.
+			public Hand()
+			{
+				Play.PastTutorial();
+				ProcessStartInfo pInfo = new ProcessStartInfo( "dotnet", "\"" + typeof( Host.Program ).Assembly.Location + "\"" );
+				pInfo.RedirectStandardInput = pInfo.RedirectStandardOutput = pInfo.RedirectStandardError = true;
+				pInfo.WorkingDirectory = Path.GetDirectoryName( typeof( Host.Program ).Assembly.Location );
+				pProcess_ = Process.Start( pInfo );
+				pProcess_.BeginErrorReadLine();
+				Assert.Contains( "scene loaded : eAreaSelectPopup", Do( "wait 8", "tap 593 76", "wait 1", "tap 480 1075", "wait 2" ) );
+			}
+
+			// Runs the commands, then returns what they printed and the screen.
+			public string Do( params string[] pCommands )
+			{
+				string sMark = "mark" + ++iMark_;
+				foreach( string s in pCommands.Concat( new[] { "screen", sMark } ) )
+					pProcess_.StandardInput.WriteLine( s );
+				List<string> pLines = new List<string>();
+				string sLine;
+				while( ( sLine = pProcess_.StandardOutput.ReadLine() ) != null && sLine != "unknown command: " + sMark )
+					pLines.Add( sLine );
+				return string.Join( "\n", pLines );
+			}
+
+			// Enters the area shown in the area popup; fishing waits for the first tap.
+			public string Enter()
+			{
+				string s = Do( "tap 320 881", "wait 8" );
+				Assert.Contains( "set fishingstate : eEnter", s );
+				return s;
+			}
+
+			// Taps to cast (past the first-cast tip), pulls back and flicks up; returns when the fish
+			// bites, or after the commands given for while the float is out.
+			public string Cast( params string[] pWhileWaiting )
+			{
+				if( Do( "tap 320 600", "wait 1" ).Contains( "eTipConfigPopup" ) )
+					Do( "tap 317 815", "wait 1", "tap 320 600", "wait 1" );
+				string s = Do( "drag 320 400 320 800 0.5", "drag 320 800 320 300 0.1" ) + Do( pWhileWaiting );
+				for( int i = 0; i < 150 && pWhileWaiting.Length == 0 && !s.Contains( "eHooking" ); i++ )
+					s += Do( "wait 0.1" );
+				return s;
+			}
+
+			// Taps when the float shows PERFECT, then reels by holding until the fish is landed.
+			public string Catch()
+			{
+				string s = Cast();
+				for( int i = 0; i < 60 && !s.Contains( "PERFECT_on" ); i++ )
+					s = Do( "wait 0.1" );
+				s = Tip( Do( "tap 320 600" ) );
+				for( int i = 0; i < 200 && !s.Contains( "eSuccess" ) && !s.Contains( "eRunaway" ); i++ )
+					s = Tip( Do( "hold 320 600 0.5" ) );
+				Assert.Contains( "set fishingstate : eSuccess", s );
+				return Popups( Do( "wait 8" ) );
+			}
+
+			// A fishing tip opens its button after 3 s.
+			public string Tip( string s )
+			{
+				return s.Contains( "scene loaded : eTutorial" ) ? s + Do( "wait 3.5", "tap 293 1093", "wait 1" ) : s;
+			}
+
+			// Closes the offers that come over the result or the failed popup (shop offer, reward box).
+			public string Popups( string s )
+			{
+				for( int i = 0; i < 3; i++ )
+				{
+					Match m = Regex.Match( s, @"scene loaded : (eShopBuyPopup|eGetRewardPopup)[\s\S]*$" );
+					if( !m.Success )
+						break;
+					s = Do( "wait 1" );
+					string sButton = m.Groups[1].Value == "eShopBuyPopup" ? Regex.Match( s, @"Button \[551,(\d+) 84x84\]" ).Value
+						: Regex.Matches( s, @"Button \[\d+,\d+ \d+x\d+\]" ).Last().Value;
+					s = Do( "tap " + Center( sButton ), "wait 1" );
+				}
+				return s;
+			}
+
+			public void Dispose()
+			{
+				pProcess_.StandardInput.WriteLine( "quit" );
+				pProcess_.WaitForExit();
+			}
+		}
+
+		// The middle of the rect of a screen line.
+		static string Center( string sLine )
+		{
+			Match m = Regex.Match( sLine, @"\[(\d+),(\d+) (\d+)x(\d+)\]" );
+			int[] v = Enumerable.Range( 1, 4 ).Select( i => int.Parse( m.Groups[i].Value ) ).ToArray();
+			return ( v[0] + v[2] / 2 ) + " " + ( v[1] + v[3] / 2 );
+		}
+
+		// The text of the last label at the rect's top-left corner.
+		static string Label( string s, string sAt )
+		{
+			return Regex.Matches( s, @"Label \[" + sAt + @" [^\]]*\] ""(.*)""" ).Last().Groups[1].Value;
+		}
+
+		static int Gold( string s )
+		{
+			return int.Parse( Label( s, "0,74" ).Replace( ",", "" ) );
+		}
+
+		[Fact]
+		public void ACaughtFishIsKeptDeliveredForGoldAndTheAnglerLeaves()
+		{
+			using( Hand h = new Hand() )
+			{
+				h.Enter();
+				int iGold = Gold( h.Do() );
+				string s = h.Catch();
+				string sLength = Label( s, "141,832" );
+				Assert.Matches( @"^\d+ Exp$", Label( s, "141,917" ) );
+				s = h.Do( "tap 471 1074", "wait 2" );
+				Assert.Contains( "set fishingstate : eStandby", s );
+				Assert.True( Gold( s ) > iGold, "a new fish pays its catch gold" );
+				iGold = Gold( s );
+
+				s = h.Do( "tap 65 188", "wait 2" );
+				Assert.Contains( "scene loaded : eNet", s );
+				Assert.Equal( sLength.Replace( " ", "" ), Label( s, "273,354" ) );
+				h.Do( "tap 60 346", "wait 0.5" );
+				s = h.Do( "tap 165 958", "wait 1" );
+				int iDelivery = int.Parse( Regex.Match( s, @"\\n\\n(\d+) gold" ).Groups[1].Value );
+				s = h.Do( "tap 320 782", "wait 3" );
+				Assert.Equal( iGold + iDelivery, Gold( s ) );
+				Assert.Contains( "text_nofish_inthisnet", s );
+
+				h.Do( "back", "wait 2" );
+				s = h.Do( "tap 586 1075", "wait 1" );
+				Assert.Contains( "scene loaded : eFishingExitPopup", s );
+				s = h.Do( "tap 501 703", "wait 10" );
+				Assert.Contains( "scene loaded : eLobby", s );
+			}
+		}
+
+		[Fact]
+		public void AReleasedFishGivesItsBuffAndTheHookACastCostsComesBackInTime()
+		{
+			using( Hand h = new Hand() )
+			{
+				int iHP = int.Parse( Label( h.Enter(), "331,10" ) );
+				string s = h.Catch();
+				string sFish = Regex.Match( Label( s, "0,770" ), @"^\S+" ).Value;
+				s = h.Do( "tap 168 1074", "wait 2" );
+				Assert.Equal( sFish + "+1", Label( s, "2,210" ) );
+				Assert.StartsWith( ( iHP - 1 ) + " (", Label( s, "331,10" ) );
+				Assert.Equal( iHP.ToString(), Label( h.Do( "wait 480" ), "331,10" ) );
+			}
+		}
+
+		[Fact]
+		public void ALockedFishStaysOutOfTheSelectionAndAReleasedOneGivesItsBuff()
+		{
+			using( Hand h = new Hand() )
+			{
+				h.Enter();
+				string sFish = Regex.Match( Label( h.Catch(), "0,770" ), @"^\S+" ).Value;
+				h.Do( "tap 471 1074", "wait 2", "tap 65 188", "wait 2" );
+				string s = h.Do( "tap 561 346", "wait 0.5", "tap 60 258", "wait 0.5" );
+				Assert.Contains( "Box [20,294 600x104]", s );
+				Assert.Equal( "0", Label( s, "398,733" ) );
+				s = h.Do( "tap 561 346", "wait 0.5", "tap 60 346", "wait 0.5" );
+				Assert.NotEqual( "0", Label( s, "398,733" ) );
+				s = h.Do( "tap 475 958", "wait 2" );
+				Assert.Contains( "text_nofish_inthisnet", s );
+				Assert.EndsWith( sFish + "+1</color>", Label( s, "298,239" ) );
+			}
+		}
+
+		[Fact]
+		public void APausedCastGoesOnAndAPotionBoughtAtItsSlotIsUsedInTheFight()
+		{
+			using( Hand h = new Hand() )
+			{
+				h.Enter();
+				h.Do( "tap 589 321", "wait 1", "tap 320 777", "wait 1" );
+				Assert.Equal( "x1", Label( h.Do( "tap 320 739", "wait 2" ), "548,280" ) );
+				// The home key while the float is out: the pause popup, then on with fishing.
+				string s = h.Cast( "pause", "wait 1", "resume", "wait 1" );
+				Assert.Contains( "scene loaded : eFishingPausePopup", s );
+				s = h.Do( "tap 320 589", "wait 0.5" );
+				for( int i = 0; i < 200 && !s.Contains( "PERFECT_on" ); i++ )
+					s = h.Do( "wait 0.1" );
+				h.Tip( h.Do( "tap 320 600", "hold 320 600 0.3" ) );
+				s = h.Do( "tap 589 321", "wait 0.5" );
+				Assert.Equal( "x0", Label( s, "548,280" ) );
+				Assert.Contains( "+30%", Label( s, "0,354" ) );
+			}
+		}
+
+		[Fact]
+		public void AFishNotHookedRunsAway()
+		{
+			using( Hand h = new Hand() )
+			{
+				h.Enter();
+				string s = h.Cast();
+				for( int i = 0; i < 100 && !s.Contains( "eFailedPopup" ); i++ )
+					s += h.Do( "wait 0.1" );
+				Assert.Contains( "set fishingstate : eRunaway", s );
+				Assert.Equal( "text_eHookingTimeout", Label( h.Do( "wait 3" ), "313,917" ) );
+			}
+		}
+
+		[Fact]
+		public void AreasRefuseAPlayerWithoutTheLevelTheBoatOrTheVIPGrade()
+		{
+			using( Hand h = new Hand() )
+			{
+				string s = h.Do( "tap 605 550", "wait 1" );
+				Assert.Equal( "Lv.5 text_enter", Label( s, "56,834" ) );
+				Assert.DoesNotContain( "Button [55,834 532x94]", s );
+				s = h.Do( "tap 605 550", "wait 1" );
+				Assert.Contains( "<color=#d70000ff>ship_01</color>", s );
+				// The refusal opens after the area popup closes.
+				s = h.Do( "tap 320 881", "wait 1", "tap 593 226", "wait 1" );
+				Assert.Contains( "scene loaded : eShopBuyPopup", s );
+				Assert.Equal( "2,000", Label( s, "486,642" ) );
+				s = h.Do( "tap " + Center( Regex.Match( s, @"Button \[551,(\d+) 84x84\]" ).Value ), "wait 1", "tap 480 1075", "wait 2" );
+				s = h.Do( "tap 605 550", "wait 1", "tap 605 550", "wait 1", "tap 605 550", "wait 1", "tap 320 881", "wait 1", "tap 593 226", "wait 1" );
+				Assert.Contains( "scene loaded : eWarningPopup", s );
+				Assert.Contains( "eNotEnoughVIPGradeArea", s );
+			}
+		}
+	}
+}

@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Fishbook, ranking, rally, options and tutorials (issue 7, jobs 4-8).
+	public class MenuJobsTests
+	{
+		static IEnumerable<string> Rep( int iTimes, params string[] pCommands )
+		{
+			return Enumerable.Repeat( pCommands, iTimes ).SelectMany( p => p );
+		}
+
+		static string[] Seq( params object[] pParts )
+		{
+			return pParts.SelectMany( p => p is string ? new[] { (string)p } : (IEnumerable<string>)p ).ToArray();
+		}
+
+		const string Next = "tap 293 1093", Cast = "drag 320 300 320 800 1", Flick = "drag 320 800 320 200 0.1";
+
+		// A new player from the terms through the whole treasure tutorial (3 scripted catches, enchant,
+		// reward box, newbie shop, daily reward, quest 1) to the title with free bars.
+		internal static readonly string[] Tutorial = Seq( Play.ToTitle, "wait 1", "tap 320 959", "wait 8", "tap 320 568",
+			Rep( 3, "wait 1", Next ), "wait 7", Next, "wait 1", Cast, "wait 3", Rep( 2, Cast, "wait 2" ), Cast, Flick, "wait 13",
+			Next, "wait 1", Next, "wait 8", Next, "wait 3", Rep( 40, "tap 320 600", "wait 0.1" ), "wait 2",
+			Rep( 8, Next, "wait 1" ), "wait 5", Next, "wait 1", "hold 320 600 15", "wait 3", Next, "wait 4", Next, "wait 4", Next,
+			"wait 10", "tap 471 1074", "wait 3", "tap 320 959", "wait 2", "tap 320 568", "wait 1", Cast, Flick, "wait 4",
+			Rep( 80, "hold 320 600 0.2" ), "wait 4", "tap 471 1074", "wait 3", "tap 320 959", "wait 3",
+			"tap 145 691", "wait 3", "tap 320 242", "wait 2", "tap 320 745", "wait 2", "tap 437 833", "wait 7", "tap 320 982",
+			"wait 3", "tap 593 84", "wait 3", "tap 586 169", "wait 4", "tap 320 959", "wait 2", "tap 320 568", "wait 1", Cast, Flick,
+			"wait 4", Rep( 80, "hold 320 600 0.2" ), "wait 1", "drag 320 300 320 800 0.05", "wait 1", "drag 320 800 320 300 0.05",
+			"wait 1", Rep( 100, "hold 320 600 0.2" ), "wait 2", "tap 320 767", "wait 2", "tap 471 1074", "wait 3", "tap 320 1031",
+			"wait 3", "tap 320 767", "wait 3", "tap 160 1075", "wait 3", "tap 560 770", "wait 2", "tap 62 948", "wait 2",
+			"tap 184 801", "wait 3", "tap 185 737", "wait 4", "tap 320 821", "wait 4", "tap 320 767", "wait 3", "tap 586 169",
+			"wait 8", "screen", "tap 320 1011", "wait 2", "tap 593 184", "wait 2", "tap 185 792", "wait 3", "tap 320 767", "wait 2",
+			"tap 320 811", "wait 2", "tap 320 767", "wait 1", "tap 320 811", "wait 2", "tap 593 76", "wait 2" );
+
+		// After the tutorial: lobby, kr_01, the tip settings shown before the first cast, then a carp (hooked
+		// on PERFECT; the start program's random numbers repeat run to run); the material offer over the
+		// result is closed and the carp kept in the keepnet.
+		static readonly string[] FirstCatch = Seq( Tutorial, "tap 480 1075", "wait 3", "tap 320 881", "wait 10",
+			"tap 320 568", "wait 1", "tap 318 815", "wait 1", "tap 320 568", "wait 1", Cast, Flick, "wait 8.2", "tap 320 600",
+			Rep( 8, "hold 320 600 0.3" ), Next, Rep( 19, "hold 320 600 0.3" ), "wait 5", "screen", "tap 593 368", "wait 1",
+			"tap 471 1074", "wait 3" );
+
+		// A later start: the title, with quest 1's popup closed; then the menu.
+		static readonly string[] ToMenu = { "wait 8", "tap 593 76", "wait 1", "tap 53 1075", "wait 2" };
+
+		[Fact]
+		public void TreasureTutorialEndsOnceAndStaysDone()
+		{
+			Play.NewPlayer();
+			string sOut = Play.Run( Tutorial );
+			Assert.Contains( "treasure_tutorial_eTutorialDidOpenBox_title", sOut );
+			string sAgain = Play.Run( "wait 8", "tap 593 76", "wait 1", "screen" );
+			Assert.DoesNotContain( "eTreasureTutorialPopup", sAgain );
+			Assert.Contains( "Button [320,1015 320x121]", sAgain );
+		}
+
+		[Fact]
+		public void OptionsAreKeptAcrossStarts()
+		{
+			Play.NewPlayer();
+			// Sound, vibration and notifications off, water quality low; in the tips (help) the fighting tip,
+			// shown in the tutorial, on and off again.
+			Play.Run( Seq( Tutorial, "tap 53 1075", "wait 2", "tap 121 885", "wait 1",
+				"tap 221 269", "tap 499 269", "tap 221 343", "tap 139 422", "wait 1",
+				"tap 185 949", "wait 1", "tap 320 520", "wait 1", "tap 320 520", "wait 1" ) );
+			string sOut = Play.Run( Seq( ToMenu, "tap 121 885", "wait 1", "screen", "tap 185 949", "wait 1", "screen" ) );
+			Assert.Contains( "Texture [235,485 170x70] UI/btn/a_04", sOut );
+			// The thumb covers the side opposite the setting: at ON (x 129/407) the option is off.
+			Assert.Contains( "Box [129,242 99x54]", sOut );
+			Assert.Contains( "Box [407,242 99x54]", sOut );
+			Assert.Contains( "Box [129,316 99x54]", sOut );
+			Assert.Contains( "Texture [54,390 170x64] UI/btn/c_01", sOut );
+		}
+
+		[Fact]
+		public void CatchFillsRankingAndFishbookAcrossStarts()
+		{
+			Play.NewPlayer();
+			Assert.Contains( "scene loaded : eResultPopup", Play.Run( FirstCatch ) );
+			// Ranking: the length king (best catch), then total points and count.
+			string sRanking = Play.Run( Seq( ToMenu, "tap 121 694", "wait 2", "screen", "tap 320 360", "wait 1", "screen",
+				"tap 519 360", "wait 1", "screen", "tap 183 169", "wait 1", "screen" ) );
+			Assert.Contains( "Label [199,476 420x22] \"鲤鱼 24text_rank_point\"", sRanking );
+			Assert.Contains( "Label [199,476 420x22] \"24text_rank_point\"", sRanking );
+			Assert.Contains( "Label [199,476 420x22] \"1text_rank_count\"", sRanking );
+			// The title's tip button: the ranking's page tip.
+			Assert.Contains( "\"tip_rank_title\"", sRanking );
+			// Fishbook: the carp fills one place in each of the 3 kr sets that list it.
+			string sBook = Play.Run( Seq( ToMenu, "tap 519 502", "wait 2", "screen" ) );
+			Assert.Contains( "<color=#e65f16ff>3</color><color=#333333ff> / 15)", sBook );
+		}
+
+		// The time zone whose clock is iHours ahead of UTC (the start program reads TZ).
+		static string Zone( int iHours )
+		{
+			return "Etc/GMT" + ( iHours == 0 ? "" : ( iHours > 0 ? "-" : "+" ) + Math.Abs( iHours ) );
+		}
+
+		[Fact]
+		public void RallyFishCaughtInRallyTimeIsRewardedOnceOnALaterDay()
+		{
+			// The catch must fall inside the rally hour: near its end, wait for the next hour.
+			if( DateTime.UtcNow.Minute >= 57 )
+				System.Threading.Thread.Sleep( TimeSpan.FromMinutes( 60 - DateTime.UtcNow.Minute ) );
+			Play.NewPlayer();
+			// The rally runs 20:00-21:00: a zone where it is 20:xx now, from the tutorial on (the player's days
+			// follow that clock). Rally day = days since 2013-01-01 06:00 + 1; rally_01's fish is the carp on
+			// odd days (day % 30 + 1), the crucian carp on even ones.
+			int iRally = 20 - DateTime.UtcNow.Hour;
+			if( iRally > 14 )
+				iRally -= 24;
+			int iDay = (int)( DateTime.UtcNow.AddHours( iRally ) - new DateTime( 2013, 1, 1, 6, 0, 0 ) ).TotalDays + 1;
+			bool bCarp = ( iDay % 30 + 1 ) % 2 == 1;
+			try
+			{
+				Environment.SetEnvironmentVariable( "TZ", Zone( iRally ) );
+				Play.Run( Tutorial );
+				string sCatch = Play.Run( Seq( "wait 8", "tap 593 76", "wait 1", "tap 480 1075", "wait 3", "tap 320 881",
+					bCarp ? "wait 11" : "wait 10", "tap 320 568", "wait 1", Cast, Flick, bCarp ? "wait 10" : "wait 7.3333",
+					"tap 320 600", Rep( 8, "hold 320 600 0.3" ), Next, Rep( 19, "hold 320 600 0.3" ), "wait 5", "screen" ) );
+				Assert.Contains( bCarp ? "\"鲤鱼\"" : "\"鲫鱼\"", sCatch );
+				// Another rally day (before 06:00, or the next morning after the new day's rewards): the title
+				// shows the result (the reward mailbox opens over it), whose result button opens the rally with
+				// today's rally popup.
+				Environment.SetEnvironmentVariable( "TZ", Zone( iRally >= 3 ? iRally - 15 : iRally + 10 ) );
+				string[] pNewDay = iRally >= 3 ? new string[0] : new[] { "tap 320 767", "wait 2", "tap 320 811", "wait 2",
+					"tap 320 767", "wait 1", "tap 320 811", "wait 2" };
+				string sResult = Play.Run( Seq( "wait 8", pNewDay, "screen", "tap 586 169", "wait 2", "screen", "tap 185 969", "wait 2" ) );
+				Assert.Contains( "目标鱼种：" + ( bCarp ? "鲤鱼" : "鲫鱼" ), sResult );
+				Assert.Contains( "比赛第1名奖励", sResult );
+				Assert.Contains( "scene loaded : eRallyTodayPopup", sResult );
+				Assert.DoesNotContain( "eRallyResultPopup", Play.Run( "wait 8" ) );
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable( "TZ", null );
+			}
+		}
+
+		[Fact]
+		public void FishbookGroupRewardIsTakenOnce()
+		{
+			Play.NewPlayer();
+			Play.Run( FirstCatch );
+			// A crucian carp completes group_kr_small (carp + crucian carp): its reward is taken from the
+			// kr_01 set of the fishbook (fishing bar button).
+			string sOut = Play.Run( Seq( "wait 8", "tap 593 76", "wait 1", "tap 480 1075", "wait 3", "tap 320 881", "wait 11",
+				"tap 320 568", "wait 1", Cast, Flick, "wait 8.6", "tap 320 600", Rep( 21, "hold 320 600 0.3" ), "wait 5",
+				"tap 471 1074", "wait 3", "tap 373 1075", "wait 3", "screen", "tap 525 574", "wait 2", "screen" ) );
+			Assert.Contains( "\"gold x 100\"", sOut );
+			Assert.Contains( "Label [259,615 122x22] \"100 gold\"", sOut );
+			// Next start: the set offers the next size's reward, to view only.
+			string sBook = Play.Run( Seq( ToMenu, "tap 519 502", "wait 2", "tap 400 450", "wait 2", "tap 400 440", "wait 2", "screen" ) );
+			Assert.Contains( "<size=22> (2 / 4)</size>", sBook );
+			Assert.Contains( "\"gold x 300\"", sBook );
+			Assert.Contains( "Label [450,544 150x60] \"reward_view\"", sBook );
+		}
+	}
+}
