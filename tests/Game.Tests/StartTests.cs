@@ -44,5 +44,14 @@ namespace Game.Tests
 			Assert.Contains( "scene loaded : eTitle", sSecond );
 			Assert.Contains( "\"Lv.1 Angler1\"", sSecond );
 		}
+
+		[Fact]
+		public void TitlesFishingButtonOpensTheLobbyWithTheAreaSelect()
+		{
+			Play.PastTutorial();
+			string sOut = Play.Run( "wait 8", "tap 593 76", "wait 1", "tap 480 1075", "wait 2", "screen" );
+			Assert.Contains( "scene loaded : eLobby", sOut );
+			Assert.Contains( "scene loaded : eAreaSelectPopup", sOut );
+		}
 	}
 }
