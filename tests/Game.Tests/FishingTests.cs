@@ -75,6 +75,15 @@ namespace Game.Tests
 				return Popups( Do( "wait 8" ) );
 			}
 
+			// Casts and leaves the bite unhooked until the failed popup opens.
+			public string Miss()
+			{
+				string s = Cast();
+				for( int i = 0; i < 100 && !s.Contains( "eFailedPopup" ); i++ )
+					s += Do( "wait 0.1" );
+				return s;
+			}
+
 			// A fishing tip opens its button after 3 s.
 			public string Tip( string s )
 			{
@@ -217,11 +226,50 @@ namespace Game.Tests
 			using( Hand h = new Hand() )
 			{
 				h.Enter();
-				string s = h.Cast();
-				for( int i = 0; i < 100 && !s.Contains( "eFailedPopup" ); i++ )
-					s += h.Do( "wait 0.1" );
-				Assert.Contains( "set fishingstate : eRunaway", s );
+				Assert.Contains( "set fishingstate : eRunaway", h.Miss() );
 				Assert.Equal( "text_eHookingTimeout", Label( h.Do( "wait 3" ), "313,917" ) );
+			}
+		}
+
+		// From the lobby, after the commands given: buys the release potion (shop, etc tab; it makes the
+		// next fish big, which a player below level 4 gets no other way), enters kr_01, drinks it and
+		// misses the bite; returns what came from entering until 4 s after the failed popup.
+		static string ABigFishFails( Hand h, params string[] pBefore )
+		{
+			h.Do( new[] { "back", "wait 2" }.Concat( pBefore ).Concat( new[] { "tap 160 1075", "wait 2", "tap 586 785", "wait 1" } )
+				.Concat( Enumerable.Repeat( new[] { "drag 500 911 100 911 0.5", "wait 1" }, 3 ).SelectMany( p => p ) ).ToArray() );
+			Assert.Equal( "potion_07", Label( h.Do( "tap 374 911", "wait 1", "tap 374 911", "wait 1" ), "235,414" ) );
+			h.Do( "tap 320 777", "wait 1", "tap 320 739", "wait 1", "back", "wait 2", "tap 480 1075", "wait 2" );
+			return h.Enter() + h.Do( "tap 589 597", "wait 1", "tap 184 801", "wait 1" ) + h.Miss() + h.Do( "wait 4" );
+		}
+
+		[Fact]
+		public void ALostBigFishIsRetriedForCashAndBitesAgain()
+		{
+			using( Hand h = new Hand() )
+			{
+				string s = ABigFishFails( h );
+				Assert.Contains( "scene loaded : eRetryPopup", s );
+				Assert.Equal( "2", Label( s, "435,642" ) );
+				s = h.Do( "tap 320 739", "wait 1", "tap 538 1064", "wait 2" );
+				Assert.Equal( "8", Label( s, "252,74" ) );
+				Assert.StartsWith( "eBig ", Label( s, "0,836" ) );
+				// No potion now: only the retried fish is big enough to be offered again.
+				Assert.Contains( "scene loaded : eRetryPopup", h.Miss() + h.Do( "wait 4" ) );
+			}
+		}
+
+		[Fact]
+		public void WithoutTheCashNoRetryIsOffered()
+		{
+			using( Hand h = new Hand() )
+			{
+				// All 10 cash for 1,000 gold (cash shop from the top bar).
+				string s = ABigFishFails( h, "tap 142 101", "wait 1", "tap 139 505", "wait 1", "tap 320 739", "wait 1", "tap 320 739", "wait 1", "tap 320 739", "wait 1", "back", "wait 2" );
+				Assert.Equal( "0", Label( s, "252,74" ) );
+				s += h.Popups( s ) + h.Do( "wait 4" );
+				Assert.DoesNotContain( "eRetryPopup", s );
+				Assert.Equal( "text_retry", Label( s, "466,1022" ) );
 			}
 		}
 
