@@ -233,6 +233,13 @@ public class FishbookPopupScene : UIScene
 	private void drawSizeMark(Rect rBase, FishSize iSize, bool bReward)
 	{
 		GUI.DrawTexture(rBase, this.pSetSizeMark_[iSize]);
+		// The mark of a size whose book reward is still to take opens the reward popup over the page; it pays it.
+		if (bReward && this.pFishData_.pBookRewards_.ContainsKey(iSize) && this.pFishData_.pBookRewards_[iSize].canGetReward() && UIScene.Button(rBase, string.Empty, GUIStyle.none, this.bIsPopupOn_))
+		{
+			FishbookRewardPopupScene.pFishData_ = this.pFishData_;
+			FishbookRewardPopupScene.iSize_ = iSize;
+			SceneManager.shared.addPopupOnMainThread(SceneID.eFishbookRewardPopup, true);
+		}
 	}
 
 	private void drawInfo(GUIStyle pInfoContent, string sTitle, string sContent, ref Rect rTitle, ref Rect rContent, ref Rect rLine, int iPadding_x = 0)

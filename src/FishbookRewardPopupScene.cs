@@ -42,10 +42,17 @@ public class FishbookRewardPopupScene : UIScene
 		pSetSizeMark_.Add (FishSize.eGiant, getTexture ("icon_fish_huge"));
 		pCheck_ = getTexStyle ("slot_check_114x114");
 		bAllowEscape_ = true;
+
+		// Opened from a fish's size mark (FishbookPopupScene): that size's book reward is paid here, once.
+		if (pFishData_ != null && pFishData_.pBookRewards_[iSize_].canGetReward ()) {
+			pFishData_.pBookRewards_[iSize_].getItem ("fishbookreward_" + pFishData_.sName_);
+			pFishData_.pBookRewards_[iSize_].loadImages ();
+		}
 	}
 	public void setGroup (FishbookGroup pFG)
 	{
 		pGroup_ = pFG;
+		pFishData_ = null;
 
 		// Reward images are loaded once when the group is set, not on every draw.
 		foreach (FishbookGroupReward fg in pGroup_.pSetRewards_.Values) {
@@ -117,11 +124,27 @@ public class FishbookRewardPopupScene : UIScene
 			}
 		}
 	}
+	// The fish's reward for its size, marked as taken.
+	void drawFishReward ()
+	{
+		FishbookReward pR = pFishData_.pBookRewards_[iSize_];
+		GUI.Box (rItemSlot_, "", pItemSlot_);
+		GUI.Box (rItem_.AddRect(rItemSlot_), "", pR.pItem_[0].data.pInvenImg_);
+		GUI.Label (rRewardKind_.MoveRect(rItemSlot_), GUIManager.GetText("text_reward_" + iSize_.ToString ()), pItemName_);
+		GUI.Label (rItemName_.MoveRect(rItemSlot_), pR.sName_, pItemName_);
+		GUI.DrawTexture (GUIManager.GetRectAResize (-24f, -24f, 50f, 50f, Anchor.eUL).MoveRect (rItemSlot_, Anchor.eUL), pSetSizeMark_ [iSize_]);
+		if (pR.hasGotReward ())
+			GUI.Box (rItemSlot_, "", pCheck_);
+	}
+
 	void drawGUI ()
 	{
 		drawOutline ();
 
-		drawReward ();
+		if (pGroup_ != null)
+			drawReward ();
+		else
+			drawFishReward ();
 
 		drawButton ();
 

@@ -12,7 +12,7 @@ namespace Game.Tests
 	// the bite comes after a random wait, so the hook is tapped when PERFECT shows.
 	public class FishingTests
 	{
-		class Hand : IDisposable
+		internal class Hand : IDisposable
 		{
 			readonly Process pProcess_;
 			int iMark_;
@@ -127,7 +127,7 @@ namespace Game.Tests
 			return Regex.Matches( s, @"Label \[" + sAt + @" [^\]]*\] ""(.*)""" ).Last().Groups[1].Value;
 		}
 
-		static int Gold( string s )
+		internal static int Gold( string s )
 		{
 			return int.Parse( Label( s, "0,74" ).Replace( ",", "" ) );
 		}
@@ -231,16 +231,21 @@ namespace Game.Tests
 			}
 		}
 
-		// From the lobby, after the commands given: buys the release potion (shop, etc tab; it makes the
-		// next fish big, which a player below level 4 gets no other way), enters kr_01, drinks it and
-		// misses the bite; returns what came from entering until 4 s after the failed popup.
+		// Misses the bite of a big fish; returns what came from entering until 4 s after the failed popup.
 		static string ABigFishFails( Hand h, params string[] pBefore )
+		{
+			return DrinkReleasePotion( h, pBefore ) + h.Miss() + h.Do( "wait 4" );
+		}
+
+		// From the lobby, after the commands given: buys the release potion (shop, etc tab; it makes the
+		// next fish big, which a player below level 4 gets no other way), enters kr_01 and drinks it.
+		internal static string DrinkReleasePotion( Hand h, params string[] pBefore )
 		{
 			h.Do( new[] { "back", "wait 2" }.Concat( pBefore ).Concat( new[] { "tap 160 1075", "wait 2", "tap 586 785", "wait 1" } )
 				.Concat( Enumerable.Repeat( new[] { "drag 500 911 100 911 0.5", "wait 1" }, 3 ).SelectMany( p => p ) ).ToArray() );
 			Assert.Equal( "potion_07", Label( h.Do( "tap 374 911", "wait 1", "tap 374 911", "wait 1" ), "235,414" ) );
 			h.Do( "tap 320 777", "wait 1", "tap 320 739", "wait 1", "back", "wait 2", "tap 480 1075", "wait 2" );
-			return h.Enter() + h.Do( "tap 589 597", "wait 1", "tap 184 801", "wait 1" ) + h.Miss() + h.Do( "wait 4" );
+			return h.Enter() + h.Do( "tap 589 597", "wait 1", "tap 184 801", "wait 1" );
 		}
 
 		[Fact]

@@ -142,6 +142,31 @@ namespace Game.Tests
 			}
 		}
 
+		// The release potion's big crucian carp (a second's wait before the cast picks that fish): on its
+		// page in the fishbook (fishing bar button) the big mark pays the big size's reward once.
+		[Fact]
+		public void ABigCatchPaysItsFishbookSizeRewardOnce()
+		{
+			using( FishingTests.Hand h = new FishingTests.Hand() )
+			{
+				FishingTests.DrinkReleasePotion( h );
+				h.Do( "wait 1" );
+				Assert.Contains( "Label [0,770 615x42] \"鲫鱼\"", h.Catch() );
+				int iGold = FishingTests.Gold( h.Do( "tap 471 1074", "wait 3", "tap 373 1075", "wait 3", "tap 132 470", "wait 2" ) );
+				string s = h.Do( "tap 556 520", "wait 1" );
+				Assert.Contains( "Label [177,450 122x25] \"text_reward_eBig\"", s );
+				Assert.Contains( "Label [177,475 122x25] \"200 gold\"", s );
+				Assert.Equal( iGold + 200, FishingTests.Gold( s ) );
+				s = h.Do( "tap 320 801", "wait 1", "tap 556 520", "wait 1" );
+				Assert.DoesNotContain( "eFishbookRewardPopup", s );
+				Assert.Equal( iGold + 200, FishingTests.Gold( s ) );
+			}
+			string sLater = Play.Run( Seq( ToMenu, "tap 519 502", "wait 2", "tap 400 450", "wait 2", "tap 400 440", "wait 2",
+				"tap 132 470", "wait 2", "tap 556 520", "wait 1" ) );
+			Assert.Contains( "scene loaded : eFishbookPopup", sLater );
+			Assert.DoesNotContain( "eFishbookRewardPopup", sLater );
+		}
+
 		[Fact]
 		public void FishbookGroupRewardIsTakenOnce()
 		{

@@ -39,14 +39,14 @@ namespace Game.Tests
 		static readonly string[] ToLevel3 = Commands( Tutorial, Quest1, new[] { "tap 320 982", "wait 2", "tap 320 786", "wait 1",
 			"tap 586 169", "wait 2", "tap 185 792", "wait 2" }, Catch, new[] { "tap 320 982", "wait 2" } );
 
-		// Two time zones (UTC offsets) in which the game's clock is before, then past, a daily reset (06:00).
+		// Two time zones (UTC offsets) in which the game's clock is before, then past, a daily reset (04:00: CPMW_FISHING dailyresettime 400).
 		static int[] ResetOffsets()
 		{
 			DateTime pNow = DateTime.UtcNow;
 			for( int o2 = 14; o2 >= -12; o2-- )
 				for( int o1 = -12; o1 < o2; o1++ )
 				{
-					DateTime tReset = pNow.AddHours( o2 ).Date.AddHours( 6 );
+					DateTime tReset = pNow.AddHours( o2 ).Date.AddHours( 4 );
 					if( pNow.AddHours( o1 ) < tReset.AddMinutes( -10 ) && tReset.AddMinutes( 10 ) < pNow.AddHours( o2 ) && pNow.AddHours( o2 ).Hour < 22 && pNow.AddHours( o1 ).Hour < 22 )
 						return new[] { o1, o2 };
 				}
@@ -171,22 +171,48 @@ namespace Game.Tests
 			Assert.Contains( "\"Lv.3 Angler1\"", sSecond );
 		}
 
+		// Out of the newbie shop and the fishing, the title's vending: one draw paid with quest 1's token
+		// clears the bingo's vending square (bottom right of 2x2; above it: buy bait_01 x10).
+		static readonly string[] ToVendingSquare = Commands( ToLevel3, new[] { "tap 586 169", "wait 2", "tap 185 792", "wait 3", "back", "wait 1",
+			"tap 501 703", "wait 10", "tap 586 169", "wait 2", "tap 67 847", "wait 2", "tap 179 622", "wait 12", "tap 586 169", "wait 1", "tap 320 792", "wait 2", "screen" } );
+
+		// From the title: the menu's quests, bingo tab.
+		static readonly string[] ToBingo = { "tap 53 1075", "wait 2", "tap 320 694", "wait 2", "tap 320 267", "wait 1", "screen" };
+
 		[Fact]
 		public void BingoBoardComesAtLevelThreeAndKeepsItsProgress()
 		{
 			Play.NewPlayer();
-			// out of the newbie shop and the fishing, the title's vending: one draw paid with quest 1's token
-			string[] pToBingo = { "tap 53 1075", "wait 2", "tap 320 694", "wait 2", "tap 320 267", "wait 1", "screen" };
-			string sFirst = Play.Run( Commands( ToLevel3, new[] { "tap 586 169", "wait 2", "tap 185 792", "wait 3", "back", "wait 1",
-				"tap 501 703", "wait 10", "tap 586 169", "wait 2", "tap 67 847", "wait 2", "tap 179 622", "wait 12", "tap 586 169", "wait 1", "tap 320 792", "wait 2", "screen" } ) );
+			string sFirst = Play.Run( ToVendingSquare );
 			// the cleared square opens the bingo board (after the mailbox and the prize)
 			string sBoard = sFirst.Substring( sFirst.LastIndexOf( "scene loaded : eQuest\n" ) );
 			Assert.Contains( "\"bq_vending\"", sBoard );
 			Assert.Contains( "Label [230,537 180x16] \"<color=#333333ff>( </color><color=#e65f16ff>1</color>", sBoard );
 
-			string sSecond = Play.Run( Commands( new[] { "wait 8" }, pToBingo ) );
+			string sSecond = Play.Run( Commands( new[] { "wait 8" }, ToBingo ) );
 			Assert.Contains( "\"购买bait_01\"", sSecond );
 			Assert.Contains( "Label [230,537 180x16] \"<color=#333333ff>( </color><color=#e65f16ff>1</color>", sSecond );
+		}
+
+		[Fact]
+		public void BingoLineIsRewardedOnce()
+		{
+			Play.NewPlayer();
+			Play.Run( ToVendingSquare );
+			// bait_01 x10 from the shop's bait tab (50 gold) completes the line; the board opens over the shop:
+			// its one-line reward (500 gold) taken, OK, then tapped again
+			string sOut = Play.Run( "wait 8", "tap 160 1075", "wait 2", "tap 58 706", "wait 1", "tap 480 785", "wait 1",
+				"tap 104 911", "wait 1", "tap 104 911", "wait 1", "tap 273 612", "wait 1", "tap 320 777", "wait 1", "tap 320 739", "wait 2", "screen",
+				"tap 131 1014", "wait 1", "tap 320 767", "wait 1", "tap 131 1014", "wait 1", "screen" );
+			Assert.Contains( "Button [41,928 180x172]", sOut );
+			Assert.Contains( "Label [0,74 196x54] \"1,300\"", sOut );
+			string sTaken = sOut.Substring( sOut.LastIndexOf( "scene loaded : eGetRewardPopup" ) );
+			Assert.Contains( "Label [0,74 196x54] \"1,800\"", sTaken );
+			Assert.Contains( "Box [41,928 180x172]", sTaken );
+
+			string sSecond = Play.Run( Commands( new[] { "wait 8" }, ToBingo ) );
+			Assert.Contains( "Label [0,74 196x54] \"1,800\"", sSecond );
+			Assert.DoesNotContain( "Button [41,800 180x172]", sSecond );
 		}
 
 		[Fact]
