@@ -185,5 +185,39 @@ namespace Game.Tests
 			Assert.Contains( "\"gold x 300\"", sBook );
 			Assert.Contains( "Label [450,544 150x60] \"reward_view\"", sBook );
 		}
+
+		// Casts after the wait given, hooks when the float shows PERFECT and reels (a tip may come between).
+		static string[] Land( string sWait, string sBite, params object[] pReel )
+		{
+			return Seq( "wait " + sWait, "tap 320 600", "wait 1", "drag 320 400 320 800 0.5", "drag 320 800 320 300 0.1",
+				"wait " + sBite, "tap 320 600", Seq( pReel ), "wait 8" );
+		}
+
+		// Quest 1 finished at once gives level 2 and bait_02 (shop, bait tab, x50), which kr_01's rare fish likes: the
+		// catfish, the mandarin fish (after the tip settings) and a crucian carp; then bait_01 (x1, put on) for a carp.
+		// The fishbook's emblem tab puts on kr_01's normal emblem: the title shows it, also after a new start.
+		[Fact]
+		public void AFullSetsEmblemIsShownOnTheTitleAcrossStarts()
+		{
+			Play.PastTutorial();
+			string[] Tip = { "wait 3.5", Next, "wait 1" }, Box = { "wait 1", "tap 320 767", "wait 1" }, Keep = { "tap 471 1074", "wait 3" };
+			string sOut = Play.Run( Seq( "wait 8", "tap 593 76", "wait 1", "tap 53 1075", "wait 2", "tap 320 694", "wait 2",
+				"tap 320 421", "wait 1", "tap 454 1031", "wait 1", "tap 320 1031", "wait 1", "tap 215 1031", "wait 1", "tap 320 786",
+				"wait 1", "tap 185 1031", "wait 2", "tap 320 982", "wait 2", "tap 320 786", "wait 1", "tap 586 169", "wait 2",
+				"tap 185 792", "wait 2", "tap 160 1075", "wait 2", "tap 480 785", "wait 1", "tap 282 911", "wait 1", "tap 282 911",
+				"wait 1", "tap 467 612", "wait 1", "tap 320 777", "wait 1", "tap 320 739", "wait 1", "tap 320 927", "wait 1",
+				"tap 480 1075", "wait 3", "tap 320 881", "wait 8", Land( "5.4", "8", Tip, Rep( 6, "hold 320 600 0.5" ) ), Box, Keep,
+				"tap 320 982", "wait 2", "tap 586 169", "wait 3", "tap 185 792", "wait 3", "wait 0.6", "tap 320 600", "wait 1",
+				"tap 317 815", Land( "1", "10", Rep( 7, "hold 320 600 0.5" ) ), Box, Keep,
+				Land( "0", "8.1", Rep( 3, "hold 320 600 0.5" ), Tip, Rep( 4, "hold 320 600 0.5" ) ), Keep,
+				"tap 267 1075", "wait 2", "tap 480 785", "wait 1", "tap 104 911", "wait 1", "tap 104 911", "wait 1", "tap 79 612",
+				"wait 1", "tap 320 777", "wait 1", "tap 320 739", "wait 1", "tap 320 927", "wait 1", "back", "wait 3",
+				Land( "0.2", "10.1", Rep( 7, "hold 320 600 0.5" ) ), Keep, "tap 374 1075", "wait 2", "tap 470 257", "wait 2",
+				"tap 103 515", "wait 1", "screen", "tap 167 958", "wait 2", "tap 586 169", "wait 2", "tap 586 1075", "wait 2",
+				"tap 501 703", "wait 10", "back", "wait 3", "screen" ) );
+			Assert.Contains( "\"already_got\"", sOut );
+			Assert.Contains( "Label [329,266 108x85] \"湖边\"", sOut.Substring( sOut.LastIndexOf( "scene loaded : eTitle" ) ) );
+			Assert.Contains( "Label [329,266 108x85] \"湖边\"", Play.Run( "wait 8", "screen" ) );
+		}
 	}
 }
