@@ -17,11 +17,6 @@ namespace Game.Tests
 			return new[] { "tap 67 847", "wait 2", "tap " + iTabX + " 257", "wait 1", "tap 460 622", "wait 1", "tap 185 737", "wait 15" };
 		}
 
-		static string[] Commands( params IEnumerable<string>[] pParts )
-		{
-			return pParts.SelectMany( p => p ).ToArray();
-		}
-
 		static string After( string sOut, string sMark )
 		{
 			int i = sOut.LastIndexOf( sMark );
@@ -44,8 +39,8 @@ namespace Game.Tests
 			for( int i = 0; ; i++ )
 			{
 				Play.PastTutorial();
-				Play.Run( Commands( Restart, new[] { "wait " + ( 300 + i ) }, Eleven( iTabX ) ) );
-				string sList = Play.Run( Commands( Restart, new[] { "tap 576 101", "wait 2", "screen", "drag 300 900 300 420 1", "wait 3", "screen" } ) );
+				Play.Run( Play.Seq( Restart, new[] { "wait " + ( 300 + i ) }, Eleven( iTabX ) ) );
+				string sList = Play.Run( Play.Seq( Restart, new[] { "tap 576 101", "wait 2", "screen", "drag 300 900 300 420 1", "wait 3", "screen" } ) );
 				if( pWanted.GroupBy( w => w ).All( g => MailRows( sList, g.Key ).Count >= g.Count() ) || i == 5 )
 					return sList;
 			}
@@ -74,7 +69,7 @@ namespace Game.Tests
 		public void EnchantNeedsMaterialsRollsByTheRateAndInstantEnchantSucceeds()
 		{
 			Play.PastTutorial();
-			string sOut = Play.Run( Commands( Restart, new[] {
+			string sOut = Play.Run( Play.Seq( Restart, new[] {
 				// reinforce the rod without an enhance stone
 				"tap 171 847", "wait 2", "tap 320 260", "tap 320 745", "wait 2", "screen", "tap 593 84", "wait 1", "tap 586 169", "wait 2",
 				// ten stones from the shop for 500 gold
@@ -97,7 +92,7 @@ namespace Game.Tests
 			// the next step asks for a higher player level
 			Assert.Contains( "\"text_buy_item_dialog_notenough_level\"", sReady );
 
-			string sSecond = Play.Run( Commands( Restart, new[] { "tap 171 847", "wait 2", "screen" } ) );
+			string sSecond = Play.Run( Play.Seq( Restart, new[] { "tap 171 847", "wait 2", "screen" } ) );
 			Assert.Contains( "Label [365,249 270x24] \"reinforce_status : 1reinforce_step\"", sSecond );
 			Assert.Contains( "Label [0,74 196x54] \"431\"", sSecond );
 		}
@@ -106,7 +101,7 @@ namespace Game.Tests
 		public void VendingTakesATokenThenCashAndMailsThePrizes()
 		{
 			Play.PastTutorial();
-			string sOut = Play.Run( Commands( Restart.Take( 1 ), new[] {
+			string sOut = Play.Run( Play.Seq( Restart.Take( 1 ), new[] {
 				// quest 1 finished for 6 cash gives a vending token (and a level); then out of the level-up shop
 				"tap 454 1031", "wait 1", "tap 320 1031", "wait 1", "tap 185 1031", "wait 2", "tap 320 786", "wait 3", "tap 185 1031", "wait 3",
 				"tap 320 982", "wait 2", "tap 320 786", "wait 2", "tap 586 169", "wait 2", "tap 186 792", "wait 2",
@@ -123,7 +118,7 @@ namespace Game.Tests
 			Assert.Contains( "\"eNotEnoughCash\"", sCash );
 
 			// both prizes wait in the mailbox after a new start
-			string sSecond = Play.Run( Commands( Restart, new[] { "tap 576 101", "wait 2", "screen" } ) );
+			string sSecond = Play.Run( Play.Seq( Restart, new[] { "tap 576 101", "wait 2", "screen" } ) );
 			Assert.Equal( 2, Regex.Matches( sSecond, @"Label \[178,\d+ 442x22\] ""获得" ).Count );
 		}
 
@@ -135,7 +130,7 @@ namespace Game.Tests
 
 			// two boxes into the bag (etc tab: the tutorial's material, the boxes): opening asks for the key; with the key
 			// taken from the mail (etc: material, key, boxes) the box opens into a reward
-			string sOut = Play.Run( Commands( Restart, new[] { "tap 576 101", "wait 2" }, Claims( pBoxes[0], pBoxes[1] ), new[] {
+			string sOut = Play.Run( Play.Seq( Restart, new[] { "tap 576 101", "wait 2" }, Claims( pBoxes[0], pBoxes[1] ), new[] {
 				"tap 586 169", "wait 2", "tap 266 1075", "wait 2", "tap 560 770", "wait 1", "tap 62 948", "wait 1", "tap 184 801", "wait 1", "screen",
 				"tap 185 737", "wait 1", "screen", "tap 320 737", "wait 1", "tap 586 169", "wait 2", "tap 576 101", "wait 2" }, Claims( MailRows( sList, "key_01" )[0] ), new[] {
 				"tap 586 169", "wait 2", "tap 266 1075", "wait 2", "tap 560 770", "wait 1", "tap 156 854", "wait 1", "tap 184 801", "wait 1",
@@ -151,7 +146,7 @@ namespace Game.Tests
 			string sList = Draw( 170, "luckybag_01" );
 
 			// the bag beside the tutorial's material in the etc tab opens into a reward; then neither of the next two slots holds a bag
-			string sOut = Play.Run( Commands( Restart, new[] { "tap 576 101", "wait 2" }, Claims( MailRows( sList, "luckybag_01" )[0] ), new[] {
+			string sOut = Play.Run( Play.Seq( Restart, new[] { "tap 576 101", "wait 2" }, Claims( MailRows( sList, "luckybag_01" )[0] ), new[] {
 				"tap 586 169", "wait 2", "tap 266 1075", "wait 2", "tap 560 770", "wait 1", "tap 62 948", "wait 1", "screen",
 				"tap 184 801", "wait 1", "tap 320 821", "wait 1", "screen", "tap 320 767", "wait 1",
 				"tap 62 948", "wait 1", "screen", "tap 593 316", "wait 1", "tap 156 854", "wait 1", "screen" } ) );
@@ -167,14 +162,14 @@ namespace Game.Tests
 			string sList = Draw( 470, "coupon_01" );
 
 			// the coupon from the mail (wear tab), exchanged for the female top, confirmed and worn
-			string sOut = Play.Run( Commands( Restart, new[] { "tap 576 101", "wait 2" }, Claims( MailRows( sList, "coupon_01" )[0] ), new[] {
+			string sOut = Play.Run( Play.Seq( Restart, new[] { "tap 576 101", "wait 2" }, Claims( MailRows( sList, "coupon_01" )[0] ), new[] {
 				"tap 586 169", "wait 2", "tap 266 1075", "wait 2", "tap 240 770", "wait 1", "tap 62 854", "wait 1", "tap 184 801", "wait 1",
 				"tap 320 400", "wait 1", "tap 320 953", "wait 1", "tap 320 739", "wait 1", "screen", "tap 320 927", "wait 1" } ) );
 			string sEquip = After( sOut, "scene loaded : eEquipPopup" );
 			Assert.Contains( "\"text_equip_item\"", sEquip );
 			Assert.Contains( "\"Lv.0 top_46\"", sEquip );
 
-			string sSecond = Play.Run( Commands( Restart, new[] { "tap 266 1075", "wait 2", "tap 240 770", "wait 1", "tap 62 854", "wait 1", "screen" } ) );
+			string sSecond = Play.Run( Play.Seq( Restart, new[] { "tap 266 1075", "wait 2", "tap 240 770", "wait 1", "tap 62 854", "wait 1", "screen" } ) );
 			Assert.Contains( "\"Lv.0 top_46\"", sSecond );
 			Assert.Contains( "\"text_unequip\"", sSecond );
 			Assert.DoesNotContain( "\"coupon_01\"", sSecond );
@@ -185,13 +180,13 @@ namespace Game.Tests
 		{
 			Play.PastTutorial();
 			// the attendance mail (300 gold) read, its gold taken, then removed (confirmed)
-			string sOut = Play.Run( Commands( Restart, new[] {
+			string sOut = Play.Run( Play.Seq( Restart, new[] {
 				"tap 576 101", "wait 2", "tap 268 354", "wait 1", "screen", "tap 186 915", "wait 1", "tap 455 915", "wait 1", "screen", "tap 185 737", "wait 1",
 				"tap 300 170", "wait 1", "tap 300 170", "wait 1", "screen" } ) );
 			Assert.Contains( "\"dayreward_mail_msg\"", After( sOut, "scene loaded : eMailPopup" ) );
 			Assert.Contains( "\"eRemoveMailConfirm\"", sOut );
 
-			string sSecond = Play.Run( Commands( Restart, new[] { "tap 576 101", "wait 2", "screen" } ) );
+			string sSecond = Play.Run( Play.Seq( Restart, new[] { "tap 576 101", "wait 2", "screen" } ) );
 			Assert.Contains( "Label [0,74 196x54] \"1,300\"", sSecond );
 			Assert.DoesNotContain( "\"dayreward_mail_msg\"", sSecond );
 			Assert.Contains( "\"<color=#fd7023>1</color>/1\"", sSecond );

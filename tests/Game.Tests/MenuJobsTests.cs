@@ -8,30 +8,20 @@ namespace Game.Tests
 	// Fishbook, ranking, rally, options and tutorials (issue 7, jobs 4-8).
 	public class MenuJobsTests
 	{
-		static IEnumerable<string> Rep( int iTimes, params string[] pCommands )
-		{
-			return Enumerable.Repeat( pCommands, iTimes ).SelectMany( p => p );
-		}
-
-		static string[] Seq( params object[] pParts )
-		{
-			return pParts.SelectMany( p => p is string ? new[] { (string)p } : (IEnumerable<string>)p ).ToArray();
-		}
-
 		const string Next = "tap 293 1093", Cast = "drag 320 300 320 800 1", Flick = "drag 320 800 320 200 0.1";
 
 		// A new player from the terms through the whole treasure tutorial (3 scripted catches, enchant,
 		// reward box, newbie shop, daily reward, quest 1) to the title with free bars.
-		internal static readonly string[] Tutorial = Seq( Play.ToTitle, "wait 1", "tap 320 959", "wait 8", "tap 320 568",
-			Rep( 3, "wait 1", Next ), "wait 7", Next, "wait 1", Cast, "wait 3", Rep( 2, Cast, "wait 2" ), Cast, Flick, "wait 13",
-			Next, "wait 1", Next, "wait 8", Next, "wait 3", Rep( 40, "tap 320 600", "wait 0.1" ), "wait 2",
-			Rep( 8, Next, "wait 1" ), "wait 5", Next, "wait 1", "hold 320 600 15", "wait 3", Next, "wait 4", Next, "wait 4", Next,
+		internal static readonly string[] Tutorial = Play.Seq( Play.ToTitle, "wait 1", "tap 320 959", "wait 8", "tap 320 568",
+			Play.Rep( 3, "wait 1", Next ), "wait 7", Next, "wait 1", Cast, "wait 3", Play.Rep( 2, Cast, "wait 2" ), Cast, Flick, "wait 13",
+			Next, "wait 1", Next, "wait 8", Next, "wait 3", Play.Rep( 40, "tap 320 600", "wait 0.1" ), "wait 2",
+			Play.Rep( 8, Next, "wait 1" ), "wait 5", Next, "wait 1", "hold 320 600 15", "wait 3", Next, "wait 4", Next, "wait 4", Next,
 			"wait 10", "tap 471 1074", "wait 3", "tap 320 959", "wait 2", "tap 320 568", "wait 1", Cast, Flick, "wait 4",
-			Rep( 80, "hold 320 600 0.2" ), "wait 4", "tap 471 1074", "wait 3", "tap 320 959", "wait 3",
+			Play.Rep( 80, "hold 320 600 0.2" ), "wait 4", "tap 471 1074", "wait 3", "tap 320 959", "wait 3",
 			"tap 145 691", "wait 3", "tap 320 242", "wait 2", "tap 320 745", "wait 2", "tap 437 833", "wait 7", "tap 320 982",
 			"wait 3", "tap 593 84", "wait 3", "tap 586 169", "wait 4", "tap 320 959", "wait 2", "tap 320 568", "wait 1", Cast, Flick,
-			"wait 4", Rep( 80, "hold 320 600 0.2" ), "wait 1", "drag 320 300 320 800 0.05", "wait 1", "drag 320 800 320 300 0.05",
-			"wait 1", Rep( 100, "hold 320 600 0.2" ), "wait 2", "tap 320 767", "wait 2", "tap 471 1074", "wait 3", "tap 320 1031",
+			"wait 4", Play.Rep( 80, "hold 320 600 0.2" ), "wait 1", "drag 320 300 320 800 0.05", "wait 1", "drag 320 800 320 300 0.05",
+			"wait 1", Play.Rep( 100, "hold 320 600 0.2" ), "wait 2", "tap 320 767", "wait 2", "tap 471 1074", "wait 3", "tap 320 1031",
 			"wait 3", "tap 320 767", "wait 3", "tap 160 1075", "wait 3", "tap 560 770", "wait 2", "tap 62 948", "wait 2",
 			"tap 184 801", "wait 3", "tap 185 737", "wait 4", "tap 320 821", "wait 4", "tap 320 767", "wait 3", "tap 586 169",
 			"wait 8", "screen", "tap 320 1011", "wait 2", "tap 593 184", "wait 2", "tap 185 792", "wait 3", "tap 320 767", "wait 2",
@@ -40,9 +30,9 @@ namespace Game.Tests
 		// After the tutorial: lobby, kr_01, the tip settings shown before the first cast, then a carp (hooked
 		// on PERFECT; the start program's random numbers repeat run to run); the material offer over the
 		// result is closed and the carp kept in the keepnet.
-		static readonly string[] FirstCatch = Seq( Tutorial, "tap 480 1075", "wait 3", "tap 320 881", "wait 10",
+		static readonly string[] FirstCatch = Play.Seq( Tutorial, "tap 480 1075", "wait 3", "tap 320 881", "wait 10",
 			"tap 320 568", "wait 1", "tap 318 815", "wait 1", "tap 320 568", "wait 1", Cast, Flick, "wait 8.2", "tap 320 600",
-			Rep( 8, "hold 320 600 0.3" ), Next, Rep( 19, "hold 320 600 0.3" ), "wait 5", "screen", "tap 593 368", "wait 1",
+			Play.Rep( 8, "hold 320 600 0.3" ), Next, Play.Rep( 19, "hold 320 600 0.3" ), "wait 5", "screen", "tap 593 368", "wait 1",
 			"tap 471 1074", "wait 3" );
 
 		// A later start: the title, with quest 1's popup closed; then the menu.
@@ -65,10 +55,10 @@ namespace Game.Tests
 			Play.NewPlayer();
 			// Sound, vibration and notifications off, water quality low; in the tips (help) the fighting tip,
 			// shown in the tutorial, on and off again.
-			Play.Run( Seq( Tutorial, "tap 53 1075", "wait 2", "tap 121 885", "wait 1",
+			Play.Run( Play.Seq( Tutorial, "tap 53 1075", "wait 2", "tap 121 885", "wait 1",
 				"tap 221 269", "tap 499 269", "tap 221 343", "tap 139 422", "wait 1",
 				"tap 185 949", "wait 1", "tap 320 520", "wait 1", "tap 320 520", "wait 1" ) );
-			string sOut = Play.Run( Seq( ToMenu, "tap 121 885", "wait 1", "screen", "tap 185 949", "wait 1", "screen" ) );
+			string sOut = Play.Run( Play.Seq( ToMenu, "tap 121 885", "wait 1", "screen", "tap 185 949", "wait 1", "screen" ) );
 			Assert.Contains( "Texture [235,485 170x70] UI/btn/a_04", sOut );
 			// The thumb covers the side opposite the setting: at ON (x 129/407) the option is off.
 			Assert.Contains( "Box [129,242 99x54]", sOut );
@@ -83,7 +73,7 @@ namespace Game.Tests
 			Play.NewPlayer();
 			Assert.Contains( "scene loaded : eResultPopup", Play.Run( FirstCatch ) );
 			// Ranking: the length king (best catch), then total points and count.
-			string sRanking = Play.Run( Seq( ToMenu, "tap 121 694", "wait 2", "screen", "tap 320 360", "wait 1", "screen",
+			string sRanking = Play.Run( Play.Seq( ToMenu, "tap 121 694", "wait 2", "screen", "tap 320 360", "wait 1", "screen",
 				"tap 519 360", "wait 1", "screen", "tap 183 169", "wait 1", "screen" ) );
 			Assert.Contains( "Label [199,476 420x22] \"鲤鱼 24text_rank_point\"", sRanking );
 			Assert.Contains( "Label [199,476 420x22] \"24text_rank_point\"", sRanking );
@@ -91,7 +81,7 @@ namespace Game.Tests
 			// The title's tip button: the ranking's page tip.
 			Assert.Contains( "\"tip_rank_title\"", sRanking );
 			// Fishbook: the carp fills one place in each of the 3 kr sets that list it.
-			string sBook = Play.Run( Seq( ToMenu, "tap 519 502", "wait 2", "screen" ) );
+			string sBook = Play.Run( Play.Seq( ToMenu, "tap 519 502", "wait 2", "screen" ) );
 			Assert.Contains( "<color=#e65f16ff>3</color><color=#333333ff> / 15)", sBook );
 		}
 
@@ -120,9 +110,9 @@ namespace Game.Tests
 			{
 				Environment.SetEnvironmentVariable( "TZ", Zone( iRally ) );
 				Play.Run( Tutorial );
-				string sCatch = Play.Run( Seq( "wait 8", "tap 593 76", "wait 1", "tap 480 1075", "wait 3", "tap 320 881",
+				string sCatch = Play.Run( Play.Seq( "wait 8", "tap 593 76", "wait 1", "tap 480 1075", "wait 3", "tap 320 881",
 					bCarp ? "wait 11" : "wait 10", "tap 320 568", "wait 1", Cast, Flick, bCarp ? "wait 10" : "wait 7.3333",
-					"tap 320 600", Rep( 8, "hold 320 600 0.3" ), Next, Rep( 19, "hold 320 600 0.3" ), "wait 5", "screen" ) );
+					"tap 320 600", Play.Rep( 8, "hold 320 600 0.3" ), Next, Play.Rep( 19, "hold 320 600 0.3" ), "wait 5", "screen" ) );
 				Assert.Contains( bCarp ? "\"鲤鱼\"" : "\"鲫鱼\"", sCatch );
 				// Another rally day (before 06:00, or the next morning after the new day's rewards): the title
 				// shows the result (the reward mailbox opens over it), whose result button opens the rally with
@@ -130,7 +120,7 @@ namespace Game.Tests
 				Environment.SetEnvironmentVariable( "TZ", Zone( iRally >= 3 ? iRally - 15 : iRally + 10 ) );
 				string[] pNewDay = iRally >= 3 ? new string[0] : new[] { "tap 320 767", "wait 2", "tap 320 811", "wait 2",
 					"tap 320 767", "wait 1", "tap 320 811", "wait 2" };
-				string sResult = Play.Run( Seq( "wait 8", pNewDay, "screen", "tap 586 169", "wait 2", "screen", "tap 185 969", "wait 2" ) );
+				string sResult = Play.Run( Play.Seq( "wait 8", pNewDay, "screen", "tap 586 169", "wait 2", "screen", "tap 185 969", "wait 2" ) );
 				Assert.Contains( "目标鱼种：" + ( bCarp ? "鲤鱼" : "鲫鱼" ), sResult );
 				Assert.Contains( "比赛第1名奖励", sResult );
 				Assert.Contains( "scene loaded : eRallyTodayPopup", sResult );
@@ -161,7 +151,7 @@ namespace Game.Tests
 				Assert.DoesNotContain( "eFishbookRewardPopup", s );
 				Assert.Equal( iGold + 200, FishingTests.Gold( s ) );
 			}
-			string sLater = Play.Run( Seq( ToMenu, "tap 519 502", "wait 2", "tap 400 450", "wait 2", "tap 400 440", "wait 2",
+			string sLater = Play.Run( Play.Seq( ToMenu, "tap 519 502", "wait 2", "tap 400 450", "wait 2", "tap 400 440", "wait 2",
 				"tap 132 470", "wait 2", "tap 556 520", "wait 1" ) );
 			Assert.Contains( "scene loaded : eFishbookPopup", sLater );
 			Assert.DoesNotContain( "eFishbookRewardPopup", sLater );
@@ -174,13 +164,13 @@ namespace Game.Tests
 			Play.Run( FirstCatch );
 			// A crucian carp completes group_kr_small (carp + crucian carp): its reward is taken from the
 			// kr_01 set of the fishbook (fishing bar button).
-			string sOut = Play.Run( Seq( "wait 8", "tap 593 76", "wait 1", "tap 480 1075", "wait 3", "tap 320 881", "wait 11",
-				"tap 320 568", "wait 1", Cast, Flick, "wait 8.6", "tap 320 600", Rep( 21, "hold 320 600 0.3" ), "wait 5",
+			string sOut = Play.Run( Play.Seq( "wait 8", "tap 593 76", "wait 1", "tap 480 1075", "wait 3", "tap 320 881", "wait 11",
+				"tap 320 568", "wait 1", Cast, Flick, "wait 8.6", "tap 320 600", Play.Rep( 21, "hold 320 600 0.3" ), "wait 5",
 				"tap 471 1074", "wait 3", "tap 373 1075", "wait 3", "screen", "tap 525 574", "wait 2", "screen" ) );
 			Assert.Contains( "\"gold x 100\"", sOut );
 			Assert.Contains( "Label [259,615 122x22] \"100 gold\"", sOut );
 			// Next start: the set offers the next size's reward, to view only.
-			string sBook = Play.Run( Seq( ToMenu, "tap 519 502", "wait 2", "tap 400 450", "wait 2", "tap 400 440", "wait 2", "screen" ) );
+			string sBook = Play.Run( Play.Seq( ToMenu, "tap 519 502", "wait 2", "tap 400 450", "wait 2", "tap 400 440", "wait 2", "screen" ) );
 			Assert.Contains( "<size=22> (2 / 4)</size>", sBook );
 			Assert.Contains( "\"gold x 300\"", sBook );
 			Assert.Contains( "Label [450,544 150x60] \"reward_view\"", sBook );
@@ -189,8 +179,8 @@ namespace Game.Tests
 		// Casts after the wait given, hooks when the float shows PERFECT and reels (a tip may come between).
 		static string[] Land( string sWait, string sBite, params object[] pReel )
 		{
-			return Seq( "wait " + sWait, "tap 320 600", "wait 1", "drag 320 400 320 800 0.5", "drag 320 800 320 300 0.1",
-				"wait " + sBite, "tap 320 600", Seq( pReel ), "wait 8" );
+			return Play.Seq( "wait " + sWait, "tap 320 600", "wait 1", "drag 320 400 320 800 0.5", "drag 320 800 320 300 0.1",
+				"wait " + sBite, "tap 320 600", Play.Seq( pReel ), "wait 8" );
 		}
 
 		// Quest 1 finished at once gives level 2 and bait_02 (shop, bait tab, x50), which kr_01's rare fish likes: the
@@ -201,18 +191,18 @@ namespace Game.Tests
 		{
 			Play.PastTutorial();
 			string[] Tip = { "wait 3.5", Next, "wait 1" }, Box = { "wait 1", "tap 320 767", "wait 1" }, Keep = { "tap 471 1074", "wait 3" };
-			string sOut = Play.Run( Seq( "wait 8", "tap 593 76", "wait 1", "tap 53 1075", "wait 2", "tap 320 694", "wait 2",
+			string sOut = Play.Run( Play.Seq( "wait 8", "tap 593 76", "wait 1", "tap 53 1075", "wait 2", "tap 320 694", "wait 2",
 				"tap 320 421", "wait 1", "tap 454 1031", "wait 1", "tap 320 1031", "wait 1", "tap 215 1031", "wait 1", "tap 320 786",
 				"wait 1", "tap 185 1031", "wait 2", "tap 320 982", "wait 2", "tap 320 786", "wait 1", "tap 586 169", "wait 2",
 				"tap 185 792", "wait 2", "tap 160 1075", "wait 2", "tap 480 785", "wait 1", "tap 282 911", "wait 1", "tap 282 911",
 				"wait 1", "tap 467 612", "wait 1", "tap 320 777", "wait 1", "tap 320 739", "wait 1", "tap 320 927", "wait 1",
-				"tap 480 1075", "wait 3", "tap 320 881", "wait 8", Land( "5.4", "8", Tip, Rep( 6, "hold 320 600 0.5" ) ), Box, Keep,
+				"tap 480 1075", "wait 3", "tap 320 881", "wait 8", Land( "5.4", "8", Tip, Play.Rep( 6, "hold 320 600 0.5" ) ), Box, Keep,
 				"tap 320 982", "wait 2", "tap 586 169", "wait 3", "tap 185 792", "wait 3", "wait 0.6", "tap 320 600", "wait 1",
-				"tap 317 815", Land( "1", "10", Rep( 7, "hold 320 600 0.5" ) ), Box, Keep,
-				Land( "0", "8.1", Rep( 3, "hold 320 600 0.5" ), Tip, Rep( 4, "hold 320 600 0.5" ) ), Keep,
+				"tap 317 815", Land( "1", "10", Play.Rep( 7, "hold 320 600 0.5" ) ), Box, Keep,
+				Land( "0", "8.1", Play.Rep( 3, "hold 320 600 0.5" ), Tip, Play.Rep( 4, "hold 320 600 0.5" ) ), Keep,
 				"tap 267 1075", "wait 2", "tap 480 785", "wait 1", "tap 104 911", "wait 1", "tap 104 911", "wait 1", "tap 79 612",
 				"wait 1", "tap 320 777", "wait 1", "tap 320 739", "wait 1", "tap 320 927", "wait 1", "back", "wait 3",
-				Land( "0.2", "10.1", Rep( 7, "hold 320 600 0.5" ) ), Keep, "tap 374 1075", "wait 2", "tap 470 257", "wait 2",
+				Land( "0.2", "10.1", Play.Rep( 7, "hold 320 600 0.5" ) ), Keep, "tap 374 1075", "wait 2", "tap 470 257", "wait 2",
 				"tap 103 515", "wait 1", "screen", "tap 167 958", "wait 2", "tap 586 169", "wait 2", "tap 586 1075", "wait 2",
 				"tap 501 703", "wait 10", "back", "wait 3", "screen" ) );
 			Assert.Contains( "\"already_got\"", sOut );

@@ -1,5 +1,6 @@
 // Runs the start program (host/) in its own process on typed commands, as a player would,
 // and returns what it printed. Each run starts the game from its first level.
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -36,6 +37,18 @@ namespace Game.Tests
 		{
 			if( File.Exists( PrefsFile ) )
 				File.Delete( PrefsFile );
+		}
+
+		// Commands in a row: single commands and lists of them.
+		public static string[] Seq( params object[] pParts )
+		{
+			return pParts.SelectMany( p => p is string ? new[] { (string)p } : (IEnumerable<string>)p ).ToArray();
+		}
+
+		// The same commands, iTimes over.
+		public static IEnumerable<string> Rep( int iTimes, params string[] pCommands )
+		{
+			return Enumerable.Repeat( pCommands, iTimes ).SelectMany( p => p );
 		}
 
 		public static string Run( params string[] pCommands )

@@ -29,14 +29,9 @@ namespace Game.Tests
 			"wait 8.2", "tap 320 600" }.Concat( Enumerable.Repeat( "hold 320 600 0.3", 8 ) ).Concat( new[] { "tap 293 1093" } )
 			.Concat( Enumerable.Repeat( "hold 320 600 0.3", 19 ) ).Concat( new[] { "wait 5", "tap 593 368", "wait 1", "tap 471 1074", "wait 3" } ).ToArray();
 
-		static string[] Commands( params string[][] pParts )
-		{
-			return pParts.SelectMany( p => p ).ToArray();
-		}
-
 		// Quest 1's EXP makes level 2 with the next level's EXP left (out of the level-up shop), so the first catch
 		// makes level 3 (odd): its level-up popup, then the newbie shop.
-		static readonly string[] ToLevel3 = Commands( Tutorial, Quest1, new[] { "tap 320 982", "wait 2", "tap 320 786", "wait 1",
+		static readonly string[] ToLevel3 = Play.Seq( Tutorial, Quest1, new[] { "tap 320 982", "wait 2", "tap 320 786", "wait 1",
 			"tap 586 169", "wait 2", "tap 185 792", "wait 2" }, Catch, new[] { "tap 320 982", "wait 2" } );
 
 		// Two time zones (UTC offsets) in which the game's clock is before, then past, a daily reset (04:00: CPMW_FISHING dailyresettime 400).
@@ -65,7 +60,7 @@ namespace Game.Tests
 		{
 			int[] pOffsets = ResetOffsets();
 			Play.NewPlayer();
-			string sFirst = RunIn( pOffsets[0], Commands( ToTitlePopups, TitlePopups, new[] { "screen" } ) );
+			string sFirst = RunIn( pOffsets[0], Play.Seq( ToTitlePopups, TitlePopups, new[] { "screen" } ) );
 			// VIP daily reward, then today's attendance, both into the mailbox
 			Assert.Contains( "\"token_03 x1\"", sFirst );
 			Assert.Contains( "\"daycheck_get\"", sFirst );
@@ -91,7 +86,7 @@ namespace Game.Tests
 		public void QuestIsAcceptedFinishedForCashAndRewarded()
 		{
 			Play.NewPlayer();
-			string sFirst = Play.Run( Commands( Tutorial, Quest1 ) );
+			string sFirst = Play.Run( Play.Seq( Tutorial, Quest1 ) );
 			Assert.Contains( "\"quest_01_challenge_1 0/3\"", sFirst );
 			Assert.Contains( "\"text_immediately_complete\"", sFirst );
 			// 6 cash to finish, then gold 300, EXP, 5 hooks, a token and 2 cash
@@ -112,7 +107,7 @@ namespace Game.Tests
 		{
 			Play.NewPlayer();
 			// 10 hooks bought for 5 of the 10 cash (buy, confirm, OK) leave less than quest 1's 6
-			string sOut = Play.Run( Commands( Tutorial, new[] { "tap 448 37", "wait 2", "tap 139 505", "wait 1", "tap 320 739", "wait 1",
+			string sOut = Play.Run( Play.Seq( Tutorial, new[] { "tap 448 37", "wait 2", "tap 139 505", "wait 1", "tap 320 739", "wait 1",
 				"tap 320 739", "wait 2", "tap 320 739", "wait 1", "tap 320 871", "wait 1" }, Quest1.Take( 11 ).ToArray(), new[] { "tap 215 1031", "wait 1", "screen" } ) );
 			string sRefused = sOut.Substring( sOut.LastIndexOf( "scene loaded : eQuestInfoPopup" ) );
 			Assert.Contains( "\"eNotEnoughCash\"", sRefused );
@@ -124,7 +119,7 @@ namespace Game.Tests
 		public void CatchesCountForQuestAndAchievement()
 		{
 			Play.NewPlayer();
-			string sFirst = Play.Run( Commands( Tutorial, Catch, new[] { "screen" } ) );
+			string sFirst = Play.Run( Play.Seq( Tutorial, Catch, new[] { "screen" } ) );
 			Assert.Contains( "\"fishget (1/3)\"", sFirst );
 
 			string sSecond = Play.Run( "wait 8", "tap 593 76", "wait 1", "tap 53 1075", "wait 2", "tap 320 694", "wait 2", "screen",
@@ -138,7 +133,7 @@ namespace Game.Tests
 		{
 			Play.NewPlayer();
 			// level-up popup, the quest reward; then top_46 (10 cash, refused), rod_02 (250 gold)
-			string sOut = Play.Run( Commands( Tutorial, Quest1, new[] {
+			string sOut = Play.Run( Play.Seq( Tutorial, Quest1, new[] {
 				"tap 320 982", "wait 2", "tap 320 786", "wait 1", "screen",
 				"tap 282 733", "wait 1", "tap 320 953", "wait 1", "screen", "tap 455 737", "wait 1", "tap 593 154", "wait 1",
 				"tap 104 733", "wait 1", "tap 320 953", "wait 1", "screen" } ) );
@@ -159,7 +154,7 @@ namespace Game.Tests
 		public void NewbieShopComesAtLevelThreeAndItsPackageIsPaidOnly()
 		{
 			Play.NewPlayer();
-			string sOut = Play.Run( Commands( ToLevel3, new[] { "screen", "tap 320 971", "wait 1", "tap 320 953", "wait 1", "screen" } ) );
+			string sOut = Play.Run( Play.Seq( ToLevel3, new[] { "screen", "tap 320 971", "wait 1", "tap 320 953", "wait 1", "screen" } ) );
 			Assert.Contains( "scene loaded : eLevelupNewbieShop", sOut );
 			string sShop = sOut.Substring( sOut.IndexOf( "scene loaded : eLevelupNewbieShop" ) );
 			Assert.Contains( "\"Lv.0 package_13\"", sShop );
@@ -173,7 +168,7 @@ namespace Game.Tests
 
 		// Out of the newbie shop and the fishing, the title's vending: one draw paid with quest 1's token
 		// clears the bingo's vending square (bottom right of 2x2; above it: buy bait_01 x10).
-		static readonly string[] ToVendingSquare = Commands( ToLevel3, new[] { "tap 586 169", "wait 2", "tap 185 792", "wait 3", "back", "wait 1",
+		static readonly string[] ToVendingSquare = Play.Seq( ToLevel3, new[] { "tap 586 169", "wait 2", "tap 185 792", "wait 3", "back", "wait 1",
 			"tap 501 703", "wait 10", "tap 586 169", "wait 2", "tap 67 847", "wait 2", "tap 179 622", "wait 12", "tap 586 169", "wait 1", "tap 320 792", "wait 2", "screen" } );
 
 		// From the title: the menu's quests, bingo tab.
@@ -189,7 +184,7 @@ namespace Game.Tests
 			Assert.Contains( "\"bq_vending\"", sBoard );
 			Assert.Contains( "Label [230,537 180x16] \"<color=#333333ff>( </color><color=#e65f16ff>1</color>", sBoard );
 
-			string sSecond = Play.Run( Commands( new[] { "wait 8" }, ToBingo ) );
+			string sSecond = Play.Run( Play.Seq( new[] { "wait 8" }, ToBingo ) );
 			Assert.Contains( "\"购买bait_01\"", sSecond );
 			Assert.Contains( "Label [230,537 180x16] \"<color=#333333ff>( </color><color=#e65f16ff>1</color>", sSecond );
 		}
@@ -210,7 +205,7 @@ namespace Game.Tests
 			Assert.Contains( "Label [0,74 196x54] \"1,800\"", sTaken );
 			Assert.Contains( "Box [41,928 180x172]", sTaken );
 
-			string sSecond = Play.Run( Commands( new[] { "wait 8" }, ToBingo ) );
+			string sSecond = Play.Run( Play.Seq( new[] { "wait 8" }, ToBingo ) );
 			Assert.Contains( "Label [0,74 196x54] \"1,800\"", sSecond );
 			Assert.DoesNotContain( "Button [41,800 180x172]", sSecond );
 		}
@@ -221,7 +216,7 @@ namespace Game.Tests
 			Play.NewPlayer();
 			// a purchase in the level-up shop (achv_itembuy step 1), then the menu's quests, achievements tab
 			string[] pToAchievements = { "tap 53 1075", "wait 2", "tap 320 694", "wait 2", "tap 518 267", "wait 1" };
-			string sFirst = Play.Run( Commands( Tutorial, Quest1, new[] {
+			string sFirst = Play.Run( Play.Seq( Tutorial, Quest1, new[] {
 				"tap 320 982", "wait 2", "tap 320 786", "wait 1", "tap 104 733", "wait 1", "tap 320 953", "wait 2",
 				"tap 320 792", "wait 1", "tap 586 169", "wait 2" }, pToAchievements, new[] {
 				"tap 200 600", "wait 1", "screen", "tap 320 806", "wait 1", "screen", "tap 539 614", "wait 1", "screen" } ) );
@@ -231,7 +226,7 @@ namespace Game.Tests
 			Assert.Contains( "\"achv_itembuy_1 (1/5)\"", sRewarded );
 			Assert.Contains( "Label [596,68 35x34] \"4\"", sRewarded );
 
-			string sSecond = Play.Run( Commands( new[] { "wait 8" }, pToAchievements, new[] { "screen" } ) );
+			string sSecond = Play.Run( Play.Seq( new[] { "wait 8" }, pToAchievements, new[] { "screen" } ) );
 			Assert.Contains( "\"achv_itembuy_1 (1/5)\"", sSecond );
 		}
 
@@ -239,9 +234,9 @@ namespace Game.Tests
 		public void HooksComeBackOneEveryRegenTime()
 		{
 			// in the treasure tutorial's fishing the hooks are one short of full (its wear adds one); 300 s bring it
-			string[] pToFishing = Commands( Play.ToTitle, new[] { "wait 1", "tap 320 959", "wait 10", "screen" } );
+			string[] pToFishing = Play.Seq( Play.ToTitle, new[] { "wait 1", "tap 320 959", "wait 10", "screen" } );
 			Play.NewPlayer();
-			string sFirst = Play.Run( Commands( pToFishing, new[] { "wait 300", "screen" } ) );
+			string sFirst = Play.Run( Play.Seq( pToFishing, new[] { "wait 300", "screen" } ) );
 			string sFishing = sFirst.Substring( sFirst.IndexOf( "scene loaded : eFishing" ) );
 			Assert.Contains( "Label [331,10 225x54] \"30 (4:", sFishing );
 			Assert.Contains( "Label [331,10 225x54] \"31\"", sFishing );
@@ -258,7 +253,7 @@ namespace Game.Tests
 		{
 			Play.NewPlayer();
 			// the VIP daily reward (an event token whose date is past) taken from the mail, then back to the title
-			string sFirst = Play.Run( Commands( Tutorial, new[] {
+			string sFirst = Play.Run( Play.Seq( Tutorial, new[] {
 				"tap 576 101", "wait 2", "tap 368 490", "wait 1", "tap 185 915", "wait 1",
 				"tap 593 192", "wait 1", "tap 586 169", "wait 2", "screen" } ) );
 			Assert.Contains( "scene loaded : eItemRemovedPopup", sFirst );
