@@ -46,7 +46,7 @@ public class Achievement : Quest {
 		// The count is not cleared when a step advances, so it keeps adding up; with targets of 5
 		// and 10, a count of 10 meets both.
 		iCurrCount_ += iCount;
-		StatManager.shared.setStatValue(data.sName_ + "_con", iCurrCount_, true);
+		StatManager.shared.updateValue(data.sName_ + "_con", iCurrCount_, true);
 
 		checkReward();
 		QuestManager.shared.checkClearedQuest();
@@ -80,7 +80,7 @@ public class Achievement : Quest {
 		PluginManager.shared.TDQuestEnd(data.sName_);
 		// The step advances only after the mail is sent, and the new step is saved right away.
 		iCurrStep_ += 1;
-		StatManager.shared.setStatValue(data.sName_, iCurrStep_, true);
+		StatManager.shared.updateValue(data.sName_, iCurrStep_, true);
 		checkReward();
 		QuestManager.shared.checkClearedQuest();
 	}

@@ -196,7 +196,7 @@ public class DailyAttendance
 	public void getReward()
 	{
 		// Writes the count as today's index plus one, so claiming day 2 sets it to 3.
-		StatManager.shared.setStatValue("da_reward_count", iCurDayIndex_ + 1, true);
+		StatManager.shared.updateValue("da_reward_count", iCurDayIndex_ + 1, true);
 	}
 	
 	public void updateToday()

@@ -327,71 +327,71 @@ public class ConfigManager : MonoBehaviour {
 
 	public void setShowHookingTip(bool bShow) {
 		bShowHookingTip_ = bShow;
-		StatManager.shared.setStatValue("show_hooking", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_hooking", ToInt(bShow), true);
 	}
 	public void setShowFightingTip(bool bShow) {
 		bShowFightingTip_ = bShow;
-		StatManager.shared.setStatValue("show_fighting", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_fighting", ToInt(bShow), true);
 	}
 	public void setShowTensionLowTip(bool bShow) {
 		bShowTensionLowTip_ = bShow;
-		StatManager.shared.setStatValue("show_tensionlow", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_tensionlow", ToInt(bShow), true);
 	}
 	public void setShowTensionHighTip(bool bShow) {
 		bShowTensionHighTip_ = bShow;
-		StatManager.shared.setStatValue("show_tensionhigh", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_tensionhigh", ToInt(bShow), true);
 	}
 	public void setShowRageTip(bool bShow) {
 		bShowRageTip_ = bShow;
-		StatManager.shared.setStatValue("show_rage", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_rage", ToInt(bShow), true);
 	}
 	public void setShowRage2Tip(bool bShow) {
 		bShowRage2Tip_ = bShow;
-		StatManager.shared.setStatValue("show_rage2", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_rage2", ToInt(bShow), true);
 	}
 	public void setShowRage3Tip(bool bShow) {
 		bShowRage3Tip_ = bShow;
-		StatManager.shared.setStatValue("show_rage3", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_rage3", ToInt(bShow), true);
 	}
 	public void setShowRage4Tip(bool bShow) {
 		bShowRage4Tip_ = bShow;
-		StatManager.shared.setStatValue("show_rage4", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_rage4", ToInt(bShow), true);
 	}
 	public void setShowCounterTip(bool bShow) {
 		bShowCounterTip_ = bShow;
-		StatManager.shared.setStatValue("show_counter", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_counter", ToInt(bShow), true);
 	}
 	public void setShowStunTip(bool bShow) {
 		bShowStunTip_ = bShow;
-		StatManager.shared.setStatValue("show_stun", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_stun", ToInt(bShow), true);
 	}
 	public void setShowLandingTip(bool bShow) {
 		bShowLandingTip_ = bShow;
-		StatManager.shared.setStatValue("show_landing", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_landing", ToInt(bShow), true);
 	}
 	public void setShowMailTip(bool bShow) {
 		bShowMailTip_ = bShow;
-		StatManager.shared.setStatValue("show_mail", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_mail", ToInt(bShow), true);
 	}
 	public void setShowStunPotionTip(bool bShow) {
 		bShowStunPotionTip_ = bShow;
-		StatManager.shared.setStatValue("show_stunpotion", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_stunpotion", ToInt(bShow), true);
 	}
 	public void setShowTimePotionTip(bool bShow) {
 		bShowTimePotionTip_ = bShow;
-		StatManager.shared.setStatValue("show_timepotion", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_timepotion", ToInt(bShow), true);
 	}
 	public void setShowStrPotionTip(bool bShow) {
 		bShowStrPotionTip_ = bShow;
-		StatManager.shared.setStatValue("show_strpotion", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_strpotion", ToInt(bShow), true);
 	}
 	public void setShowQuestPotionTip(bool bShow) {
 		bShowQuestPotionTip_ = bShow;
-		StatManager.shared.setStatValue("show_questpotion", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_questpotion", ToInt(bShow), true);
 	}
 	public void setShowReleasePotionTip(bool bShow) {
 		bShowReleasePotionTip_ = bShow;
-		StatManager.shared.setStatValue("show_releasepotion", ToInt(bShow), true);
+		StatManager.shared.updateValue("show_releasepotion", ToInt(bShow), true);
 	}
 
 	/// <summary>

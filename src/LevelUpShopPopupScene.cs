@@ -110,7 +110,7 @@ public class LevelUpShopPopupScene : UIScene
 
         // The stat is set to the current level on open and reset to 0 in release, so it is
         // non-zero only while this screen is up.
-        StatManager.shared.setStatValue("levelupshop", PlayerManager.shared.iLevel_.iRealValue, true);
+        StatManager.shared.updateValue("levelupshop", PlayerManager.shared.iLevel_.iRealValue, true);
         
         pShop_ = PlayerManager.shared.pLevelupShop_;
 
@@ -198,7 +198,7 @@ public class LevelUpShopPopupScene : UIScene
         // Shop data and inventory images are released before the next scene is requested.
         cleanShop();
 
-        StatManager.shared.setStatValue("levelupshop", 0, true);
+        StatManager.shared.updateValue("levelupshop", 0, true);
         
         // The scene change is requested during teardown, after this scene has let go of its
         // resources.

@@ -909,7 +909,7 @@ public class QuestManager :  MonoBehaviour
         pQuest.isReceived_ = true;
         pQuest.isCompleted_ = false;
 
-        StatManager.shared.setStatValue("queststate_quest" + pQuest.iID_.ToString("000"), 2, true);
+        StatManager.shared.updateValue("queststate_quest" + pQuest.iID_.ToString("000"), 2, true);
     }
 
     public void setQuestCompleted(Quest pQuest)
@@ -976,7 +976,7 @@ public class QuestManager :  MonoBehaviour
 
         PlayerManager.shared.setUpdatingCash(cash.iRealValue, "quest_" + pQuest.iID_ + "reward_" + cash.ToString());
 
-        StatManager.shared.setStatValue("queststate_quest" + pQuest.iID_.ToString("000"), 3, true);
+        StatManager.shared.updateValue("queststate_quest" + pQuest.iID_.ToString("000"), 3, true);
 
         // Only hard mode daily quests carry a named reward stat and the bGot_ flag checked by
         // checkClearedQuest.

@@ -20,8 +20,9 @@ public class StatManager : MonoBehaviour
 	// Defined stats: default values; prefixes of undefined stats: group.
 	Dictionary<string, string> pDefaults_ = new Dictionary<string, string>();
 	Dictionary<string, int> pPrefixGroups_ = new Dictionary<string, int>();
-	// Stats whose sendStatInfo value replaces the stored one instead of adding to it.
+	// Stats, and prefixes of stats, whose new value replaces the stored one instead of adding to it.
 	List<string> pSetStats_ = new List<string>();
+	List<string> pSetPrefixes_ = new List<string>();
 	List<int> pGroups_ = new List<int>();
 
 	// Values queued by addStatBundle, written together by updateStatBundle.
@@ -46,6 +47,7 @@ public class StatManager : MonoBehaviour
 		pDefaults_.Clear();
 		pPrefixGroups_.Clear();
 		pSetStats_.Clear();
+		pSetPrefixes_.Clear();
 		pGroups_.Clear();
 		pGroups_.Add(0);
 		pGroups_.Add(iDefaultGroup_);
@@ -77,6 +79,9 @@ public class StatManager : MonoBehaviour
 				int iGroup = XMLManager.iGetAttribute(pNode, "group", iDefaultGroup_);
 				addGroup(iGroup);
 				pPrefixGroups_.Add(XMLManager.sGetAttribute(pNode, "name", null), iGroup);
+
+				if (XMLManager.sGetAttribute(pNode, "update", "add") == "set")
+					pSetPrefixes_.Add(XMLManager.sGetAttribute(pNode, "name", null));
 			}
 		}
 	}
@@ -108,6 +113,17 @@ public class StatManager : MonoBehaviour
 			pDicStats_.Add(sName, pStat);
 		}
 		return pStat;
+	}
+
+	bool isSetStat(string sName)
+	{
+		if (pSetStats_.Contains(sName))
+			return true;
+		foreach (string sPrefix in pSetPrefixes_) {
+			if (sName.StartsWith(sPrefix))
+				return true;
+		}
+		return false;
 	}
 	#endregion
 
@@ -205,11 +221,11 @@ public class StatManager : MonoBehaviour
 		getStat(sName).setValue(0);
 	}
 
-	// Adds iValue.
+	// Sets iValue for the stats marked update="set", adds it to the others.
 	public void updateValue(string sName, int iValue, bool bSave = true)
 	{
 		Stat pStat = getStat(sName);
-		pStat.setValue(pStat.iValue_.iRealValue + iValue);
+		pStat.setValue(isSetStat(sName) ? iValue : pStat.iValue_.iRealValue + iValue);
 
 		if (bSave)
 			saveStats(pStat.iGroup_);
@@ -265,10 +281,7 @@ public class StatManager : MonoBehaviour
 
 	public void sendStatInfo(string sName, int iValue)
 	{
-		if (pSetStats_.Contains(sName))
-			setStatValue(sName, iValue, true);
-		else
-			updateValue(sName, iValue, true);
+		updateValue(sName, iValue, true);
 
 		QuestManager.shared.SendInfo(sName, iValue);
 	}

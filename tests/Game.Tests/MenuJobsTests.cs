@@ -185,7 +185,8 @@ namespace Game.Tests
 
 		// Quest 1 finished at once gives level 2 and bait_02 (shop, bait tab, x50), which kr_01's rare fish likes: the
 		// catfish, the mandarin fish (after the tip settings) and a crucian carp; then bait_01 (x1, put on) for a carp.
-		// The fishbook's emblem tab puts on kr_01's normal emblem: the title shows it, also after a new start.
+		// The fishbook's emblem tab puts on kr_02's, kr_04's, then kr_01's normal emblem again: the title shows it, with no
+		// new-emblem mark (each stays put on), also after a new start.
 		[Fact]
 		public void AFullSetsEmblemIsShownOnTheTitleAcrossStarts()
 		{
@@ -203,10 +204,13 @@ namespace Game.Tests
 				"tap 267 1075", "wait 2", "tap 480 785", "wait 1", "tap 104 911", "wait 1", "tap 104 911", "wait 1", "tap 79 612",
 				"wait 1", "tap 320 777", "wait 1", "tap 320 739", "wait 1", "tap 320 927", "wait 1", "back", "wait 3",
 				Land( "0.2", "10.1", Play.Rep( 7, "hold 320 600 0.5" ) ), Keep, "tap 374 1075", "wait 2", "tap 470 257", "wait 2",
-				"tap 103 515", "wait 1", "screen", "tap 167 958", "wait 2", "tap 586 169", "wait 2", "tap 586 1075", "wait 2",
-				"tap 501 703", "wait 10", "back", "wait 3", "screen" ) );
+				"tap 103 515", "wait 1", "tap 103 805", "wait 1", "tap 103 892", "wait 1", "tap 103 515", "wait 1", "screen",
+				"tap 167 958", "wait 2", "tap 586 169", "wait 2", "tap 586 1075", "wait 2", "tap 501 703", "wait 10", "back", "wait 3",
+				"screen" ) );
 			Assert.Contains( "\"already_got\"", sOut );
-			Assert.Contains( "Label [329,266 108x85] \"湖边\"", sOut.Substring( sOut.LastIndexOf( "scene loaded : eTitle" ) ) );
+			string sTitle = sOut.Substring( sOut.LastIndexOf( "scene loaded : eTitle" ) );
+			Assert.Contains( "Label [329,266 108x85] \"湖边\"", sTitle );
+			Assert.DoesNotContain( "\"N\"", sTitle );
 			Assert.Contains( "Label [329,266 108x85] \"湖边\"", Play.Run( "wait 8", "screen" ) );
 		}
 	}
