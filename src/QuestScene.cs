@@ -563,6 +563,7 @@ public class QuestScene : UIScene
             if (q.data.pChallenge_.Count > q.iCurrStep_)
             {
                 str = GUIManager.GetText(q.data.pChallenge_[0].data.sText_) + " (" + q.iCurrCount_ + "/" + q.data.pChallenge_[q.iCurrStep_].data.iAmount_+ ")" ;
+                LabelStroked(Ex.MoveRect(rAchItemCount_, rSlotBox, Anchor.eLR), "x" + q.data.pAchieveReward_.pItem_[q.iCurrStep_].iCount_.iRealValue, pAchItemCount_);
                 if (Button(Ex.AddRect(GUIManager.GetRectAResize(10, 10, -20, -20, Anchor.eUL), rSlotBox), string.Empty, GUIStyle.none, bIsPopupOn_))
                 {
                     // A click on the reward icon pays out only when the reward can be claimed.
@@ -576,7 +577,6 @@ public class QuestScene : UIScene
                     ArchieveGuidePopupScene.pArchieve_ = q;
                     SceneManager.shared.addPopupOnMainThread(SceneID.eArchieveGuidePopup, true);
                 }
-                LabelStroked(Ex.MoveRect(rAchItemCount_, rSlotBox, Anchor.eLR), "x" + q.data.pAchieveReward_.pItem_[q.iCurrStep_].iCount_.iRealValue, pAchItemCount_);
             }
             else
             {

@@ -208,13 +208,14 @@ public class ResultPopupScene : UIScene
 				RallyManager.shared.addCompPoint((int)pFish_.point);
 		}
 		
-		// Every FishGrade drawn in drawUI needs an entry, or the dictionary lookup there throws.
-		// Add would also throw if init ran twice on this instance.
+		// Every FishGrade has its stamp for drawUI.
+		// Add would throw if init ran twice on this instance.
 		pGradeStamp_.Add(FishGrade.eNormal, getTexture("result_fishgrade_c_normal"));
 		pGradeStamp_.Add(FishGrade.eHard, getTexture("result_fishgrade_b_hard"));
 		pGradeStamp_.Add(FishGrade.eSemiBoss, getTexture("result_fishgrade_a_semiboss"));
 		pGradeStamp_.Add(FishGrade.eBoss, getTexture("result_fishgrade_s_boss"));
 		pGradeStamp_.Add(FishGrade.eRare, getTexture("result_fishgrade_ss_rare"));
+		pGradeStamp_.Add(FishGrade.eEvent, getTexture("result_fishgrade_ev_event"));
 		
 		bAllowEscape_ = true;
 	}
@@ -256,7 +257,7 @@ public class ResultPopupScene : UIScene
 		rFish_.height = Screen.height - GUIManager.GetY(500, Anchor.eUL);
 	}
 	
-	// No ranking server: the catch goes to the player's local boards.
+	// Stand-in for the ranking server: the catch goes to the player's local boards.
 	private void sendRanking()
 	{
 		foreach (KeyValuePair<int, int> pScore in RankingManager.shared.pScores_)
@@ -380,7 +381,6 @@ public class ResultPopupScene : UIScene
 		
 		if (fTime_ > 0.6f)
 		{
-			// Throws if the fish's grade has no texture in pGradeStamp_.
 			GUI.DrawTexture(rGradeStamp_, pGradeStamp_[pFish_.data.iFishGrade_]);
 		}
 		

@@ -278,6 +278,26 @@ namespace Game.Tests
 			}
 		}
 
+		// The treasure island (the pt map, right of the lobby's map): the event fish (a wait before the cast picks
+		// it) gets its result popup with keep and release, and is kept in the keepnet.
+		[Fact]
+		public void TheTreasureIslandsEventFishIsKept()
+		{
+			using( Hand h = new Hand() )
+			{
+				string s = h.Do( "tap 593 226", "wait 1", "drag 600 500 100 500 0.5", "wait 1", "tap 343 543", "wait 1", "tap 343 543", "wait 2" );
+				Assert.Equal( "宝藏岛", Label( s, "45,316" ) );
+				h.Enter();
+				h.Do( "wait 0.4" );
+				s = h.Catch();
+				Assert.Contains( "\"金鲤鱼\"", s );
+				Assert.DoesNotContain( "Exception", s );
+				Assert.Contains( "Button [323,1032 297x84]", s );
+				string sLength = Regex.Match( s, @"""(\d+\.\d+) cm""" ).Groups[1].Value;
+				Assert.Contains( "\"" + sLength + "cm\"", h.Do( "tap 471 1074", "wait 3", "tap 65 188", "wait 2" ) );
+			}
+		}
+
 		[Fact]
 		public void AreasRefuseAPlayerWithoutTheLevelTheBoatOrTheVIPGrade()
 		{

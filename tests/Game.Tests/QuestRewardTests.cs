@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Quests, daily rewards, VIP, level up and its shops, event item expiry (issue 7, jobs 1-3 and 9).
+	// Quests, daily rewards, VIP, level up and its shops, event item expiry (issue 7, jobs 1-3 and 9; issue 11).
 	public class QuestRewardTests
 	{
 		// A new player through the treasure tutorial (MenuJobsTests) to the free title: its daily popups are taken.
@@ -210,8 +210,10 @@ namespace Game.Tests
 			Assert.DoesNotContain( "Button [41,800 180x172]", sSecond );
 		}
 
+		// Achievement steps are claimed in the menu's quests, achievements tab, their rewards by mail. The last step's is an
+		// event token whose date has passed: taken from the mail, it is taken away with its popup.
 		[Fact]
-		public void AchievementStepIsRewardedByMail()
+		public void AchievementStepsAreRewardedByMailAndAnExpiredEventItemIsTakenAway()
 		{
 			Play.NewPlayer();
 			// a purchase in the level-up shop (achv_itembuy step 1), then the menu's quests, achievements tab
@@ -219,15 +221,27 @@ namespace Game.Tests
 			string sFirst = Play.Run( Play.Seq( Tutorial, Quest1, new[] {
 				"tap 320 982", "wait 2", "tap 320 786", "wait 1", "tap 104 733", "wait 1", "tap 320 953", "wait 2",
 				"tap 320 792", "wait 1", "tap 586 169", "wait 2" }, pToAchievements, new[] {
-				"tap 200 600", "wait 1", "screen", "tap 320 806", "wait 1", "screen", "tap 539 614", "wait 1", "screen" } ) );
+				"tap 200 600", "wait 1", "screen", "tap 320 806", "wait 1", "screen", "tap 539 614", "wait 1", "screen",
+				// bait_01 x10 from the shop (10 purchases), the last step claimed, its mail taken
+				"tap 320 493", "wait 1", "tap 586 169", "wait 2", "tap 160 1075", "wait 2", "tap 58 706", "wait 1", "tap 480 785", "wait 1",
+				"tap 104 911", "wait 1", "tap 104 911", "wait 1", "tap 273 612", "wait 1", "tap 320 777", "wait 1", "tap 320 739", "wait 1",
+				"tap 586 169", "wait 2" }, pToAchievements, new[] { "tap 539 614", "wait 1", "screen", "tap 320 493", "wait 1",
+				"tap 586 169", "wait 2", "tap 576 101", "wait 2", "screen", "tap 558 348", "wait 1", "tap 320 493", "wait 1",
+				"tap 586 169", "wait 2", "screen" } ) );
 			Assert.Contains( "scene loaded : eArchieveGuidePopup", sFirst );
 			Assert.Contains( "\"achv_itembuy_1 (1/1)\"", sFirst );
 			string sRewarded = sFirst.Substring( sFirst.IndexOf( "scene loaded : eMessagePopup" ) );
 			Assert.Contains( "\"achv_itembuy_1 (1/5)\"", sRewarded );
 			Assert.Contains( "Label [596,68 35x34] \"4\"", sRewarded );
+			Assert.DoesNotContain( "Exception", sFirst );
+			Assert.Contains( "Label [178,364 442x22] \"achv_itembuy第2阶段奖励\"", sFirst );
+			string sRemoved = sFirst.Substring( sFirst.IndexOf( "scene loaded : eItemRemovedPopup" ) );
+			Assert.Contains( "\"text_item_fired\"", sRemoved );
+			Assert.Contains( "\"token_04\"", sRemoved );
 
 			string sSecond = Play.Run( Play.Seq( new[] { "wait 8" }, pToAchievements, new[] { "screen" } ) );
-			Assert.Contains( "\"achv_itembuy_1 (1/5)\"", sSecond );
+			Assert.Contains( "Label [180,624 440x20] \"achv_itembuy_1\"", sSecond );
+			Assert.DoesNotContain( "eItemRemovedPopup", sSecond );
 		}
 
 		[Fact]
@@ -249,20 +263,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EventItemIsTakenAwayOnceItsDateHasPassed()
+		public void VipDailyGiftTakenFromTheMailIsKept()
 		{
 			Play.NewPlayer();
-			// the VIP daily reward (an event token whose date is past) taken from the mail, then back to the title
+			// the VIP daily reward taken from the mail, then back to the title
 			string sFirst = Play.Run( Play.Seq( Tutorial, new[] {
 				"tap 576 101", "wait 2", "tap 368 490", "wait 1", "tap 185 915", "wait 1",
 				"tap 593 192", "wait 1", "tap 586 169", "wait 2", "screen" } ) );
-			Assert.Contains( "scene loaded : eItemRemovedPopup", sFirst );
-			string sRemoved = sFirst.Substring( sFirst.IndexOf( "scene loaded : eItemRemovedPopup" ) );
-			Assert.Contains( "\"text_item_fired\"", sRemoved );
-			Assert.Contains( "\"token_03\"", sRemoved );
+			Assert.Contains( "scene loaded : eMessagePopup", sFirst );
+			Assert.DoesNotContain( "eItemRemovedPopup", sFirst );
 
-			string sSecond = Play.Run( "wait 8", "screen" );
-			Assert.DoesNotContain( "eItemRemovedPopup", sSecond );
+			// after a restart it is in the inventory's etc tab
+			string sSecond = Play.Run( "wait 8", "tap 593 76", "wait 1", "tap 266 1075", "wait 2", "tap 560 770", "wait 1", "tap 62 948", "wait 1", "screen" );
+			Assert.Contains( "Label [243,344 200x28] \"token_03\"", sSecond );
 		}
 	}
 }
