@@ -2,7 +2,6 @@
 // Nothing is animated; states keep their values and their time runs with Time.time. The clips are not
 // here, so a state is made on first use with a length of DefaultLength seconds.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -29,17 +28,9 @@ namespace UnityEngine
 		PlayNow = 2
 	}
 
-	public enum AnimationBlendMode
-	{
-		Blend = 0,
-		Additive = 1
-	}
-
 	public class AnimationClip : Object
 	{
 		public float length = AnimationState.DefaultLength;
-		public float frameRate = 30f;
-		public WrapMode wrapMode;
 	}
 
 	public class AnimationState
@@ -54,7 +45,6 @@ namespace UnityEngine
 		public float time;
 		public int layer;
 		public WrapMode wrapMode;
-		public AnimationBlendMode blendMode;
 
 		public float length { get { return clip != null ? clip.length : DefaultLength; } }
 
@@ -71,15 +61,12 @@ namespace UnityEngine
 		}
 	}
 
-	public class Animation : Behaviour, IEnumerable
+	public class Animation : Behaviour
 	{
 		List<AnimationState> m_States = new List<AnimationState>();
 		List<AnimationState> m_Queue = new List<AnimationState>();
 		float m_LastTime = -1f;
 
-		public AnimationClip clip;
-		public bool playAutomatically = true;
-		public bool animatePhysics;
 		public WrapMode wrapMode;
 
 		public AnimationState this[string name]
@@ -154,15 +141,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying
-		{
-			get
-			{
-				Sync();
-				return AnyPlaying();
-			}
-		}
-
 		public bool IsPlaying(string name)
 		{
 			Sync();
@@ -173,8 +151,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(PlayMode mode) { return clip != null && Play(clip.name, mode); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 
 		public bool Play(string animation, PlayMode mode)
@@ -187,11 +163,9 @@ namespace UnityEngine
 		}
 
 		public void CrossFade(string animation) { CrossFade(animation, 0.3f, PlayMode.StopSameLayer); }
-		public void CrossFade(string animation, float fadeLength) { CrossFade(animation, fadeLength, PlayMode.StopSameLayer); }
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 
 		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
 
 		public void Blend(string animation, float targetWeight, float fadeLength)
 		{
@@ -203,7 +177,6 @@ namespace UnityEngine
 		}
 
 		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
 
 		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
 		{
@@ -222,69 +195,5 @@ namespace UnityEngine
 		}
 
 		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation, queue); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return PlayQueued(animation, queue, mode); }
-
-		public void Stop()
-		{
-			Sync();
-			m_Queue.Clear();
-			foreach (AnimationState s in m_States)
-			{
-				s.enabled = false;
-				s.time = 0f;
-			}
-		}
-
-		public void Stop(string name)
-		{
-			Sync();
-			foreach (AnimationState s in m_States)
-			{
-				if (s.name == name)
-				{
-					s.enabled = false;
-					s.time = 0f;
-				}
-			}
-		}
-
-		public void Rewind()
-		{
-			foreach (AnimationState s in m_States) s.time = 0f;
-		}
-
-		public void Rewind(string name) { GetState(name).time = 0f; }
-
-		public void Sample() { }
-
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			GetState(newName).clip = clip;
-		}
-
-		public void RemoveClip(string clipName)
-		{
-			m_States.RemoveAll(s => s.name == clipName);
-			m_Queue.RemoveAll(s => s.name == clipName);
-		}
-
-		public AnimationClip GetClip(string name)
-		{
-			foreach (AnimationState s in m_States)
-			{
-				if (s.name == name) return s.clip;
-			}
-			return null;
-		}
-
-		public int GetClipCount() { return m_States.Count; }
-
-		public IEnumerator GetEnumerator()
-		{
-			Sync();
-			return m_States.ToArray().GetEnumerator();
-		}
 	}
 }

@@ -27,11 +27,6 @@ namespace UnityEngine
 			get { return RuntimePlatform.Android; }
 		}
 
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
 		public static string dataPath
 		{
 			get { return UnityPlayer.DataRoot + "/Assets"; }

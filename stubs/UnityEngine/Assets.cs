@@ -16,11 +16,6 @@ namespace UnityEngine
 			get { return DecodeText(pBytes_); }
 		}
 
-		public byte[] bytes
-		{
-			get { return pBytes_; }
-		}
-
 		public override string ToString()
 		{
 			return text;
@@ -289,11 +284,6 @@ namespace UnityEngine
 
 		internal Material()
 		{
-		}
-
-		public Material(Shader shader)
-		{
-			this.shader = shader;
 		}
 
 		public Material(Material source)

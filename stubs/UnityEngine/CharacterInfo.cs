@@ -3,12 +3,6 @@ namespace UnityEngine
 {
 	public struct CharacterInfo
 	{
-		public int index;
-		public Rect uv;
-		public Rect vert;
 		public float width;
-		public int size;
-		public FontStyle style;
-		public bool flipped;
 	}
 }

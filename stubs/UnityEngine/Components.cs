@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: scene components that only keep their state (Renderer, MeshRenderer,
-// SkinnedMeshRenderer, LineRenderer, ParticleSystem, Camera, Light, AudioSource) and RenderSettings.
+// Stand-in for the Unity engine: scene components that only keep their state (Renderer, LineRenderer,
+// ParticleSystem, Camera, Light, AudioSource) and RenderSettings.
 // Nothing is drawn or played.
 using System;
 
@@ -12,23 +12,6 @@ namespace UnityEngine
 		ExponentialSquared = 3
 	}
 
-	public enum LightType
-	{
-		Spot,
-		Directional,
-		Point,
-		Area
-	}
-
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		Color = 2,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
-	}
-
 	public class Renderer : Component
 	{
 		Material[] m_Materials = new Material[0];
@@ -37,10 +20,6 @@ namespace UnityEngine
 		public bool castShadows = true;
 		public bool receiveShadows = true;
 		public bool useLightProbes;
-		public int lightmapIndex = -1;
-		public int sortingOrder;
-
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		public Material sharedMaterial
 		{
@@ -85,14 +64,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshRenderer : Renderer
-	{
-	}
-
-	public class SkinnedMeshRenderer : Renderer
-	{
-	}
-
 	public class LineRenderer : Renderer
 	{
 		Vector3[] m_Positions = new Vector3[0];
@@ -100,13 +71,6 @@ namespace UnityEngine
 		public bool useWorldSpace = true;
 		public float startWidth = 1f;
 		public float endWidth = 1f;
-		public Color startColor = Color.white;
-		public Color endColor = Color.white;
-
-		public int positionCount
-		{
-			get { return m_Positions.Length; }
-		}
 
 		public void SetVertexCount(int count)
 		{
@@ -118,18 +82,10 @@ namespace UnityEngine
 			m_Positions[index] = position;
 		}
 
-		public Vector3 GetPosition(int index) { return m_Positions[index]; }
-
 		public void SetWidth(float start, float end)
 		{
 			startWidth = start;
 			endWidth = end;
-		}
-
-		public void SetColors(Color start, Color end)
-		{
-			startColor = start;
-			endColor = end;
 		}
 	}
 
@@ -143,21 +99,9 @@ namespace UnityEngine
 		public Color startColor = Color.white;
 		public float startSize = 1f;
 		public float startSpeed = 5f;
-		public float startLifetime = 5f;
-		public float startRotation;
-		public float startDelay;
-		public float gravityModifier;
-		public float playbackSpeed = 1f;
-		public bool loop = true;
-		public bool playOnAwake = true;
-		public bool enableEmission = true;
 		public int maxParticles = 1000;
-		public float duration = 5f;
-		public float time;
 
 		public bool isPlaying { get { return m_Playing && !m_Paused; } }
-		public bool isStopped { get { return !m_Playing; } }
-		public bool isPaused { get { return m_Paused; } }
 		public int particleCount { get { return m_Count; } }
 
 		public void Play() { Play(true); }
@@ -176,13 +120,6 @@ namespace UnityEngine
 			if (withChildren) ForChildren(p => p.Stop(false));
 		}
 
-		public void Pause() { Pause(true); }
-		public void Pause(bool withChildren)
-		{
-			m_Paused = true;
-			if (withChildren) ForChildren(p => p.Pause(false));
-		}
-
 		public void Clear() { Clear(true); }
 		public void Clear(bool withChildren)
 		{
@@ -194,9 +131,6 @@ namespace UnityEngine
 		{
 			m_Count = Math.Min(maxParticles, m_Count + Math.Max(0, count));
 		}
-
-		public bool IsAlive() { return IsAlive(true); }
-		public bool IsAlive(bool withChildren) { return m_Playing || m_Count > 0; }
 
 		// Unity's withChildren calls reach the particle systems of the child objects.
 		void ForChildren(Action<ParticleSystem> action)
@@ -218,26 +152,15 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		static Camera s_Current;
-
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float depth;
-		public int cullingMask = -1;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0.02f);
 		public bool useOcclusionCulling = true;
-		public bool hdr;
 		public RenderTexture targetTexture;
 		Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
 		float m_Aspect = -1f;
 
-		public static Camera current { get { return s_Current; } }
-
-		public static void SetupCurrent(Camera cur) { s_Current = cur; }
+		public static void SetupCurrent(Camera cur) { }
 
 		// Viewport rect, normalized.
 		public Rect rect
@@ -255,9 +178,6 @@ namespace UnityEngine
 			set { m_Rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight); }
 		}
 
-		public float pixelWidth { get { return pixelRect.width; } }
-		public float pixelHeight { get { return pixelRect.height; } }
-
 		public float aspect
 		{
 			get
@@ -268,8 +188,6 @@ namespace UnityEngine
 			}
 			set { m_Aspect = value; }
 		}
-
-		public void ResetAspect() { m_Aspect = -1f; }
 
 		// Half extents of the view at distance 1 (perspective) or absolute (orthographic).
 		float HalfHeight(float z)
@@ -304,55 +222,11 @@ namespace UnityEngine
 			Rect p = pixelRect;
 			return new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, position.z);
 		}
-
-		public Vector3 ScreenToViewportPoint(Vector3 position)
-		{
-			Rect p = pixelRect;
-			return new Vector3((position.x - p.x) / p.width, (position.y - p.y) / p.height, position.z);
-		}
-
-		public Vector3 ViewportToWorldPoint(Vector3 position)
-		{
-			float hh = HalfHeight(position.z);
-			float hw = hh * aspect;
-			Vector3 c = new Vector3((position.x - 0.5f) * 2f * hw, (position.y - 0.5f) * 2f * hh, position.z);
-			Transform t = transform;
-			return t.position + t.rotation * c;
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(ScreenToViewportPoint(position));
-		}
-
-		public Ray ViewportPointToRay(Vector3 position)
-		{
-			Transform t = transform;
-			if (orthographic)
-			{
-				Vector3 o = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-				return new Ray(o, t.forward);
-			}
-			Vector3 p = ViewportToWorldPoint(new Vector3(position.x, position.y, 1f));
-			return new Ray(t.position, p - t.position);
-		}
-
-		public Ray ScreenPointToRay(Vector3 position)
-		{
-			return ViewportPointToRay(ScreenToViewportPoint(position));
-		}
-
-		public void Render() { }
 	}
 
 	public class Light : Behaviour
 	{
-		public LightType type = LightType.Point;
 		public Color color = Color.white;
-		public float intensity = 1f;
-		public float range = 10f;
-		public float spotAngle = 30f;
-		public int cullingMask = -1;
 	}
 
 	public class AudioSource : Behaviour
@@ -365,10 +239,6 @@ namespace UnityEngine
 		public bool loop;
 		public float volume = 1f;
 		public float pitch = 1f;
-		public bool mute;
-		public bool playOnAwake = true;
-		public float panLevel = 1f;
-		public int priority = 128;
 
 		// A clip that does not loop stops by itself after its length (real time).
 		public bool isPlaying
@@ -381,17 +251,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float time
-		{
-			get
-			{
-				if (!m_Playing || clip == null || clip.length <= 0f) return 0f;
-				float t = (Time.realtimeSinceStartup - m_StartTime) * Math.Abs(pitch);
-				return loop ? t % clip.length : Math.Min(t, clip.length);
-			}
-			set { m_StartTime = Time.realtimeSinceStartup - value / Math.Max(0.01f, Math.Abs(pitch)); }
-		}
-
 		public void Play()
 		{
 			m_Playing = true;
@@ -399,18 +258,11 @@ namespace UnityEngine
 			m_StartTime = Time.realtimeSinceStartup;
 		}
 
-		public void Play(ulong delay) { Play(); }
-
 		public void Stop()
 		{
 			m_Playing = false;
 			m_Paused = false;
 		}
-
-		public void Pause() { m_Paused = true; }
-
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	public class RenderSettings
@@ -422,8 +274,5 @@ namespace UnityEngine
 		public static float fogStartDistance;
 		public static float fogEndDistance = 300f;
 		public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
-		public static Material skybox;
-		public static float haloStrength = 0.5f;
-		public static float flareStrength = 1f;
 	}
 }

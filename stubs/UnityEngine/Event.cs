@@ -28,22 +28,12 @@ namespace UnityEngine
 
 		public EventType type = EventType.Repaint;
 		public Vector2 mousePosition;
-		public Vector2 delta;
-		public int button;
-		public int clickCount;
-		public char character;
-		public KeyCode keyCode;
 
 		public static Event current
 		{
 			get { return s_Current; }
 			set { s_Current = value ?? new Event(); }
 		}
-
-		public EventType rawType { get { return type; } }
-		public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseMove || type == EventType.MouseDrag; } }
-
-		public void Use() { type = EventType.Used; }
 
 		// Stand-in: set at the start of each OnGUI pass.
 		internal static void BeginPass(Vector2 mousePos)

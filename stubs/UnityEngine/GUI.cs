@@ -44,7 +44,6 @@ namespace UnityEngine
 		public static bool enabled = true;
 		public static bool changed;
 		public static int depth;
-		public static string tooltip = string.Empty;
 
 		public static Matrix4x4 matrix
 		{
@@ -158,32 +157,6 @@ namespace UnityEngine
 			s_PendingText = text;
 		}
 
-		// Full reset of the GUI state (UnityPlayer.Reset).
-		internal static void ResetState()
-		{
-			s_Lines = new List<string>();
-			s_Clips.Clear();
-			s_Matrix = Matrix4x4.identity;
-			s_Skin = null;
-			color = Color.white;
-			backgroundColor = Color.white;
-			contentColor = Color.white;
-			enabled = true;
-			changed = false;
-			depth = 0;
-			s_Touching = false;
-			s_TouchBegan = false;
-			s_TouchEnded = false;
-			s_HasBeganPos = false;
-			s_ClickUsed = false;
-			s_FocusKey = null;
-			s_FocusName = string.Empty;
-			s_NextControlName = null;
-			s_PendingText = null;
-			s_FocusClaimed = false;
-			s_TextFieldIndex = 0;
-		}
-
 		//---------------------------------------------------------------------
 		// coordinates
 		//---------------------------------------------------------------------
@@ -239,25 +212,11 @@ namespace UnityEngine
 			return position.Contains(new Vector2(p.x - c.offset.x, p.y - c.offset.y));
 		}
 
-		internal static Vector2 ScreenToLocal(Vector2 screenPoint)
-		{
-			Vector3 p = s_Matrix.inverse.MultiplyPoint3x4(new Vector3(screenPoint.x, screenPoint.y, 0f));
-			Clip c = CurrentClip;
-			return new Vector2(p.x - c.offset.x, p.y - c.offset.y);
-		}
-
 		// Point of the current group in absolute coordinates before GUI.matrix (Unity's GUIClip.Unclip).
 		internal static Vector2 Unclip(Vector2 localPoint)
 		{
 			Clip c = CurrentClip;
 			return new Vector2(localPoint.x + c.offset.x, localPoint.y + c.offset.y);
-		}
-
-		internal static Vector2 LocalToScreen(Vector2 localPoint)
-		{
-			Clip c = CurrentClip;
-			Vector3 p = s_Matrix.MultiplyPoint3x4(new Vector3(localPoint.x + c.offset.x, localPoint.y + c.offset.y, 0f));
-			return new Vector2(p.x, p.y);
 		}
 
 		//---------------------------------------------------------------------
@@ -330,17 +289,7 @@ namespace UnityEngine
 		// controls
 		//---------------------------------------------------------------------
 
-		public static void Label(Rect position, string text) { Label(position, text, skin.label); }
 		public static void Label(Rect position, string text, GUIStyle style) { RecordStyled("Label", position, text, style); }
-		public static void Label(Rect position, GUIContent content) { Label(position, content, skin.label); }
-
-		public static void Label(Rect position, GUIContent content, GUIStyle style)
-		{
-			RecordStyled("Label", position, content.text, style, content.image);
-		}
-
-		public static void Label(Rect position, Texture image) { RecordTexture(position, image); }
-		public static void Label(Rect position, Texture image, GUIStyle style) { RecordTexture(position, image); }
 
 		public static void Box(Rect position, string text) { Box(position, text, skin.box); }
 
@@ -348,22 +297,6 @@ namespace UnityEngine
 		{
 			ConsumeControlName();
 			RecordStyled("Box", position, text, style);
-		}
-
-		public static void Box(Rect position, GUIContent content) { Box(position, content, skin.box); }
-
-		public static void Box(Rect position, GUIContent content, GUIStyle style)
-		{
-			ConsumeControlName();
-			RecordStyled("Box", position, content.text, style, content.image);
-		}
-
-		public static void Box(Rect position, Texture image) { Box(position, image, skin.box); }
-
-		public static void Box(Rect position, Texture image, GUIStyle style)
-		{
-			ConsumeControlName();
-			RecordTexture(position, image);
 		}
 
 		public static bool Button(Rect position, string text) { return Button(position, text, skin.button); }
@@ -375,49 +308,6 @@ namespace UnityEngine
 			return Clicked(position);
 		}
 
-		public static bool Button(Rect position, GUIContent content) { return Button(position, content, skin.button); }
-
-		public static bool Button(Rect position, GUIContent content, GUIStyle style)
-		{
-			ConsumeControlName();
-			RecordStyled("Button", position, content.text, style, content.image);
-			return Clicked(position);
-		}
-
-		public static bool Button(Rect position, Texture image) { return Button(position, image, skin.button); }
-
-		public static bool Button(Rect position, Texture image, GUIStyle style)
-		{
-			ConsumeControlName();
-			Record("Button", position, image != null ? image.name : string.Empty);
-			return Clicked(position);
-		}
-
-		public static bool RepeatButton(Rect position, string text) { return RepeatButton(position, text, skin.button); }
-
-		public static bool RepeatButton(Rect position, string text, GUIStyle style)
-		{
-			ConsumeControlName();
-			RecordStyled("Button", position, text, style);
-			return enabled && s_Touching && s_HasBeganPos && Hit(position, s_BeganPos) && Hit(position, s_TouchPos);
-		}
-
-		public static bool Toggle(Rect position, bool value, string text) { return Toggle(position, value, text, skin.toggle); }
-
-		public static bool Toggle(Rect position, bool value, string text, GUIStyle style)
-		{
-			ConsumeControlName();
-			RecordStyled(value ? "Toggle*" : "Toggle", position, text, style);
-			if (Clicked(position))
-			{
-				changed = true;
-				return !value;
-			}
-			return value;
-		}
-
-		public static string TextField(Rect position, string text) { return TextField(position, text, -1, skin.textField); }
-		public static string TextField(Rect position, string text, int maxLength) { return TextField(position, text, maxLength, skin.textField); }
 		public static string TextField(Rect position, string text, GUIStyle style) { return TextField(position, text, -1, style); }
 
 		public static string TextField(Rect position, string text, int maxLength, GUIStyle style)
@@ -445,13 +335,7 @@ namespace UnityEngine
 			return text ?? string.Empty;
 		}
 
-		public static string TextArea(Rect position, string text) { return TextField(position, text, -1, skin.textArea); }
-		public static string TextArea(Rect position, string text, GUIStyle style) { return TextField(position, text, -1, style); }
-
 		public static void DrawTexture(Rect position, Texture image) { RecordTexture(position, image); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { RecordTexture(position, image); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { RecordTexture(position, image); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) { RecordTexture(position, image); }
 
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { RecordTexture(position, image); }
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords, bool alphaBlend) { RecordTexture(position, image); }
@@ -503,10 +387,6 @@ namespace UnityEngine
 			s_Clips.Add(c);
 		}
 
-		public static void BeginGroup(Rect position, string text) { BeginGroup(position); }
-		public static void BeginGroup(Rect position, GUIStyle style) { BeginGroup(position); }
-		public static void BeginGroup(Rect position, string text, GUIStyle style) { BeginGroup(position); }
-
 		public static void EndGroup()
 		{
 			if (s_Clips.Count > 0) s_Clips.RemoveAt(s_Clips.Count - 1);
@@ -530,7 +410,6 @@ namespace UnityEngine
 		}
 
 		public static void EndScrollView() { EndGroup(); }
-		public static void EndScrollView(bool handleScrollWheel) { EndGroup(); }
 
 		//---------------------------------------------------------------------
 		// focus
@@ -545,11 +424,5 @@ namespace UnityEngine
 		public static void SetNextControlName(string name) { s_NextControlName = name; }
 
 		public static string GetNameOfFocusedControl() { return s_FocusName; }
-
-		public static void FocusControl(string name)
-		{
-			if (string.IsNullOrEmpty(name)) SetFocus(null, string.Empty);
-			else SetFocus("name:" + name, name);
-		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: IMGUI enums (TextAnchor, TextAlignment, TextClipping, FontStyle, ImagePosition, ScaleMode, FocusType).
+// Stand-in for the Unity engine: IMGUI enums (TextAnchor, TextAlignment, TextClipping, ImagePosition).
 namespace UnityEngine
 {
 	public enum TextAnchor
@@ -27,33 +27,11 @@ namespace UnityEngine
 		Clip
 	}
 
-	public enum FontStyle
-	{
-		Normal,
-		Bold,
-		Italic,
-		BoldAndItalic
-	}
-
 	public enum ImagePosition
 	{
 		ImageLeft,
 		ImageAbove,
 		ImageOnly,
 		TextOnly
-	}
-
-	public enum ScaleMode
-	{
-		StretchToFill,
-		ScaleAndCrop,
-		ScaleToFit
-	}
-
-	public enum FocusType
-	{
-		Native,
-		Keyboard,
-		Passive
 	}
 }

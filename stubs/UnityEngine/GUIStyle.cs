@@ -15,64 +15,21 @@ namespace UnityEngine
 
 		static GUIStyle s_None;
 
-		public string name = string.Empty;
 		public GUIStyleState normal = new GUIStyleState();
-		public GUIStyleState hover = new GUIStyleState();
 		public GUIStyleState active = new GUIStyleState();
-		public GUIStyleState focused = new GUIStyleState();
-		public GUIStyleState onNormal = new GUIStyleState();
-		public GUIStyleState onHover = new GUIStyleState();
-		public GUIStyleState onActive = new GUIStyleState();
-		public GUIStyleState onFocused = new GUIStyleState();
 		public RectOffset border = new RectOffset();
-		public RectOffset margin = new RectOffset();
 		public RectOffset padding = new RectOffset();
-		public RectOffset overflow = new RectOffset();
 		public Font font;
 		public int fontSize;
-		public FontStyle fontStyle;
 		public TextAnchor alignment;
 		public bool wordWrap;
 		public bool richText = true;
 		public TextClipping clipping;
 		public ImagePosition imagePosition;
-		public Vector2 contentOffset;
 		public float fixedWidth;
 		public float fixedHeight;
-		public bool stretchWidth = true;
-		public bool stretchHeight;
 
 		public GUIStyle() { }
-
-		public GUIStyle(GUIStyle other)
-		{
-			name = other.name;
-			normal = other.normal.Copy();
-			hover = other.hover.Copy();
-			active = other.active.Copy();
-			focused = other.focused.Copy();
-			onNormal = other.onNormal.Copy();
-			onHover = other.onHover.Copy();
-			onActive = other.onActive.Copy();
-			onFocused = other.onFocused.Copy();
-			border = other.border.Copy();
-			margin = other.margin.Copy();
-			padding = other.padding.Copy();
-			overflow = other.overflow.Copy();
-			font = other.font;
-			fontSize = other.fontSize;
-			fontStyle = other.fontStyle;
-			alignment = other.alignment;
-			wordWrap = other.wordWrap;
-			richText = other.richText;
-			clipping = other.clipping;
-			imagePosition = other.imagePosition;
-			contentOffset = other.contentOffset;
-			fixedWidth = other.fixedWidth;
-			fixedHeight = other.fixedHeight;
-			stretchWidth = other.stretchWidth;
-			stretchHeight = other.stretchHeight;
-		}
 
 		public static GUIStyle none
 		{
@@ -82,10 +39,6 @@ namespace UnityEngine
 				return s_None;
 			}
 		}
-
-		public float lineHeight { get { return (float)Math.Round(EffectiveFontSize * LineHeightFactor); } }
-
-		public bool isHeightDependantOnWidth { get { return fixedHeight == 0f && wordWrap && imagePosition != ImagePosition.ImageOnly; } }
 
 		float EffectiveFontSize { get { return fontSize > 0 ? fontSize : DefaultFontSize; } }
 
@@ -191,20 +144,5 @@ namespace UnityEngine
 			List<string> lines = WrapLines(text, inner);
 			return lines.Count * EffectiveFontSize * LineHeightFactor + padding.vertical;
 		}
-
-		public void CalcMinMaxWidth(GUIContent content, out float minWidth, out float maxWidth)
-		{
-			maxWidth = CalcSize(content).x;
-			minWidth = maxWidth;
-			if (wordWrap)
-			{
-				string text = VisibleText(content != null ? content.text : null);
-				float m = 0f;
-				foreach (string word in text.Split(' ', '\n')) m = Math.Max(m, LineWidth(word));
-				minWidth = m + padding.horizontal;
-			}
-		}
-
-		public override string ToString() { return string.Format("GUIStyle '{0}'", name); }
 	}
 }

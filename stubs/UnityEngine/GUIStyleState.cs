@@ -5,13 +5,5 @@ namespace UnityEngine
 	{
 		public Texture2D background;
 		public Color textColor = Color.black;
-
-		internal GUIStyleState Copy()
-		{
-			GUIStyleState s = new GUIStyleState();
-			s.background = background;
-			s.textColor = textColor;
-			return s;
-		}
 	}
 }

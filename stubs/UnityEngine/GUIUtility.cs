@@ -1,11 +1,8 @@
-// Stand-in for the Unity engine: GUIUtility (GUI matrix helpers and point conversion).
+// Stand-in for the Unity engine: GUIUtility (GUI matrix helpers).
 namespace UnityEngine
 {
 	public class GUIUtility
 	{
-		public static int hotControl;
-		public static int keyboardControl;
-
 		// Like Unity: the pivot is a point of the current group; matrix = T(pivot)·S·T(-pivot)·matrix.
 		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint)
 		{
@@ -20,9 +17,5 @@ namespace UnityEngine
 			GUI.matrix = Matrix4x4.TRS(pivotPoint, Quaternion.Euler(0f, 0f, angle), Vector3.one)
 				* Matrix4x4.TRS(-pivotPoint, Quaternion.identity, Vector3.one) * GUI.matrix;
 		}
-
-		// GUI point of the current group to screen (GUI) coordinates, and back.
-		public static Vector2 GUIToScreenPoint(Vector2 guiPoint) { return GUI.LocalToScreen(guiPoint); }
-		public static Vector2 ScreenToGUIPoint(Vector2 screenPoint) { return GUI.ScreenToLocal(screenPoint); }
 	}
 }

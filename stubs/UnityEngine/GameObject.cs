@@ -39,11 +39,6 @@ namespace UnityEngine
 			get { return pTransform_; }
 		}
 
-		public GameObject gameObject
-		{
-			get { return this; }
-		}
-
 		public int layer { get; set; }
 
 		public string tag { get; set; } = "Untagged";

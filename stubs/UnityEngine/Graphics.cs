@@ -3,29 +3,9 @@ namespace UnityEngine
 {
 	public class Graphics
 	{
-		public static void DrawTexture(Rect screenRect, Texture texture) { GUI.RecordGraphicsTexture(screenRect, texture); }
-		public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { GUI.RecordGraphicsTexture(screenRect, texture); }
-
-		public static void DrawTexture(Rect screenRect, Texture texture, int leftBorder, int rightBorder, int topBorder, int bottomBorder)
-		{
-			GUI.RecordGraphicsTexture(screenRect, texture);
-		}
-
-		public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder)
-		{
-			GUI.RecordGraphicsTexture(screenRect, texture);
-		}
-
-		public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Color color)
-		{
-			GUI.RecordGraphicsTexture(screenRect, texture);
-		}
-
 		public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Color color, Material mat)
 		{
 			GUI.RecordGraphicsTexture(screenRect, texture);
 		}
-
-		public static void Blit(Texture source, RenderTexture dest) { }
 	}
 }

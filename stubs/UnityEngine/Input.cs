@@ -26,7 +26,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		// Screen space: origin bottom-left, y up.
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
@@ -50,7 +49,6 @@ namespace UnityEngine
 		static List<HostEvent> pEvents_ = new List<HostEvent>();
 		static List<KeyCode> pKeyQueue_ = new List<KeyCode>();
 		static List<KeyCode> pKeysDown_ = new List<KeyCode>();
-		static List<KeyCode> pKeysUp_ = new List<KeyCode>();
 		static Touch[] pTouches_ = new Touch[0];
 		static Vector3 vMousePosition_ = Vector3.zero;
 
@@ -62,11 +60,6 @@ namespace UnityEngine
 		public static Touch GetTouch(int index)
 		{
 			return pTouches_[index];
-		}
-
-		public static Touch[] touches
-		{
-			get { return (Touch[])pTouches_.Clone(); }
 		}
 
 		// Mirrors touch 0, as Unity does on Android.
@@ -96,16 +89,6 @@ namespace UnityEngine
 			return pKeysDown_.Contains(key);
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return pKeysDown_.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return pKeysUp_.Contains(key);
-		}
-
 		internal static void Queue(int iKind, Vector2 vPos)
 		{
 			HostEvent e = new HostEvent();
@@ -122,7 +105,6 @@ namespace UnityEngine
 		// Phases advance once a frame: Began, then Moved or Stationary, Ended on the frame after release, then gone.
 		internal static void Advance()
 		{
-			pKeysUp_ = pKeysDown_;
 			pKeysDown_ = new List<KeyCode>(pKeyQueue_);
 			pKeyQueue_.Clear();
 
@@ -188,16 +170,6 @@ namespace UnityEngine
 			{
 				vMousePosition_ = new Vector3(pTouches_[0].position.x, pTouches_[0].position.y, 0f);
 			}
-		}
-
-		internal static void Reset()
-		{
-			pEvents_.Clear();
-			pKeyQueue_.Clear();
-			pKeysDown_ = new List<KeyCode>();
-			pKeysUp_ = new List<KeyCode>();
-			pTouches_ = new Touch[0];
-			vMousePosition_ = Vector3.zero;
 		}
 	}
 }

@@ -16,19 +16,6 @@ namespace UnityEngine
 			s_Names[5] = "UI";
 		}
 
-		int m_Mask;
-
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-
-		public static implicit operator LayerMask(int intVal)
-		{
-			LayerMask m;
-			m.m_Mask = intVal;
-			return m;
-		}
-
 		public static int NameToLayer(string layerName)
 		{
 			if (string.IsNullOrEmpty(layerName)) return -1;
@@ -39,12 +26,6 @@ namespace UnityEngine
 			if (s_NextUser >= 32) return -1;
 			s_Names[s_NextUser] = layerName;
 			return s_NextUser++;
-		}
-
-		public static string LayerToName(int layer)
-		{
-			if (layer >= 0 && layer < 32) return s_Names[layer] ?? string.Empty;
-			return string.Empty;
 		}
 	}
 }

@@ -50,17 +50,13 @@ namespace UnityEngine
 		}
 	}
 
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public AndroidJavaObject(string className, params object[] args)
 		{
 		}
 
 		public void CallStatic(string methodName, params object[] args)
-		{
-		}
-
-		public void Dispose()
 		{
 		}
 	}

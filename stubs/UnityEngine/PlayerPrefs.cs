@@ -38,17 +38,6 @@ namespace UnityEngine
 			return pValues_.TryGetValue(key, out pValue) && pValue is int ? (int)pValue : defaultValue;
 		}
 
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object pValue;
-			return pValues_.TryGetValue(key, out pValue) && pValue is float ? (float)pValue : defaultValue;
-		}
-
 		public static string GetString(string key)
 		{
 			return GetString(key, "");
@@ -113,7 +102,7 @@ namespace UnityEngine
 			File.WriteAllText(sFile, sb.ToString(), new UTF8Encoding(false));
 		}
 
-		// Reads UnityPlayer.PrefsFile when it is set (Boot, Reset).
+		// Reads UnityPlayer.PrefsFile when it is set (Boot).
 		internal static void Load()
 		{
 			pValues_.Clear();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: RectOffset (borders, margins, paddings of GUIStyle).
+// Stand-in for the Unity engine: RectOffset (borders and paddings of GUIStyle).
 namespace UnityEngine
 {
 	public class RectOffset
@@ -20,12 +20,5 @@ namespace UnityEngine
 
 		public int horizontal { get { return left + right; } }
 		public int vertical { get { return top + bottom; } }
-
-		public Rect Add(Rect rect) { return new Rect(rect.x - left, rect.y - top, rect.width + left + right, rect.height + top + bottom); }
-		public Rect Remove(Rect rect) { return new Rect(rect.x + left, rect.y + top, rect.width - left - right, rect.height - top - bottom); }
-
-		internal RectOffset Copy() { return new RectOffset(left, right, top, bottom); }
-
-		public override string ToString() { return string.Format("RectOffset (l:{0} r:{1} t:{2} b:{3})", left, right, top, bottom); }
 	}
 }

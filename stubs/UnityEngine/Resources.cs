@@ -10,12 +10,6 @@ namespace UnityEngine
 		static readonly string[] pExtensions_ = { ".xml", ".txt", ".bytes", ".json", "" };
 		static Dictionary<string, Object> pLoaded_ = new Dictionary<string, Object>();
 
-		// With no type: the text asset when its file exists, else null.
-		public static Object Load(string path)
-		{
-			return LoadText(path);
-		}
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (systemTypeInstance == typeof(TextAsset))
@@ -75,11 +69,6 @@ namespace UnityEngine
 
 		public static void UnloadUnusedAssets()
 		{
-		}
-
-		internal static void Reset()
-		{
-			pLoaded_.Clear();
 		}
 
 		static TextAsset LoadText(string path)

@@ -46,16 +46,5 @@ namespace UnityEngine
 		{
 			dLevelTime_ = 0;
 		}
-
-		internal static void Reset()
-		{
-			dTime_ = 0;
-			dLevelTime_ = 0;
-			dRealTime_ = 0;
-			deltaTime = 0f;
-			frameCount = 0;
-			timeScale = 1f;
-			maximumDeltaTime = 1f / 3f;
-		}
 	}
 }

@@ -130,18 +130,6 @@ namespace UnityEngine
 			set { qLocalRotation_ = pParent_ == null ? value : Quaternion.Inverse(pParent_.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return qLocalRotation_.eulerAngles; }
-			set { qLocalRotation_ = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return pParent_ == null ? vLocalScale_ : Vector3.Scale(pParent_.lossyScale, vLocalScale_); }

@@ -173,35 +173,6 @@ namespace UnityEngine
 			}
 		}
 
-		// Everything gone without messages, engine state back to the start (for tests).
-		public static void Reset()
-		{
-			foreach (GameObject go in pObjects_)
-			{
-				foreach (Component c in go.pComponents_)
-				{
-					c.bDestroyed_ = true;
-				}
-				go.bDestroyed_ = true;
-			}
-			pObjects_.Clear();
-			pBehaviours_.Clear();
-			pCoroutines_.Clear();
-			pPendingDestroy_.Clear();
-			sPendingLevel_ = null;
-			QuitRequested = false;
-			bQuitDone_ = false;
-			Application.sLoadedLevelName_ = "";
-			Screen.sleepTimeout = SleepTimeout.SystemSetting;
-			Time.Reset();
-			Input.Reset();
-			Resources.Reset();
-			GUI.ResetState();
-			LastScreen = new List<string>();
-			Random.seed = 0;
-			PlayerPrefs.Load();
-		}
-
 		// Touch 0 in GUI coordinates (y down).
 		public static void TouchDown(Vector2 guiPos)
 		{
