@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The player's rally record for a day and rally. No competition server exists: the answer comes
+/// Stand-in for the competition server: the player's rally record for a day and rally comes
 /// from what the game holds, the points of the rally the player last fished in (stats
 /// competition_day, competition_type, competition_point); other days have no record.
 /// </summary>

@@ -858,8 +858,6 @@ public enum PageTipState
 	eCretaEvent,
 	
 	eHardLevel,
-
-	eNone,
 }
 
 public enum LvUpPopupShopBtnDest

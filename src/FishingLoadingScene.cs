@@ -94,7 +94,7 @@ public class FishingLoadingScene : UIScene
                 FishSize tSize = (FishSize)(int.Parse(asValues[1]));
 
                 pMyFishPic_ = getTexture("book_" + tFish.sImg_);
-                // Size text is prefixed only for sizes above eMedium; smaller sizes show the bare
+                // Size text is prefixed only for sizes above eNormal; smaller sizes show the bare
                 // fish name.
                 if (tSize > FishSize.eNormal)
                 {

@@ -127,24 +127,12 @@ public class GetRewardPopupScene : UIScene
 	// hand-over
 
 	/// <summary>
-	/// The listed items go into the bag, or by mail (opening the mailbox when bAutoPopup).
+	/// The listed items go into the bag (its one caller gives neither mail nor auto popup).
 	/// </summary>
 	public void getItem(bool bByMail, bool bAutoPopup)
 	{
 		foreach(Item pItem in pItems_)
-		{
-			if(bByMail)
-			{
-				if(bAutoPopup)
-					MailManager.shared.addMail("90002", PlayerManager.shared.memberID, sMailMsg_, pItem.data.sName_, pItem.iCount_.iRealValue);
-				else
-					MailManager.shared.addMailWithNoAutoPopup("90002", PlayerManager.shared.memberID, sMailMsg_, pItem.data.sName_, pItem.iCount_.iRealValue);
-			}
-			else
-			{
-				giveItem(pItem, "getreward");
-			}
-		}
+			giveItem(pItem, "getreward");
 		bByMail_ = bByMail;
 	}
 

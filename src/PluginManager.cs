@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>
 /// Bridge to the platform plugins. Stand-in for the native side (billing, 360 sign-in, local
 /// notifications, analytics): a payment always answers unpaid, so nothing is granted and the
-/// game's failure path runs (only a test sets bTestPaymentPaid_); sign-in reports not signed in;
+/// game's failure path runs; sign-in reports not signed in;
 /// notifications are only recorded in pNotifications_; analytics calls do nothing.
 /// </summary>
 public class PluginManager : MonoBehaviour
@@ -23,9 +23,6 @@ public class PluginManager : MonoBehaviour
 	public static bool bOnPayment_ = false;
 	public static bool bOnCTMore_ = false;
 	public static bool b360Logined_ = false;
-
-	// Only tests set this: the next payments answer paid.
-	public static bool bTestPaymentPaid_ = false;
 
 	// Scheduled local notifications: iID, iSeconds, sMessage, iBadge.
 	public static List<Hashtable> pNotifications_ = new List<Hashtable>();
@@ -80,14 +77,6 @@ public class PluginManager : MonoBehaviour
 
 	static void startPayment(string sProductID)
 	{
-		bOnPayment_ = true;
-
-		if (bTestPaymentPaid_) {
-			PlayerManager.shared.setPurchaseKind(PurchaseKind.SDKAgency);
-			PlayerManager.shared.didPurchase(sProductID, "transaction_" + sProductID, string.Empty);
-			return;
-		}
-
 		// Unpaid: the same ending as a failed purchase in PlayerManager.didPurchase.
 		bOnPayment_ = false;
 		PlayerManager.shared.bPurchaseIAP_ = false;

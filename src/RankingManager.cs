@@ -221,7 +221,8 @@ public class RankingManager : MonoBehaviour
 		return "rankscore_" + iTopnid + "_" + sCode;
 	}
 
-	// Adds a catch to a board; the length-king board keeps the best catch and its fish.
+	// Stand-in for the ranking server: adds a catch to the player's local board; the length-king
+	// board keeps the best catch and its fish.
 	public void updateRank( int iTopnid, int iMyScore, string sFishName = null )
 	{
 		string sKey = getScoreKey( iTopnid );
@@ -239,7 +240,7 @@ public class RankingManager : MonoBehaviour
 
 	#region request WWW
 	
-	// Answers at once from the player's local board.
+	// Stand-in for the ranking server: answers at once from the player's local board.
 	public void requestRanking( RankingPeriod iPeriod, RankingKind iKind )
 	{
 		int iTopnid = (int)iPeriod * 3 + (int)iKind;

@@ -17,7 +17,7 @@ public class TimeManager {
 	public static DateTime tMonthlyResetTime_;	//Monthly Reset Time
 	public static DateTime tCompBaseTime_;		//Base time for competition time
 
-	public int iRallyDate_;	//1:monday, 2:tuesday, 0:sunday
+	public int iRallyDate_;	//rally day count
 	
 	private TimeManager() {
 		shared = this;

@@ -69,8 +69,6 @@ namespace UnityEngine
 		Vector3[] m_Positions = new Vector3[0];
 
 		public bool useWorldSpace = true;
-		public float startWidth = 1f;
-		public float endWidth = 1f;
 
 		public void SetVertexCount(int count)
 		{
@@ -84,8 +82,6 @@ namespace UnityEngine
 
 		public void SetWidth(float start, float end)
 		{
-			startWidth = start;
-			endWidth = end;
 		}
 	}
 

@@ -27,7 +27,6 @@ namespace UnityEngine
 		static Event s_Current = new Event();
 
 		public EventType type = EventType.Repaint;
-		public Vector2 mousePosition;
 
 		public static Event current
 		{
@@ -36,10 +35,9 @@ namespace UnityEngine
 		}
 
 		// Stand-in: set at the start of each OnGUI pass.
-		internal static void BeginPass(Vector2 mousePos)
+		internal static void BeginPass()
 		{
 			s_Current = new Event();
-			s_Current.mousePosition = mousePos;
 		}
 	}
 }

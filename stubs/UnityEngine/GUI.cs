@@ -39,10 +39,7 @@ namespace UnityEngine
 		static bool s_FocusClaimed;
 
 		public static Color color = Color.white;
-		public static Color backgroundColor = Color.white;
-		public static Color contentColor = Color.white;
 		public static bool enabled = true;
-		public static bool changed;
 		public static int depth;
 
 		public static Matrix4x4 matrix
@@ -130,14 +127,11 @@ namespace UnityEngine
 		{
 			s_Matrix = Matrix4x4.identity;
 			color = Color.white;
-			backgroundColor = Color.white;
-			contentColor = Color.white;
 			enabled = true;
-			changed = false;
 			s_Skin = null;
 			s_NextControlName = null;
 			s_Clips.Clear();
-			Event.BeginPass(s_Touching ? s_TouchPos : Vector2.zero);
+			Event.BeginPass();
 		}
 
 		// End of a frame: the lines recorded in draw order. A touch that began outside every
@@ -329,7 +323,6 @@ namespace UnityEngine
 				text = s_PendingText;
 				s_PendingText = null;
 				if (maxLength >= 0 && text.Length > maxLength) text = text.Substring(0, maxLength);
-				changed = true;
 			}
 			RecordStyled(bFocused ? "TextField*" : "TextField", position, text, style);
 			return text ?? string.Empty;

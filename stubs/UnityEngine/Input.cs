@@ -29,8 +29,6 @@ namespace UnityEngine
 		// Screen space: origin bottom-left, y up.
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
-		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
@@ -124,8 +122,6 @@ namespace UnityEngine
 					Touch t = new Touch();
 					t.position = pEvents_[i].vPos;
 					t.deltaPosition = Vector2.zero;
-					t.deltaTime = Time.deltaTime;
-					t.tapCount = 1;
 					t.phase = TouchPhase.Began;
 					pTouches_ = new Touch[] { t };
 					i++;
@@ -154,7 +150,6 @@ namespace UnityEngine
 					i++;
 				}
 				t.deltaPosition = t.position - vOld;
-				t.deltaTime = Time.deltaTime;
 				if (bUp)
 				{
 					t.phase = TouchPhase.Ended;

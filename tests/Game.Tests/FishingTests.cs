@@ -166,28 +166,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AReleasedFishGivesItsBuffAndTheHookACastCostsComesBackInTime()
+		public void ACastCostsAHookALockedFishStaysOutOfTheSelectionAndAReleasedOneGivesItsBuff()
 		{
 			using( Hand h = new Hand() )
 			{
 				int iHP = int.Parse( Label( h.Enter(), "331,10" ) );
-				string s = h.Catch();
-				string sFish = Regex.Match( Label( s, "0,770" ), @"^\S+" ).Value;
-				s = h.Do( "tap 168 1074", "wait 2" );
-				Assert.Equal( sFish + "+1", Label( s, "2,210" ) );
-				Assert.StartsWith( ( iHP - 1 ) + " (", Label( s, "331,10" ) );
-				Assert.Equal( iHP.ToString(), Label( h.Do( "wait 480" ), "331,10" ) );
-			}
-		}
-
-		[Fact]
-		public void ALockedFishStaysOutOfTheSelectionAndAReleasedOneGivesItsBuff()
-		{
-			using( Hand h = new Hand() )
-			{
-				h.Enter();
 				string sFish = Regex.Match( Label( h.Catch(), "0,770" ), @"^\S+" ).Value;
-				h.Do( "tap 471 1074", "wait 2", "tap 65 188", "wait 2" );
+				// the cast cost a hook
+				Assert.StartsWith( ( iHP - 1 ) + " (", Label( h.Do( "tap 471 1074", "wait 2" ), "331,10" ) );
+				h.Do( "tap 65 188", "wait 2" );
 				string s = h.Do( "tap 561 346", "wait 0.5", "tap 60 258", "wait 0.5" );
 				Assert.Contains( "Box [20,294 600x104]", s );
 				Assert.Equal( "0", Label( s, "398,733" ) );

@@ -1,6 +1,9 @@
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text;
 using Xunit;
 
 namespace Game.Tests
@@ -27,13 +30,9 @@ namespace Game.Tests
 			"wait 8", "screen", "tap 320 1011", "wait 2", "tap 593 184", "wait 2", "tap 185 792", "wait 3", "tap 320 767", "wait 2",
 			"tap 320 811", "wait 2", "tap 320 767", "wait 1", "tap 320 811", "wait 2", "tap 593 76", "wait 2" );
 
-		// After the tutorial: lobby, kr_01, the tip settings shown before the first cast, then a carp (hooked
-		// on PERFECT; the start program's random numbers repeat run to run); the material offer over the
-		// result is closed and the carp kept in the keepnet.
-		static readonly string[] FirstCatch = Play.Seq( Tutorial, "tap 480 1075", "wait 3", "tap 320 881", "wait 10",
-			"tap 320 568", "wait 1", "tap 318 815", "wait 1", "tap 320 568", "wait 1", Cast, Flick, "wait 8.2", "tap 320 600",
-			Play.Rep( 8, "hold 320 600 0.3" ), Next, Play.Rep( 19, "hold 320 600 0.3" ), "wait 5", "screen", "tap 593 368", "wait 1",
-			"tap 471 1074", "wait 3" );
+		// After the tutorial: the first catch (Play.Catch); the material offer over the result is closed and the carp
+		// kept in the keepnet.
+		static readonly string[] FirstCatch = Play.Seq( Tutorial, Play.Catch, "screen", "tap 593 368", "wait 1", "tap 471 1074", "wait 3" );
 
 		// A later start: the title, with quest 1's popup closed; then the menu.
 		static readonly string[] ToMenu = { "wait 8", "tap 593 76", "wait 1", "tap 53 1075", "wait 2" };
@@ -85,26 +84,34 @@ namespace Game.Tests
 			Assert.Contains( "<color=#e65f16ff>3</color><color=#333333ff> / 15)", sBook );
 		}
 
-		// The time zone whose clock is iHours ahead of UTC (the start program reads TZ).
-		static string Zone( int iHours )
+		// A time zone whose clock is iMinutes ahead of UTC, for the start program's TZ: a TZif file with that one offset.
+		static string Zone( int iMinutes )
 		{
-			return "Etc/GMT" + ( iHours == 0 ? "" : ( iHours > 0 ? "-" : "+" ) + Math.Abs( iHours ) );
+			string sPath = Path.Combine( Path.GetTempPath(), "utc" + iMinutes + ".tzif" );
+			using( BinaryWriter w = new BinaryWriter( File.Create( sPath ) ) )
+			{
+				w.Write( Encoding.ASCII.GetBytes( "TZif" ) );
+				w.Write( new byte[16] );
+				foreach( int i in new[] { 0, 0, 0, 0, 1, 4, iMinutes * 60 } )
+					w.Write( BinaryPrimitives.ReverseEndianness( i ) );
+				w.Write( new byte[2] );
+				w.Write( Encoding.ASCII.GetBytes( "UTC\0" ) );
+			}
+			return sPath;
 		}
 
 		[Fact]
 		public void RallyFishCaughtInRallyTimeIsRewardedOnceOnALaterDay()
 		{
-			// The catch must fall inside the rally hour: near its end, wait for the next hour.
-			if( DateTime.UtcNow.Minute >= 57 )
-				System.Threading.Thread.Sleep( TimeSpan.FromMinutes( 60 - DateTime.UtcNow.Minute ) );
 			Play.NewPlayer();
-			// The rally runs 20:00-21:00: a zone where it is 20:xx now, from the tutorial on (the player's days
+			// The rally runs 20:00-21:00: a zone where it is 20:05 now, from the tutorial on (the player's days
 			// follow that clock). Rally day = days since 2013-01-01 06:00 + 1; rally_01's fish is the carp on
 			// odd days (day % 30 + 1), the crucian carp on even ones.
-			int iRally = 20 - DateTime.UtcNow.Hour;
-			if( iRally > 14 )
-				iRally -= 24;
-			int iDay = (int)( DateTime.UtcNow.AddHours( iRally ) - new DateTime( 2013, 1, 1, 6, 0, 0 ) ).TotalDays + 1;
+			DateTime pNow = DateTime.UtcNow;
+			int iRally = 20 * 60 + 5 - pNow.Hour * 60 - pNow.Minute;
+			if( iRally > 14 * 60 )
+				iRally -= 24 * 60;
+			int iDay = (int)( pNow.AddMinutes( iRally ) - new DateTime( 2013, 1, 1, 6, 0, 0 ) ).TotalDays + 1;
 			bool bCarp = ( iDay % 30 + 1 ) % 2 == 1;
 			try
 			{
@@ -114,11 +121,12 @@ namespace Game.Tests
 					bCarp ? "wait 11" : "wait 10", "tap 320 568", "wait 1", Cast, Flick, bCarp ? "wait 10" : "wait 7.3333",
 					"tap 320 600", Play.Rep( 8, "hold 320 600 0.3" ), Next, Play.Rep( 19, "hold 320 600 0.3" ), "wait 5", "screen" ) );
 				Assert.Contains( bCarp ? "\"鲤鱼\"" : "\"鲫鱼\"", sCatch );
-				// Another rally day (before 06:00, or the next morning after the new day's rewards): the title
+				// Another rally day (05:05, or the next morning at 06:05 after the new day's rewards): the title
 				// shows the result (the reward mailbox opens over it), whose result button opens the rally with
 				// today's rally popup.
-				Environment.SetEnvironmentVariable( "TZ", Zone( iRally >= 3 ? iRally - 15 : iRally + 10 ) );
-				string[] pNewDay = iRally >= 3 ? new string[0] : new[] { "tap 320 767", "wait 2", "tap 320 811", "wait 2",
+				bool bBefore = iRally >= 3 * 60;
+				Environment.SetEnvironmentVariable( "TZ", Zone( bBefore ? iRally - 15 * 60 : iRally + 10 * 60 ) );
+				string[] pNewDay = bBefore ? new string[0] : new[] { "tap 320 767", "wait 2", "tap 320 811", "wait 2",
 					"tap 320 767", "wait 1", "tap 320 811", "wait 2" };
 				string sResult = Play.Run( Play.Seq( "wait 8", pNewDay, "screen", "tap 586 169", "wait 2", "screen", "tap 185 969", "wait 2" ) );
 				Assert.Contains( "目标鱼种：" + ( bCarp ? "鲤鱼" : "鲫鱼" ), sResult );

@@ -16,6 +16,12 @@ namespace Game.Tests
 			"wait 3", "tap 100 787", "tap 320 869", "wait 5",
 			"tap 320 913", "type Angler1", "tap 320 1033", "wait 2", "tap 475 1033", "wait 5" };
 
+		// From the title: lobby, kr_01, the tip settings shown before the first cast, then a carp (hooked on PERFECT;
+		// the start program's random numbers repeat run to run), landed: the result popup, a material offer over it.
+		public static readonly string[] Catch = Seq( "tap 480 1075", "wait 3", "tap 320 881", "wait 10", "tap 320 568", "wait 1",
+			"tap 318 815", "wait 1", "tap 320 568", "wait 1", "drag 320 300 320 800 1", "drag 320 800 320 200 0.1", "wait 8.2",
+			"tap 320 600", Rep( 8, "hold 320 600 0.3" ), "tap 293 1093", Rep( 19, "hold 320 600 0.3" ), "wait 5" );
+
 		static byte[] pPastTutorial_;
 
 		// A new player who has played the treasure tutorial through and stands on the free title.

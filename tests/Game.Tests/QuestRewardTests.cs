@@ -23,11 +23,8 @@ namespace Game.Tests
 			"tap 454 1031", "wait 1", "tap 320 1031", "wait 1", "screen",
 			"tap 215 1031", "wait 1", "tap 320 786", "wait 1", "tap 185 1031", "wait 2", "screen" };
 
-		// From the title: lobby, kr_01, a carp caught (as MenuJobsTests.FirstCatch) and kept in the keepnet.
-		static readonly string[] Catch = new[] { "tap 480 1075", "wait 3", "tap 320 881", "wait 10",
-			"tap 320 568", "wait 1", "tap 318 815", "wait 1", "tap 320 568", "wait 1", "drag 320 300 320 800 1", "drag 320 800 320 200 0.1",
-			"wait 8.2", "tap 320 600" }.Concat( Enumerable.Repeat( "hold 320 600 0.3", 8 ) ).Concat( new[] { "tap 293 1093" } )
-			.Concat( Enumerable.Repeat( "hold 320 600 0.3", 19 ) ).Concat( new[] { "wait 5", "tap 593 368", "wait 1", "tap 471 1074", "wait 3" } ).ToArray();
+		// From the title: a carp caught (Play.Catch) and kept in the keepnet.
+		static readonly string[] Catch = Play.Seq( Play.Catch, "tap 593 368", "wait 1", "tap 471 1074", "wait 3" );
 
 		// Quest 1's EXP makes level 2 with the next level's EXP left (out of the level-up shop), so the first catch
 		// makes level 3 (odd): its level-up popup, then the newbie shop.
@@ -207,7 +204,7 @@ namespace Game.Tests
 
 			string sSecond = Play.Run( Play.Seq( new[] { "wait 8" }, ToBingo ) );
 			Assert.Contains( "Label [0,74 196x54] \"1,800\"", sSecond );
-			Assert.DoesNotContain( "Button [41,800 180x172]", sSecond );
+			Assert.DoesNotContain( "Button [41,928 180x172]", sSecond );
 		}
 
 		// Achievement steps are claimed in the menu's quests, achievements tab, their rewards by mail. The last step's is an

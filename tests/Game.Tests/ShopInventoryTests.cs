@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -8,18 +6,11 @@ namespace Game.Tests
 	// Shop, cash shop and inventory (issue 6, jobs 1-3).
 	public class ShopInventoryTests
 	{
-		// A new player through the treasure tutorial to the free title: played once, its saved state kept.
-		static readonly Lazy<byte[]> pPlayer_ = new Lazy<byte[]>( () => {
-			Play.NewPlayer();
-			Play.Run( MenuJobsTests.Tutorial );
-			return File.ReadAllBytes( Play.PrefsFile );
-		} );
-
-		// That player (1,000 gold, 10 cash, rod/reel/line_01 worn) on the title, quest 1's offer closed.
+		// A player past the tutorial (Play.PastTutorial: 1,000 gold, 10 cash, rod/reel/line_01 worn) on the title,
+		// quest 1's offer closed.
 		static string RunNewPlayer( params string[] pCommands )
 		{
-			byte[] pSaved = pPlayer_.Value;
-			File.WriteAllBytes( Play.PrefsFile, pSaved );
+			Play.PastTutorial();
 			return RunAgain( pCommands );
 		}
 
@@ -121,16 +112,13 @@ namespace Game.Tests
 		[Fact]
 		public void AfterACatchAMaterialIsOfferedAndWornGearIsRepairedForGold()
 		{
-			// lobby, kr_01, tips, one cast (each costs a point of durability) and the catch (as FishingTests)
-			string sOut = RunNewPlayer( new[] { "tap 480 1075", "wait 3", "tap 320 881", "wait 10", "tap 320 568", "wait 1", "tap 318 815", "wait 1",
-				"tap 320 568", "wait 1", "drag 320 300 320 800 1", "drag 320 800 320 200 0.1", "wait 8.2", "tap 320 600" }
-				.Concat( Enumerable.Repeat( "hold 320 600 0.3", 8 ) ).Concat( new[] { "tap 293 1093" } )
-				.Concat( Enumerable.Repeat( "hold 320 600 0.3", 19 ) ).Concat( new[] { "wait 5", "screen",
+			// lobby, kr_01, tips, one cast (each costs a point of durability) and the catch (Play.Catch)
+			string sOut = RunNewPlayer( Play.Seq( Play.Catch, "screen",
 				// the material offer: buy, confirm (it comes by mail); the fish to the keepnet; back from the mail
 				"tap 320 739", "wait 1", "tap 320 739", "wait 1", "tap 472 1075", "wait 3", "screen", "tap 586 169", "wait 3",
 				// the fishing screen's inventory: repair the rod, then the rest at once
 				"tap 160 1074", "wait 3", "tap 62 854", "wait 1", "tap 320 801", "wait 1", "screen", "tap 320 709", "wait 1",
-				"tap 58 691", "wait 1", "tap 320 928", "wait 1", "screen" } ).ToArray() );
+				"tap 58 691", "wait 1", "tap 320 928", "wait 1", "screen" ) );
 			Assert.Contains( "\"ematerial_01\"", After( sOut, "scene loaded : eShopBuyPopup" ) );
 			Assert.Contains( "\"ematerial_01 X 1\"", After( sOut, "scene loaded : eMail" ) );
 			Assert.Contains( "\"durability : 99/100\"", After( sOut, "scene loaded : eInventoryRepairPopup" ) );
