@@ -22,6 +22,10 @@ namespace Game.Tests
 			"tap 318 815", "wait 1", "tap 320 568", "wait 1", "drag 320 300 320 800 1", "drag 320 800 320 200 0.1", "wait 8.2",
 			"tap 320 600", Rep( 8, "hold 320 600 0.3" ), "tap 293 1093", Rep( 19, "hold 320 600 0.3" ), "wait 5" );
 
+		// In the open shop: bait_01 x10 (50 gold) from the bait tab: its buy popup, the bundle of 10, buy, confirm.
+		public static readonly string[] BuyBait = { "tap 58 706", "wait 1", "tap 480 785", "wait 1", "tap 104 911", "wait 1",
+			"tap 104 911", "wait 1", "tap 273 612", "wait 1", "tap 320 777", "wait 1", "tap 320 739" };
+
 		static byte[] pPastTutorial_;
 
 		// A new player who has played the treasure tutorial through and stands on the free title.

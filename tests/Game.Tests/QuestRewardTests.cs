@@ -193,9 +193,8 @@ namespace Game.Tests
 			Play.Run( ToVendingSquare );
 			// bait_01 x10 from the shop's bait tab (50 gold) completes the line; the board opens over the shop:
 			// its one-line reward (500 gold) taken, OK, then tapped again
-			string sOut = Play.Run( "wait 8", "tap 160 1075", "wait 2", "tap 58 706", "wait 1", "tap 480 785", "wait 1",
-				"tap 104 911", "wait 1", "tap 104 911", "wait 1", "tap 273 612", "wait 1", "tap 320 777", "wait 1", "tap 320 739", "wait 2", "screen",
-				"tap 131 1014", "wait 1", "tap 320 767", "wait 1", "tap 131 1014", "wait 1", "screen" );
+			string sOut = Play.Run( Play.Seq( "wait 8", "tap 160 1075", "wait 2", Play.BuyBait, "wait 2", "screen",
+				"tap 131 1014", "wait 1", "tap 320 767", "wait 1", "tap 131 1014", "wait 1", "screen" ) );
 			Assert.Contains( "Button [41,928 180x172]", sOut );
 			Assert.Contains( "Label [0,74 196x54] \"1,300\"", sOut );
 			string sTaken = sOut.Substring( sOut.LastIndexOf( "scene loaded : eGetRewardPopup" ) );
@@ -220,8 +219,7 @@ namespace Game.Tests
 				"tap 320 792", "wait 1", "tap 586 169", "wait 2" }, pToAchievements, new[] {
 				"tap 200 600", "wait 1", "screen", "tap 320 806", "wait 1", "screen", "tap 539 614", "wait 1", "screen",
 				// bait_01 x10 from the shop (10 purchases), the last step claimed, its mail taken
-				"tap 320 493", "wait 1", "tap 586 169", "wait 2", "tap 160 1075", "wait 2", "tap 58 706", "wait 1", "tap 480 785", "wait 1",
-				"tap 104 911", "wait 1", "tap 104 911", "wait 1", "tap 273 612", "wait 1", "tap 320 777", "wait 1", "tap 320 739", "wait 1",
+				"tap 320 493", "wait 1", "tap 586 169", "wait 2", "tap 160 1075", "wait 2" }, Play.BuyBait, new[] { "wait 1",
 				"tap 586 169", "wait 2" }, pToAchievements, new[] { "tap 539 614", "wait 1", "screen", "tap 320 493", "wait 1",
 				"tap 586 169", "wait 2", "tap 576 101", "wait 2", "screen", "tap 558 348", "wait 1", "tap 320 493", "wait 1",
 				"tap 586 169", "wait 2", "screen" } ) );

@@ -30,14 +30,14 @@ namespace Game.Tests
 		[Fact]
 		public void ShopSellsGearWearAndBaitForGoldAndTheyAreWorn()
 		{
-			string sOut = RunNewPlayer(
+			string sOut = RunNewPlayer( Play.Seq(
 				"tap 160 1075", "wait 2",
 				// line_02 (300): previewed, then its buy popup (a set part: tall), buy, confirm, equip
 				"tap 373 785", "wait 1", "tap 282 911", "wait 1", "tap 282 911", "wait 1", "tap 320 953", "wait 1", "tap 320 739", "wait 1", "tap 320 927", "wait 1",
 				// top_02 (200)
 				"tap 142 706", "wait 1", "tap 104 911", "wait 1", "tap 104 911", "wait 1", "tap 320 739", "wait 1", "tap 320 739", "wait 1", "tap 320 927", "wait 1",
 				// bait_01 x10 (50)
-				"tap 58 706", "wait 1", "tap 480 785", "wait 1", "tap 104 911", "wait 1", "tap 104 911", "wait 1", "tap 273 612", "wait 1", "tap 320 777", "wait 1", "tap 320 739", "wait 1" );
+				Play.BuyBait, "wait 1" ) );
 			Assert.Contains( "scene loaded : eShopBuyConfirmPopup", sOut );
 			Assert.Contains( "scene loaded : eEquipPopup", sOut );
 
