@@ -872,14 +872,14 @@ public class EnchantPopupScene : UIScene
 		Gear pGear = pGear_;
 		StatManager.shared.sendStatInfo("enchant", 1);
 
-		// Success check: a roll in 0..99 against the rate in percent plus the VIP bonus. Because
-		// the test is <=, a 30% rate with no bonus passes on 0..30, which is 31 of 100 rolls; a
-		// total of 99 or more always passes.
+		// Success check: a roll in 0..99 against the rate in percent plus the VIP bonus. A 30% rate
+		// with no bonus passes on 0..29, which is 30 of 100 rolls; a total of 100 or more always
+		// passes.
 		int iProb = Mathf.CeilToInt(pGear.pEnchant_.getDetailData().fRateSuc_.fRealValue * 100);
 		int iRand = Random.Range(0,100);
 		int iProb2 = (int)(iProb + PlayerManager.shared.pVIP_.data.fEnchantBonus_.fRealValue * 100);
 
-		if(iRand <= iProb2)
+		if(iRand < iProb2)
 		{
 			iResult_ = EnchantResult.eSuc;
 		}

@@ -82,8 +82,7 @@ public class FailedPopupScene : UIScene
 		bMaterialShopPopupAdded_ = false;
 
 		sText_ = GUIManager.GetText("text_failed_fishing") + "\n";
-		// The fish name is coloured by grade; a grade outside these five opens no colour tag, yet
-		// the closing tag below is still appended.
+		// The fish name is coloured by grade.
 		if (pFish_.data.iFishGrade_ == FishGrade.eNormal)
 			{ sText_ += "<color=#000000ff>"; }
 		else if (pFish_.data.iFishGrade_ == FishGrade.eHard)
@@ -94,6 +93,8 @@ public class FailedPopupScene : UIScene
 			{ sText_ += "<color=#b933ffff>"; }
 		else if (pFish_.data.iFishGrade_ == FishGrade.eRare)
 			{ sText_ += "<color=#ff8a00ff>"; }
+		else if (pFish_.data.iFishGrade_ == FishGrade.eEvent)
+			{ sText_ += GUIManager.cEventFish; }
 		sText_ += GUIManager.GetText(pFish_.data.sName_);
 		sText_ += "</color>";
 

@@ -1311,10 +1311,10 @@ public class Fish : Content
 			if( fSTRChangeTimer_ < 0 )
 			{
 				iSTRChangeCurrCount_++;
+				fSTRChangeTimer_ = FishManager.fSTRChangeTime_;
 
 				// During the STR penalty, STR is re-rolled each time the timer expires, up to
-				// iSTRChangeCount_ - 1 re-rolls. The timer is not reset here, so these follow on
-				// consecutive calls.
+				// iSTRChangeCount_ - 1 re-rolls, one interval apart.
 				if( iSTRChangeCurrCount_ < FishManager.iSTRChangeCount_ )
 				{
 					setSTR();

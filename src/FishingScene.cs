@@ -3319,8 +3319,7 @@ public class FishingScene : UIScene {
 	#endregion
 	
 	/// <summary>
-	/// Colour tags depend on fish grade. Any other grade adds no opening tag but still adds
-	/// "&lt;/color&gt;".
+	/// Colour tags depend on fish grade.
 	/// </summary>
 	public void setRetryFishName(Fish pFish) {
 		sRetryFish_ = GUIManager.GetText(pFish.iFishSize_.ToString()) + " ";
@@ -3335,6 +3334,8 @@ public class FishingScene : UIScene {
 			sRetryFish_ += "<color=#b933ffff>";
 		} else if (pFish.data.iFishGrade_ == FishGrade.eRare) {
 			sRetryFish_ += "<color=#ff8a00ff>";
+		} else if (pFish.data.iFishGrade_ == FishGrade.eEvent) {
+			sRetryFish_ += GUIManager.cEventFish;
 		}
 		
 		sRetryFish_ += GUIManager.GetText(pFish.data.sName_);

@@ -82,7 +82,7 @@ namespace Game.Tests
 			Assert.Contains( "\"estone_01\\n10 / 1\"", sReady );
 			Match pRoll = Regex.Match( sReady, @"\n(\d+) : (\d+)\s+enchant result : (\w+)" );
 			Assert.Equal( "70", pRoll.Groups[2].Value );
-			bool bSuccess = int.Parse( pRoll.Groups[1].Value ) <= 70;
+			bool bSuccess = int.Parse( pRoll.Groups[1].Value ) < 70;
 			Assert.Equal( bSuccess.ToString(), pRoll.Groups[3].Value );
 			Assert.Contains( bSuccess ? "\"reinforce_success\"" : "\"reinforce_failed\"", sReady );
 			// 500 for the stones, 69 for the enchant; the instant enchant costs 2 cash and never fails
