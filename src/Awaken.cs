@@ -97,8 +97,8 @@ public class Awaken {
 	public bool hasEnoughMaterials()
 	{
 		foreach(Item pItem in data.pMaterials_) {
-			// Checks only that each material is owned, not its amount.
-			if(PlayerManager.shared.getItemCountByName (pItem.data.sName_) <= 0) {
+			// Each material must cover the step's full amount.
+			if(PlayerManager.shared.getItemCountByName (pItem.data.sName_) < pItem.iCount_.iRealValue) {
 				return false;
 			}
 		}

@@ -256,7 +256,7 @@ public class FishbookManager : MonoBehaviour {
 				bHaveReward_ = true;
 			}
 			foreach(FishbookSet pSet in pCategory.pFishbookSet.Values) {
-				if(pSet.bCanGetMemberReward_ || pSet.bCanGetMemberReward_) {
+				if(pSet.bCanGetSetReward_ || pSet.bCanGetMemberReward_) {
 					bHaveReward_ = true;
 					break;
 				}

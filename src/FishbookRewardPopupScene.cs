@@ -47,6 +47,7 @@ public class FishbookRewardPopupScene : UIScene
 		if (pFishData_ != null && pFishData_.pBookRewards_[iSize_].canGetReward ()) {
 			pFishData_.pBookRewards_[iSize_].getItem ("fishbookreward_" + pFishData_.sName_);
 			pFishData_.pBookRewards_[iSize_].loadImages ();
+			FishbookManager.shared.refreshData ();
 		}
 	}
 	public void setGroup (FishbookGroup pFG)

@@ -97,18 +97,22 @@ public class FishbookSet
     /// </summary>
     public void load()
     {
+        bCanGetMemberReward_ = false;
         foreach (FishbookMember pFish in pFishs_)
         {
             pFish.loadStats();
+            bCanGetMemberReward_ |= pFish.canGetAnyReward();
         }
 
         sName_ = GUIManager.GetText(sOriginalName_);
 
         updateFishGetInfo();
 
+        bCanGetSetReward_ = false;
         foreach (FishbookGroup pGroup in pGroups_.Values)
         {
             pGroup.load();
+            bCanGetSetReward_ |= pGroup.bCanGetSetReward_;
         }
     }
 

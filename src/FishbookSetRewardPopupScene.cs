@@ -73,6 +73,8 @@ public class FishbookSetRewardPopupScene : UIScene
 		if ( pGroupReward.canGetReward() )
 		{
 			pFG.getReward( iSize );
+			// The book's reward marks are refreshed once the reward is taken.
+			FishbookManager.shared.refreshData();
 		}
 
 		// The slot rect is built here rather than in setRects, so it is computed from the body

@@ -96,8 +96,9 @@ public class FishingExitPopupScene : UIScene
 
 	void drawUI()
 	{
-		// Escape closes the menu even though the popup is drawn with escape disabled.
-		if ( drawPopup( false, bIsPopupOn_ || Input.GetKeyDown( KeyCode.Escape ) ) )
+		// Escape closes the menu the same way the close control does, once the menu has opened
+		// (not on the press that opened it) and no popup is over it.
+		if ( drawPopup( false, bIsPopupOn_ ) || ( !bIsPopupOn_ && bDidCompleteInit_ && Input.GetKeyDown( KeyCode.Escape ) ) )
 		{
 			SFXManager.shared.play( SFXKey.eMenuOK );
 			hide();

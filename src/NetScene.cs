@@ -955,6 +955,7 @@ public class NetScene : UIScene
                 // the number selected, so it stays at or below the goal.
                 iDeliveryCurrCount_.updateValue(pDelivery_.Count);
                 StatManager.shared.setStatValue("fishdelivery", iDeliveryCurrCount_.iRealValue, true);
+                QuestManager.shared.SendInfo("fishdelivery", pDelivery_.Count);
 
                 //coin
                 PlayerManager.shared.updateGold(pDeliveryHash.iRealValue, "delivery", true);

@@ -192,6 +192,9 @@ namespace Game.Tests
 			using( Hand h = new Hand() )
 			{
 				h.Enter();
+				// Back opens the exit menu, and Back again closes it.
+				Assert.Contains( "\"text_exit_menu\"", h.Do( "back", "wait 1" ) );
+				Assert.DoesNotContain( "\"text_exit_menu\"", h.Do( "back", "wait 1" ) );
 				h.Do( "tap 589 321", "wait 1", "tap 320 777", "wait 1" );
 				Assert.Equal( "x1", Label( h.Do( "tap 320 739", "wait 2" ), "548,280" ) );
 				// The home key while the float is out: the pause popup, then on with fishing.

@@ -93,10 +93,20 @@ namespace Game.Tests
 			Assert.Contains( "Label [252,74 200x54] \"6\"", sRewarded );
 			Assert.Contains( "\"31+4\"", sRewarded );
 
-			string sSecond = Play.Run( "wait 8", "screen" );
-			Assert.DoesNotContain( "eQuestInfoPopup", sSecond );
-			Assert.Contains( "\"Lv.2 Angler1\"", sSecond );
-			Assert.Contains( "\"1,300\"", sSecond );
+			// Next start: no quest popup; then quest 2 accepted from the menu's quests (its talk, then accept).
+			string sSecond = Play.Run( "wait 8", "screen", "tap 53 1075", "wait 2", "tap 320 694", "wait 2", "tap 320 421",
+				"wait 1", "tap 320 1031", "wait 1", "tap 320 1031", "wait 1", "tap 551 70", "wait 1", "tap 586 169", "wait 2" );
+			string sStart = sSecond.Substring( 0, sSecond.IndexOf( "scene loaded : eMenu" ) );
+			Assert.DoesNotContain( "eQuestInfoPopup", sStart );
+			Assert.Contains( "\"Lv.2 Angler1\"", sStart );
+			Assert.Contains( "\"1,300\"", sStart );
+
+			// A carp from kr_01 kept (its level-up and the newbie shop closed) and delivered from the keepnet: quest 2's
+			// delivery challenge is done.
+			string sDelivered = Play.Run( Play.Seq( "wait 8", Catch, "tap 320 982", "wait 2", "tap 586 169", "wait 2", "tap 185 792",
+				"wait 3", "tap 65 188", "wait 2", "tap 60 346", "wait 0.5", "tap 165 958", "wait 1", "tap 320 782", "wait 3", "back",
+				"wait 2", "screen" ) );
+			Assert.Contains( "\"fishdelivery (1/1)\"", sDelivered );
 		}
 
 		[Fact]
