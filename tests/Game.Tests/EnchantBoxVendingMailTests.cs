@@ -24,7 +24,7 @@ namespace Game.Tests
 		}
 
 		// Mailbox rows (0 = top) that carry the item, from a list screen and the one scrolled down 4 rows after it.
-		static List<int> MailRows( string sList, string sItem )
+		internal static List<int> MailRows( string sList, string sItem )
 		{
 			return Regex.Matches( sList, @"Label \[178,(\d+) 442x22\] ""获得" + sItem + "！" )
 				.Select( m => ( int.Parse( m.Groups[1].Value ) - 364 ) / 120 + ( m.Index > sList.LastIndexOf( "\"mailbox\"" ) ? 4 : 0 ) )
@@ -32,14 +32,15 @@ namespace Game.Tests
 		}
 
 		// Eleven draws at the machine tab past the tutorial; after a new start the mailbox list (rows 0-9). The prizes are
-		// random: a draw that lacks the wanted ones is made again, waiting a little longer first. The first wait dates
-		// the prizes after the tutorial's mails (the saved player's clock ran ~5 minutes ahead), so they head the list.
-		static string Draw( int iTabX, params string[] pWanted )
+		// random (they follow from the first wait): a draw that lacks the wanted ones is made again, waiting a little longer
+		// first. The first wait dates the prizes after the tutorial's mails (the saved player's clock ran ~5 minutes ahead),
+		// so they head the list.
+		internal static string Draw( int iFirstWait, int iTabX, params string[] pWanted )
 		{
 			for( int i = 0; ; i++ )
 			{
 				Play.PastTutorial();
-				Play.Run( Play.Seq( Restart, new[] { "wait " + ( 300 + i ) }, Eleven( iTabX ) ) );
+				Play.Run( Play.Seq( Restart, new[] { "wait " + ( iFirstWait + i ) }, Eleven( iTabX ) ) );
 				string sList = Play.Run( Play.Seq( Restart, new[] { "tap 576 101", "wait 2", "screen", "drag 300 900 300 420 1", "wait 3", "screen" } ) );
 				if( pWanted.GroupBy( w => w ).All( g => MailRows( sList, g.Key ).Count >= g.Count() ) || i == 5 )
 					return sList;
@@ -47,7 +48,7 @@ namespace Game.Tests
 		}
 
 		// Takes the items of mailbox rows (rows 5-9 after scrolling down 4 rows), closing each message.
-		static IEnumerable<string> Claims( params int[] pRows )
+		internal static IEnumerable<string> Claims( params int[] pRows )
 		{
 			bool bScrolled = false;
 			foreach( int i in pRows.OrderBy( i => i ) )
@@ -125,7 +126,7 @@ namespace Game.Tests
 		[Fact]
 		public void TreasureBoxOpensWithItsKeyOnly()
 		{
-			string sList = Draw( 170, "treasurebox_01", "treasurebox_01", "key_01" );
+			string sList = Draw( 300, 170, "treasurebox_01", "treasurebox_01", "key_01" );
 			List<int> pBoxes = MailRows( sList, "treasurebox_01" );
 
 			// two boxes into the bag (etc tab: the tutorial's material, the boxes): opening asks for the key; with the key
@@ -143,7 +144,7 @@ namespace Game.Tests
 		[Fact]
 		public void LuckyBagOpensIntoARewardAndIsUsedUp()
 		{
-			string sList = Draw( 170, "luckybag_01" );
+			string sList = Draw( 300, 170, "luckybag_01" );
 
 			// the bag beside the tutorial's material in the etc tab opens into a reward; then neither of the next two slots holds a bag
 			string sOut = Play.Run( Play.Seq( Restart, new[] { "tap 576 101", "wait 2" }, Claims( MailRows( sList, "luckybag_01" )[0] ), new[] {
@@ -159,7 +160,7 @@ namespace Game.Tests
 		[Fact]
 		public void CouponFromTheWearMachineIsExchangedForWear()
 		{
-			string sList = Draw( 470, "coupon_01" );
+			string sList = Draw( 300, 470, "coupon_01" );
 
 			// the coupon from the mail (wear tab), exchanged for the female top, confirmed and worn
 			string sOut = Play.Run( Play.Seq( Restart, new[] { "tap 576 101", "wait 2" }, Claims( MailRows( sList, "coupon_01" )[0] ), new[] {

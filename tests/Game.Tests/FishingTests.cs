@@ -17,10 +17,12 @@ namespace Game.Tests
 			readonly Process pProcess_;
 			int iMark_;
 
-			// A player past the treasure tutorial, from the title to the lobby with the area popup open.
-			public Hand()
+			// A player past the treasure tutorial (or, with false, the saved player as it is), from the title to the
+			// lobby with the area popup open.
+			public Hand( bool bPastTutorial = true )
 			{
-				Play.PastTutorial();
+				if( bPastTutorial )
+					Play.PastTutorial();
 				ProcessStartInfo pInfo = new ProcessStartInfo( "dotnet", "\"" + typeof( Host.Program ).Assembly.Location + "\"" );
 				pInfo.RedirectStandardInput = pInfo.RedirectStandardOutput = pInfo.RedirectStandardError = true;
 				pInfo.WorkingDirectory = Path.GetDirectoryName( typeof( Host.Program ).Assembly.Location );
@@ -122,7 +124,7 @@ namespace Game.Tests
 		}
 
 		// The text of the last label at the rect's top-left corner.
-		static string Label( string s, string sAt )
+		internal static string Label( string s, string sAt )
 		{
 			return Regex.Matches( s, @"Label \[" + sAt + @" [^\]]*\] ""(.*)""" ).Last().Groups[1].Value;
 		}
