@@ -26,6 +26,10 @@ namespace Game.Tests
 			{ "[29,528 584x97] \"levelup_title\"", new[] { "tap 320 982", "wait 2" } },
 			{ "[29,528 584x97] \"新钓场溪谷开放！\"", new[] { "tap 320 982", "wait 2" } } };
 
+		// In the fishing: the keepnet's fish (all selected) delivered for gold, back to the fishing.
+		static readonly string[] Deliver = { "tap 65 188", "wait 2", "tap 60 258", "wait 0.5", "tap 165 958", "wait 1", "tap 320 782", "wait 3",
+			"back", "wait 2" };
+
 		// Catches until the fishing screen is as wanted, each fish kept (the keepnet holds 10) or released, and what comes
 		// after it closed.
 		static void CatchTo( FishingTests.Hand h, bool bRelease, Func<string, bool> pDone )
@@ -54,14 +58,13 @@ namespace Game.Tests
 				// quest 1's three catches and reward make Lv.2, the next catch Lv.3; two fish delivered (quest 2); bait_03 (shop,
 				// bait tab, x10) brings kr_01's rare and boss fish: Lv.5, quest 2 (500 gold) and quest 3 (5 estones, 5 cash)
 				CatchTo( h, false, s => s.Contains( "\"Lv.3 Angler1\"" ) );
-				h.Do( "tap 65 188", "wait 2", "tap 60 258", "wait 0.5", "tap 165 958", "wait 1", "tap 320 782", "wait 3", "back", "wait 2",
-					"tap 267 1075", "wait 2", "tap 480 785", "wait 1", "tap 460 911", "wait 1", "tap 460 911", "wait 1", "tap 273 612", "wait 1",
-					"tap 320 777", "wait 1", "tap 320 739", "wait 1", "tap 320 927", "wait 1", "back", "wait 3" );
+				h.Do( Play.Seq( Deliver, "tap 267 1075", "wait 2", "tap 480 785", "wait 1", "tap 460 911", "wait 1", "tap 460 911", "wait 1",
+					"tap 273 612", "wait 1", "tap 320 777", "wait 1", "tap 320 739", "wait 1", "tap 320 927", "wait 1", "back", "wait 3" ) );
 				CatchTo( h, true, s => s.Contains( "\"Lv.5 Angler1\"" ) && !s.Contains( "fishdelivery" ) );
 				// two fish delivered for gold, out to the title; from the shop's etc tab twenty estones (1,000 gold), then
 				// blueprint_01 (300, last)
-				h.Do( "tap 65 188", "wait 2", "tap 60 258", "wait 0.5", "tap 165 958", "wait 1", "tap 320 782", "wait 3", "back", "wait 2",
-					"tap 586 1075", "wait 1", "tap 501 703", "wait 10", "back", "wait 3", "tap 275 847", "wait 2", "tap 586 785", "wait 1" );
+				h.Do( Play.Seq( Deliver, "tap 586 1075", "wait 1", "tap 501 703", "wait 10", "back", "wait 3", "tap 275 847", "wait 2",
+					"tap 586 785", "wait 1" ) );
 				h.Do( Play.Seq( Play.Rep( 2, "tap 460 911", "wait 1", "tap 460 911", "wait 1", "tap 273 612", "wait 1", "tap 320 777", "wait 1",
 					"tap 320 739", "wait 1" ), Play.Rep( 3, "drag 500 911 100 911 0.5", "wait 1" ), "tap 560 911", "wait 1", "tap 560 911", "wait 1",
 					"tap 320 739", "wait 1", "tap 320 739", "wait 1", "tap 586 169", "wait 2" ) );
