@@ -168,6 +168,7 @@ public class LoadingManager : MonoBehaviour
 			QuestManager.shared.initBossQuests();
 			FishbookManager.shared.updateFishbookSet();
 			FishbookManager.shared.initEmblem();
+			FishbookManager.shared.refreshData();
 			TimeManager.shared.startTimeCheck();
 			// A daily reset passed since the player was last saved is done now.
 			TimeManager.shared.checkResetTimeNow(PlayerManager.shared.tLastHPUpdate_);

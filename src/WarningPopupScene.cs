@@ -158,6 +158,8 @@ public class WarningPopupScene : UIScene
 		case WarningState.eOpenTreasureBox:
 		case WarningState.eRemoveMailConfirm:
 		case WarningState.eVendingConfirm:
+		case WarningState.eLockedFishWarning:
+		case WarningState.eDifferentFishWarning:
 			return true;
 		}
 		return false;
@@ -199,6 +201,15 @@ public class WarningPopupScene : UIScene
 			break;
 		case WarningState.eVendingConfirm:
 			VendingScene.shared.startVending();
+			break;
+		case WarningState.eLockedFishWarning:
+			NetScene.shared.releaseLocked();
+			break;
+		case WarningState.eDifferentFishWarning:
+			if(SceneManager.shared.hasAnyPopupID(SceneID.eResultPopup))
+				ResultPopupScene.shared.releaseFish();
+			else
+				NetScene.shared.releaseSelected();
 			break;
 		case WarningState.eRedoRequest:
 			RequestManager.shared.redo();

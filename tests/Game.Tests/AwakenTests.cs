@@ -12,10 +12,11 @@ namespace Game.Tests
 
 		// What closes each popup that comes in the fishing after a catch, by a text of it (the one drawn last is on top):
 		// the fish kept, quest rewards taken (quest 3 from the quest list), a fish's reward box, level-ups, level-up and
-		// newbie shops closed. A fish of another kind than the one released before is not released (the warning), but kept.
+		// newbie shops closed. A fish of another kind than the one released before is not released (no to the question), but
+		// kept.
 		static readonly Dictionary<string, string[]> Closers = new Dictionary<string, string[]> {
 			{ Keep, new[] { "tap 471 1074", "wait 2" } },
-			{ "\"eDifferentFishWarning\"", new[] { "tap 320 737", "wait 2", "tap 471 1074", "wait 2" } },
+			{ "\"eDifferentFishWarning\"", new[] { "tap 455 737", "wait 2", "tap 471 1074", "wait 2" } },
 			{ "[21,139 532x62] \"quest\"", new[] { "tap 586 169", "wait 2" } },
 			{ "\"quest_03_challenge_1 (3/3)\"", new[] { "tap 320 421", "wait 1", "tap 320 1031", "wait 1" } },
 			{ "[21,139 532x62] \"fishbook\"", new[] { "tap 586 169", "wait 2" } },
@@ -70,14 +71,18 @@ namespace Game.Tests
 					"tap 320 739", "wait 1", "tap 320 739", "wait 1", "tap 586 169", "wait 2" ) );
 
 				// rod_01 reinforced to step 5 (title's reinforce shortcut, the first gear): at once while the cash covers it, else
-				// by a roll, rolled again after a failure
+				// by a roll, rolled again after a failure; the first reinforce finishes quest 4, whose reward is taken
 				string s = h.Do( "tap 171 847", "wait 2", "tap 320 260", "tap 320 745", "wait 2" );
+				int iQuest4 = 0;
 				for( int i = 0; i < 15 && !s.Contains( "scene loaded : eAwakenPopup" ); i++ )
 				{
 					bool bCash = int.Parse( FishingTests.Label( s, "252,74" ) ) >= int.Parse( FishingTests.Label( s, "116,967" ) );
 					s = h.Do( bCash ? "tap 437 991" : "tap 437 833", "wait 6" );
+					if( s.Contains( "\"quest_04_challenge_1 1/1\"" ) && s.Contains( "\"text_button_reward\"" ) && iQuest4++ == 0 )
+						h.Do( "tap 185 1031", "wait 2", "tap 320 786", "wait 2" );
 					s = h.Do( s.Contains( "\"reinforce_failed\"" ) ? "tap 184 1042" : "tap 320 982", "wait 2" );
 				}
+				Assert.Equal( 1, iQuest4 );
 				// step 5 opens the awaken popup: one amaterial_01 of the two is not enough, and its button does nothing
 				Assert.Contains( "scene loaded : eAwakenPopup", s );
 				Assert.Contains( "\"amaterial_01\\n1 / 2\"", s );
@@ -86,15 +91,19 @@ namespace Game.Tests
 				Assert.DoesNotContain( "awaken_success", s );
 				Assert.Contains( "\"amaterial_01\\n1 / 2\"", s );
 
-				// the second amaterial_01 from the mail; the rod's item info (inventory) awakens it
+				// the second amaterial_01 from the mail; the rod at step 5 stays in the reinforce list, whose button awakens it
 				h.Do( Play.Seq( "tap 593 84", "wait 1", "tap 586 169", "wait 2", "tap 576 101", "wait 2",
 					EnchantBoxVendingMailTests.Claims( EnchantBoxVendingMailTests.MailRows( sList, "amaterial_01" )[1] ), "tap 586 169", "wait 2" ) );
-				s = h.Do( "tap 266 1075", "wait 2", "tap 62 854", "wait 1", "tap 412 465", "wait 2" );
+				s = h.Do( "tap 171 847", "wait 2", "tap 320 260", "tap 320 745", "wait 2" );
 				Assert.Contains( "\"amaterial_01\\n2 / 2\"", s );
 				Assert.Contains( "\"ready_to_awaken\"", s );
 				s = h.Do( "tap 320 1023", "wait 6" );
 				Assert.Contains( "\"awaken_success\"", s );
 				Assert.Contains( "\"rod_01 0awaken_step text_arrow1awaken_step\"", s );
+				// its confirm opens the reinforce popup for step 6
+				s = h.Do( "tap 320 982", "wait 2" );
+				Assert.Contains( "\"5reinforce_step text_arrow \"", s );
+				Assert.DoesNotContain( "Exception", s );
 			}
 		}
 	}

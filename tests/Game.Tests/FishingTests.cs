@@ -290,6 +290,30 @@ namespace Game.Tests
 			}
 		}
 
+		// After the event fish is released (the treasure island), a fish of another kind asks first: no leaves its result
+		// popup, yes releases it, and its release buff replaces the other's.
+		[Fact]
+		public void AFishOfAnotherKindThanTheReleasedOneIsReleasedOnYes()
+		{
+			using( Hand h = new Hand() )
+			{
+				h.Do( "tap 593 226", "wait 1", "drag 600 500 100 500 0.5", "wait 1", "tap 343 543", "wait 1", "tap 343 543", "wait 2" );
+				h.Enter();
+				h.Do( "wait 0.4" );
+				Assert.Contains( "\"金鲤鱼\"", h.Catch() );
+				Assert.Contains( "\"金鲤鱼+1\"", h.Do( "tap 168 1074", "wait 2" ) );
+				string sFish = Label( h.Catch(), "0,770" );
+				Assert.NotEqual( "金鲤鱼", sFish );
+				Assert.Contains( "\"eDifferentFishWarning\"", h.Do( "tap 168 1074", "wait 2" ) );
+				string s = h.Do( "tap 455 737", "wait 2" );
+				Assert.DoesNotContain( "\"eDifferentFishWarning\"", s );
+				Assert.Contains( "\"text_button_tokeepnet\"", s );
+				s = h.Do( "tap 168 1074", "wait 2", "tap 185 737", "wait 2" );
+				Assert.Contains( "Label [2,210 126x16] \"" + sFish + "+1\"", s );
+				Assert.DoesNotContain( "cm\"", h.Do( "tap 65 188", "wait 2" ) );
+			}
+		}
+
 		[Fact]
 		public void AreasRefuseAPlayerWithoutTheLevelTheBoatOrTheVIPGrade()
 		{

@@ -171,15 +171,18 @@ namespace Game.Tests
 			Play.NewPlayer();
 			Play.Run( FirstCatch );
 			// A crucian carp completes group_kr_small (carp + crucian carp): the fishing bar's fishbook button shows the
-			// reward mark; the reward is taken from the kr_01 set of the fishbook (that button), and back in fishing it has none.
-			string sOut = Play.Run( Play.Seq( "wait 8", "tap 593 76", "wait 1", "tap 480 1075", "wait 3", "tap 320 881", "wait 11",
+			// reward mark, and after a new start the menu's, before the fishbook is opened; the reward is taken from the kr_01
+			// set of the fishbook (that button), and the menu then has none.
+			string sCatch = Play.Run( Play.Seq( "wait 8", "tap 593 76", "wait 1", "tap 480 1075", "wait 3", "tap 320 881", "wait 11",
 				"tap 320 568", "wait 1", Cast, Flick, "wait 8.6", "tap 320 600", Play.Rep( 21, "hold 320 600 0.3" ), "wait 5",
-				"tap 471 1074", "wait 3", "screen", "tap 373 1075", "wait 3", "screen", "tap 525 574", "wait 2", "screen",
-				"tap 320 786", "wait 1", "back", "wait 2", "screen" ) );
-			Assert.Contains( "Texture [380,1029 35x34] img_alert_pop_gift", sOut.Substring( 0, sOut.IndexOf( "scene loaded : eFishbook" ) ) );
+				"tap 471 1074", "wait 3", "screen" ) );
+			Assert.Contains( "Texture [380,1029 35x34] img_alert_pop_gift", sCatch );
+			string sOut = Play.Run( Play.Seq( ToMenu, "screen", "tap 519 502", "wait 2", "tap 400 450", "wait 2", "tap 400 440", "wait 2",
+				"screen", "tap 525 574", "wait 2", "screen", "tap 320 786", "wait 1", "back", "wait 2", "tap 53 1075", "wait 2", "screen" ) );
+			Assert.Contains( "Texture [558,433 35x34] img_alert_pop_gift", sOut.Substring( 0, sOut.IndexOf( "scene loaded : eFishbook" ) ) );
 			Assert.Contains( "\"gold x 100\"", sOut );
 			Assert.Contains( "Label [259,615 122x22] \"100 gold\"", sOut );
-			Assert.DoesNotContain( "img_alert_pop_gift", sOut.Substring( sOut.LastIndexOf( "scene loaded : eFishing" ) ) );
+			Assert.DoesNotContain( "img_alert_pop_gift", sOut.Substring( sOut.LastIndexOf( "scene loaded : eMenu" ) ) );
 			// Next start: the set offers the next size's reward, to view only.
 			string sBook = Play.Run( Play.Seq( ToMenu, "tap 519 502", "wait 2", "tap 400 450", "wait 2", "tap 400 440", "wait 2", "screen" ) );
 			Assert.Contains( "<size=22> (2 / 4)</size>", sBook );
