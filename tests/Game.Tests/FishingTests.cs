@@ -270,14 +270,18 @@ namespace Game.Tests
 			}
 		}
 
-		// The treasure island (the pt map, right of the lobby's map): the event fish (a wait before the cast picks
-		// it) gets its result popup with keep and release, and is kept in the keepnet.
+		// From the lobby's area popup to the treasure island's (the pt map, right of the lobby's map).
+		static readonly string[] TreasureIsland = { "tap 593 226", "wait 1", "drag 600 500 100 500 0.5", "wait 1", "tap 343 543", "wait 1",
+			"tap 343 543", "wait 2" };
+
+		// The treasure island: the event fish (a wait before the cast picks it) gets its result popup with keep and release,
+		// and is kept in the keepnet.
 		[Fact]
 		public void TheTreasureIslandsEventFishIsKept()
 		{
 			using( Hand h = new Hand() )
 			{
-				string s = h.Do( "tap 593 226", "wait 1", "drag 600 500 100 500 0.5", "wait 1", "tap 343 543", "wait 1", "tap 343 543", "wait 2" );
+				string s = h.Do( TreasureIsland );
 				Assert.Equal( "宝藏岛", Label( s, "45,316" ) );
 				h.Enter();
 				h.Do( "wait 0.4" );
@@ -297,7 +301,7 @@ namespace Game.Tests
 		{
 			using( Hand h = new Hand() )
 			{
-				h.Do( "tap 593 226", "wait 1", "drag 600 500 100 500 0.5", "wait 1", "tap 343 543", "wait 1", "tap 343 543", "wait 2" );
+				h.Do( TreasureIsland );
 				h.Enter();
 				h.Do( "wait 0.4" );
 				Assert.Contains( "\"金鲤鱼\"", h.Catch() );
