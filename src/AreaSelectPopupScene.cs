@@ -182,7 +182,7 @@ public class AreaSelectPopupScene : UIScene
 		
 		if(bHaveShip_ == false)
 		{
-			string		sShip	= pSelectedArea_.sNeedBoatName_;
+			string		sShip	= pSelectedArea_.canEnterHardLevel(PlayerManager.shared.iLevel_.iRealValue) ? pSelectedArea_.getHardLevelAreaData().sNeedBoatName_ : pSelectedArea_.sNeedBoatName_;
 			
 			// If the required boat name is not a known ship, nothing happens.
 			if(DataManager.shared.pShipDatas_.ContainsKey(sShip)){
@@ -308,7 +308,7 @@ public class AreaSelectPopupScene : UIScene
 		GUI.Label(rMyFishSize_, sMyFishSize_, pMyFishInfo_);
 		GUI.Label(rMyFishPoint_, sMyFishPoint_, pMyFishInfo_);
 		
-		string		sNeedShip	= GUIManager.GetText(pSelectedArea_.sNeedBoatName_);
+		string		sNeedShip	= GUIManager.GetText(pSelectedArea_.canEnterHardLevel(PlayerManager.shared.iLevel_.iRealValue) ? pSelectedArea_.getHardLevelAreaData().sNeedBoatName_ : pSelectedArea_.sNeedBoatName_);
 		
 		// The match is made on localized text, so a boat key that translates to the same word as
 		// "text_none" also reads as no boat required.
