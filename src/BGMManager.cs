@@ -107,9 +107,9 @@ public class BGMManager : MonoBehaviour
 			bOn_ = true;
 		}
 
-		// Both volumes start at full and are written to prefs each time this runs.
-		setBGMVolume(1.0f);
-		setAmbientVolume(1.0f);
+		// Both volumes start from the stored values, or full when none is stored, and are written to prefs each time this runs.
+		setBGMVolume(PlayerPrefs.GetFloat("BGMVolume", 1.0f));
+		setAmbientVolume(PlayerPrefs.GetFloat("AmbientVolume", 1.0f));
 
 		// When sound is off, both sources are silenced and stopped so nothing plays until
 		// setOn(true).
@@ -276,6 +276,8 @@ public class BGMManager : MonoBehaviour
 			// applied.
 			if(iCurrBGM_ == iKey)
 			{
+				bNeedToFadeoutBGM_ = false;
+				iNeedToPlayBGM_ = BGMKey.eNone;
 				return;
 			}
 

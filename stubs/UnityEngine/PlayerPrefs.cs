@@ -38,6 +38,12 @@ namespace UnityEngine
 			return pValues_.TryGetValue(key, out pValue) && pValue is int ? (int)pValue : defaultValue;
 		}
 
+		public static float GetFloat(string key, float defaultValue)
+		{
+			object pValue;
+			return pValues_.TryGetValue(key, out pValue) && pValue is float ? (float)pValue : defaultValue;
+		}
+
 		public static string GetString(string key)
 		{
 			return GetString(key, "");
