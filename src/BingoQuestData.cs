@@ -58,7 +58,7 @@ public class BingoQuestData : QuestData
         }
         else
         {
-            sItemName_ = XMLManager.sGetAttribute(pN, "item_name", null);
+            sItemName_ = XMLManager.sGetAttribute(pN, "item_name", string.Empty);
         }
 
         // Exactly one challenge is kept per bingo quest; later code reads pChallenge_[0] without a
