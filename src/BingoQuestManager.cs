@@ -246,6 +246,9 @@ public class BingoQuestManager
 
         for (int i = 0; i < iAmount; i++)
         {
+            if (pTempList.Count < 1)
+                break;
+
             // Range with ints excludes the upper bound, so iR is always a valid index while the
             // list is not empty.
             int iR = UnityEngine.Random.Range(0, pTempList.Count);
