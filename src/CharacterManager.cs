@@ -578,6 +578,7 @@ public class CharacterManager : MonoBehaviour
 		pBG_ = Instantiate( pOriginal ) as GameObject;
 		pBG_.transform.parent = transform;
 		pBG_.name = "BG";
+		sBG_ = string.Empty;
 
 		applyBG();
 	}
