@@ -149,6 +149,7 @@ public class DamageEffect : Zergling
 		// The GUI matrix is saved and restored at the end because ScaleAroundPivot changes it for
 		// everything drawn after.
 		Matrix4x4 pMat = GUI.matrix;
+		Color cOldColor = GUI.color;
 
 		GUI.color *= this.cColor_;
 
@@ -177,5 +178,6 @@ public class DamageEffect : Zergling
 		}
 
 		GUI.matrix = pMat;
+		GUI.color = cOldColor;
     }
 }
