@@ -286,6 +286,11 @@ public class DataManager : MonoBehaviour
         pBossQuestDatas_.Clear();
         pEnchantDatas_.Clear();
         pAwakenDatas_.Clear();
+        pVIPDatas_.Clear();
+        pKeyDatas_.Clear();
+        pTreasureBoxDatas_.Clear();
+        pCurrencyTypes_.Clear();
+        pEnchantGradeReplacementDatas_.Clear();
         foreach (List<Vending> vendings in pVendingTables_.Values)
         {
             vendings.Clear();
