@@ -119,7 +119,7 @@ public class FishData: ContentData
         fRage2Tension_ = XMLManager.fGetAttribute(pNode, "rage2tension");
         fRage4Tension_ = XMLManager.fGetAttribute(pNode, "rage4tension", -50.0f);
         fRage2Time_ = XMLManager.fGetAttribute(pNode, "rage2time");
-        fRage4Time_ = XMLManager.fGetAttribute(pNode, "rage2time");
+        fRage4Time_ = XMLManager.fGetAttribute(pNode, "rage4time", fRage2Time_);
 		vSpeedRange_ = XMLManager.v2GetAttribute(pNode, "spd");
 		sHabitat_ = XMLManager.sGetAttribute(pNode, "habitat").Split(",".ToCharArray());
 		foreach (string sHabitat in sHabitat_)
