@@ -363,7 +363,7 @@ public class FishingManager : MonoBehaviour
 
 				// Only a touch that began this frame counts. A finger held down from before the
 				// hook window cannot trigger a hook.
-				if(bHookSuccess_ == false && InputManager.GetTouchCount() > 0
+				if(bHookSuccess_ == false && iState_ == FishingState.eHooking && InputManager.GetTouchCount() > 0
 					&& InputManager.GetTouchPhase(0) == TouchPhase.Began)
 				{
 					// During the treasure tutorial only a tap in state 5 counts. Taps in any other
