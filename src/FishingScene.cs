@@ -2123,6 +2123,8 @@ public class FishingScene : UIScene {
 		}
 		
 		
+		convertQuestInfo();
+		
 		if (AreaManager.pCurrArea_.iAreaLevel_ == AreaLevel.eHard) {
 			if (DataManager.bHardmodeQuestAvailable_) {
 				var iter2 = QuestManager.shared.pHardmode_.pCurQuests_.GetEnumerator();
@@ -2136,7 +2138,9 @@ public class FishingScene : UIScene {
 					
 					if (cValue.data.bIsDailyQuest_ && cValue.data.iAreaLevel_ == AreaLevel.eHard) {
 						string sAmount = " (" + Mathf.Min(cValue.data.pChallenge_[0].iCurCount_.iRealValue, cValue.data.pChallenge_[0].data.iAmount_.iRealValue) + "/" + cValue.data.pChallenge_[0].data.iAmount_.iRealValue + ")";
-						pListText_.Add(GUIManager.GetText(cValue.data.sFishingText_ ) + sAmount);
+						string sHardText = GUIManager.GetText(cValue.data.sFishingText_ ) + sAmount;
+						pListText_.Add(sHardText);
+						rQuestBG_.width = Mathf.Max(rQuestBG_.width, GUIManager.GetX(24f, Anchor.eUL) + pQuestDesc_.CalcSize(new GUIContent(sHardText)).x);
 					}
 					
 				}
@@ -2144,7 +2148,6 @@ public class FishingScene : UIScene {
 		}
 		
 		
-		convertQuestInfo();
 	}
 	
 	/// <summary>
