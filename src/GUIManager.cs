@@ -981,9 +981,8 @@ public class GUIManager : MonoBehaviour
 	}
 	public static RectOffset GetRectOffset(int left, int right, int top, int bottom)
 	{
-		// Right is scaled by fY_ and top by fX_, which swaps the axes compared with the parameter
-		// names.
-		return new RectOffset((int)(left * fX_), (int)(right * fY_), (int)(top * fX_), (int)(bottom * fY_));
+		// Left and right are scaled by fX_, top and bottom by fY_, matching the parameter names.
+		return new RectOffset((int)(left * fX_), (int)(right * fX_), (int)(top * fY_), (int)(bottom * fY_));
 	}
 
 	/// <summary>
