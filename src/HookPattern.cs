@@ -97,7 +97,7 @@ public class HookPattern
 
 			this.pPatterns_[i] = ParsePatternString( pValue[0] );
 
-			this.pTimes_[i] = float.Parse( pValue[1] );
+			this.pTimes_[i] = float.Parse( pValue[1], System.Globalization.CultureInfo.InvariantCulture );
 		}
 
 		// The timer is left at zero here; init() must run before update() to load the first step's
