@@ -54,8 +54,8 @@ public class InventoryExpandPopupScene : UIScene
 		bFreeExpandNet_ = iKind_ == ContentTypeDepth2.eFish && PlayerManager.shared.pVIP_.canGetNetGift();
 		if(PlayerManager.shared.pInventory_[iKind_].canExpand())
 		{
-			// When the bag cannot expand, pCost_ stays unset. drawBottom and expandBag read pCost_
-			// on the free-net path.
+			// When the bag cannot expand, pCost_ stays unset. drawBottom and expandBag do not read
+			// pCost_ on the free-net path.
 			pCost_ = PlayerManager.shared.pInventory_[iKind_].getExpandCost(PlayerManager.shared.pVIP_.data);
 			iExpandingSpace_ = PlayerManager.shared.pInventory_[iKind_].iExtendStep_;	
 		}
@@ -173,7 +173,7 @@ public class InventoryExpandPopupScene : UIScene
 		
 		// The cash check runs every frame, so the notice and the enabled purchase follow balance
 		// changes live.
-		if(!PlayerManager.shared.haveEnoughCashFor(pCost_.iCash_.iRealValue))
+		if(!bFreeExpandNet_ && !PlayerManager.shared.haveEnoughCashFor(pCost_.iCash_.iRealValue))
 		{
 			sNotice = GUIManager.GetText("text_buy_item_dialog_notenough_cash");
 			bEnoughMoney = false;
@@ -329,7 +329,7 @@ public class InventoryExpandPopupScene : UIScene
 	{
 		// Cash and grade are checked again at purchase time, apart from the draw-time checks. The
 		// free net skips the cash test but not the grade test.
-		bool bEnoughMoney = PlayerManager.shared.haveEnoughCashFor(pCost_.iCash_.iRealValue);
+		bool bEnoughMoney = bFreeExpandNet_ || PlayerManager.shared.haveEnoughCashFor(pCost_.iCash_.iRealValue);
 		if(!bEnoughMoney && !bFreeExpandNet_)
 		{
 			WarningPopupScene.iState_ = WarningState.eNotEnoughCash;
