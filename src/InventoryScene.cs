@@ -231,6 +231,10 @@ public class InventoryScene : UIScene
 
 		// The return target is cleared so a later opening does not go back to a stale scene.
 		iRecentScene_ = SceneID.eNone;
+		if (InventoryScene.shared == this)
+		{
+			InventoryScene.shared = null;
+		}
 		base.release();
 	}
 
