@@ -36,7 +36,7 @@ public class NameTextField : MonoBehaviour {
 		}
 		else if( string.IsNullOrEmpty(sNickname_) == true ) {
 			pText_.text = sNoNick_;
-			sNickname_ = sNoNick_;
+			sNickname_ = string.Empty;
 		}
 	}
 
