@@ -251,6 +251,10 @@ public class NetScene : UIScene
         }
 
         this.cleanFishes();
+        if (NetScene.shared == this)
+        {
+            NetScene.shared = null;
+        }
         base.release();
     }
 
