@@ -3182,7 +3182,7 @@ public class PlayerManager : MonoBehaviour
 
     public int getCurrBaitID()
     {
-        if (pBait_.data == null)
+        if (pBait_ == null || pBait_.data == null)
             return -1;
 
         return pInventory_[ContentTypeDepth2.eBait].pItemList_.IndexOf(pBait_);
