@@ -160,9 +160,10 @@ public class RallyManager : MonoBehaviour
 	{
 		DateTime dt = TimeManager.shared.getCurrDateTime();
 
-		// Only the hour is checked, so the start minute is ignored when deciding whether the rally
-		// is running.
-		return ( dt.TimeOfDay.Hours >= RallyManager.iStartTime_ && dt.TimeOfDay.Hours < RallyManager.iStartTime_+RallyManager.iDuring_  );
+		// Hour and minute are both checked against the start time and the duration in hours.
+		int iNowMin = dt.TimeOfDay.Hours * 60 + dt.TimeOfDay.Minutes;
+		int iStart = RallyManager.iStartTime_ * 60 + RallyManager.iStartMin_;
+		return ( iNowMin >= iStart && iNowMin < iStart + RallyManager.iDuring_ * 60 );
 	}
 
 	
