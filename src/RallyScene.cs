@@ -618,6 +618,8 @@ public class RallyScene : UIScene
 		iCurDate_ = iDay;
 		iCurType_ = iType;
 		pCurRally_ = RallyManager.shared.pRallys_[iCurType_];
+		myInfo_ = null;
+		pTodayMyRank_ = null;
 
 		// When the date has no fish, sCurFish_ keeps the previous value.
 		if (pCurRally_.pRallyFish_.ContainsKey(iCurDate_ % 30 + 1))
