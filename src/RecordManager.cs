@@ -492,15 +492,17 @@ public class RecordManager : MonoBehaviour
 				} else if (iLevel > maxLv) {
 					Log.Print ( "memberID : " + info.Key + " from " + tempID + " on  level : " + iLevel.ToString() + " > " + maxLv.ToString() );
 					maxLv = iLevel;
+					maxPackage = iPackage; maxCashBuy = iCashBuy; maxExp = iExp; maxCash = iCash; maxGold = iGold;
 					tempID = info.Key;
 				} else {
-					// The later maxima are compared only on ties, and are not reset when a higher
-					// level takes over.
+					// The later maxima are compared only on ties, and are set to the new leader's
+					// values when an earlier field takes over.
 					if (iPackage < maxPackage) {
 						continue;
 					} else if (iPackage > maxPackage) {
 						Log.Print ( "memberID : " + info.Key + " from " + tempID + " on  package : " + iPackage.ToString() + " > " + maxPackage.ToString() );
 						maxPackage = iPackage;
+						maxCashBuy = iCashBuy; maxExp = iExp; maxCash = iCash; maxGold = iGold;
 						tempID = info.Key;
 					} else {
 						if (iCashBuy < maxCashBuy) {
@@ -508,6 +510,7 @@ public class RecordManager : MonoBehaviour
 						} else if (iCashBuy > maxCashBuy) {
 							Log.Print ( "memberID : " + info.Key + " from " + tempID + " on  cahsbuy : " + iCashBuy.ToString() + " > " + maxCashBuy.ToString() );
 							maxCashBuy = iCashBuy;
+							maxExp = iExp; maxCash = iCash; maxGold = iGold;
 							tempID = info.Key;
 						} else {
 							if (iExp < maxExp) {
@@ -515,6 +518,7 @@ public class RecordManager : MonoBehaviour
 							} else if (iExp > maxExp) {
 								Log.Print ( "memberID : " + info.Key + " from " + tempID + " on  exp : " + iExp.ToString() + " > " + maxExp.ToString() );
 								maxExp= iExp;
+								maxCash = iCash; maxGold = iGold;
 								tempID = info.Key;
 							} else {
 								if (iCash < maxCash) {
@@ -522,6 +526,7 @@ public class RecordManager : MonoBehaviour
 								} else if (iCash > maxCash) {
 									Log.Print ( "memberID : " + info.Key + " from " + tempID + " on  cash : " + iCash.ToString() + " > " + maxCash.ToString() );
 									maxCash = iCash;
+									maxGold = iGold;
 									tempID = info.Key;
 								} else {
 									if (iGold < maxGold) {
@@ -602,7 +607,7 @@ public class RecordManager : MonoBehaviour
 			string sPackageStatKey = "eStat10" + sMemberID;
 			if (bEncrypt_) {
 				
-				sPackageStat = J9Crypt.DecryptAES( PlayerPrefs.GetString( sPackageStatKey ) );
+				sPackageStat = J9Crypt.DecryptAES( PlayerPrefs.GetString( J9Crypt.EncryptAES( sPackageStatKey ) ) );
 			} else {
 				
 				sPackageStat = PlayerPrefs.GetString( sPackageStatKey );
@@ -628,7 +633,7 @@ public class RecordManager : MonoBehaviour
 			string sStatKey2 = "eStat20" + sMemberID;
 			if (bEncrypt_) {
 				
-				sStat2 = J9Crypt.DecryptAES( PlayerPrefs.GetString( sStatKey2 ) );
+				sStat2 = J9Crypt.DecryptAES( PlayerPrefs.GetString( J9Crypt.EncryptAES( sStatKey2 ) ) );
 			} else {
 				
 				sStat2 = PlayerPrefs.GetString( sStatKey2 );
