@@ -509,12 +509,12 @@ public class Request
 
 		bool bResult = (bool)pResponse[ "bResult" ];
 
-		if ( pWWW_.text.Contains( "DB delete failed" ) == true )
+		if ( sResponse.Contains( "DB delete failed" ) == true )
 		{
 			return true;
 		}
 		
-		if ( pWWW_.text.Contains( "Mails" ) == true )
+		if ( sResponse.Contains( "Mails" ) == true )
 		{
 			return true;
 		}
