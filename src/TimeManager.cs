@@ -178,7 +178,7 @@ public class TimeManager {
 		else if(sDayOfWeek == "monday") return DayOfWeek.Monday;
 		else if(sDayOfWeek == "tuesday") return DayOfWeek.Tuesday;
 		else if(sDayOfWeek == "wednesday") return DayOfWeek.Wednesday;
-		else if(sDayOfWeek == "thusday") return DayOfWeek.Thursday;
+		else if(sDayOfWeek == "thursday" || sDayOfWeek == "thusday") return DayOfWeek.Thursday;
 		else if(sDayOfWeek == "friday") return DayOfWeek.Friday;
 		else if(sDayOfWeek == "saturday") return DayOfWeek.Saturday;
 		
@@ -200,7 +200,7 @@ public class TimeManager {
 	//Get Reset-Time of This Month
 	public static DateTime GetMonthlyClosestDate(DateTime pDT, int iDay, int iHour, int iMin)
 	{
-		DateTime pRet = pDT.AddMonths(1).AddDays(-pDT.Day);
+		DateTime pRet = pDT.AddDays(1 - pDT.Day).AddMonths(1).AddDays(-1);
 		return new DateTime(pRet.Year, pRet.Month, pRet.Day, 0, 0, 0);
 	}
 	
