@@ -128,9 +128,9 @@ public class TutorialCounterPopupScene : UIScene
     {
         // Only eLeft, eRight and eDown move the hand. Any other direction keeps the rect from
         // setRects or the last frame.
-        if(iCounterDir_ == CounterDir.eLeft)
+        if(iCounterDir_ == CounterDir.eRight)
             rHandRect_ = GUIManager.GetRectAResize(-270.0f + Mathf.Max(fOffset_, 0.0f), 158.0f, 380.0f, 646.0f, Anchor.eMC);
-        else if(iCounterDir_ == CounterDir.eRight)
+        else if(iCounterDir_ == CounterDir.eLeft)
             rHandRect_ = GUIManager.GetRectAResize(70.0f - Mathf.Max(fOffset_, 0.0f), 158.0f, 380.0f, 646.0f, Anchor.eMC);
         else if(iCounterDir_ == CounterDir.eDown)
             rHandRect_ = GUIManager.GetRectAResize(70.0f, -182.0f + Mathf.Max(fOffset_, 0.0f), 380.0f, 646.0f, Anchor.eMC);
