@@ -319,8 +319,11 @@ public class VIP
 
         foreach (ItemInfo pInfo in data.pDailyRewardInfos_)
         {
-            // Unlike initGifts, an unknown item name is not skipped here.
+            // As in initGifts, an unknown item name is skipped here.
             Item pItem = Item.InitItemWithName(pInfo.sName_);
+            if (pItem == null)
+                continue;
+
             pItem.iCount_.setValue(pInfo.iCount_);
 
             if (pInfo.iGender_ == ItemGender.eMale && PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.ePoong)
@@ -350,6 +353,9 @@ public class VIP
         foreach (ItemInfo pInfo in data.pUpgradedDailyRewardInfos_)
         {
             Item pItem = Item.InitItemWithName(pInfo.sName_);
+            if (pItem == null)
+                continue;
+
             pItem.iCount_.setValue(pInfo.iCount_);
 
             if (pInfo.iGender_ == ItemGender.eMale && PlayerManager.shared.pCharacter_.iCharacterType_ == CharacterType.ePoong)
