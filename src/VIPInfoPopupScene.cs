@@ -194,7 +194,7 @@ public class VIPInfoPopupScene : UIScene
         GUI.Box(rBottomBG_, string.Empty, pBottomBG_);
 
         GUI.DrawTexture(rCrown_, pCrown_);
-        GUI.Label(rVipGrade_, GUIManager.GetText(sGrade_), pVipGrade_);
+        GUI.Label(rVipGrade_, sGrade_, pVipGrade_);
 
         GUI.Box(rVipInfoBG_, string.Empty, pVipInfoBG_);
 
