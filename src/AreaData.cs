@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// One fishing area (CPMW_FISH areas). The fish of an area are the fishes whose habitat names it,
@@ -85,7 +86,7 @@ public class AreaData : ContentData
 		{
 			string[] sR = sRates.Split(',');
 			for(int i = 0; i < sR.Length && i < pGradeRates_.Length; i++)
-				pGradeRates_[i] = float.Parse(sR[i]);
+				pGradeRates_[i] = float.Parse(sR[i], CultureInfo.InvariantCulture);
 		}
 
 		pObjs_.Clear();

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 public class FishData: ContentData
 {
@@ -92,7 +93,7 @@ public class FishData: ContentData
 		pLengthes_ = new Vector2[t.Length - 1];
 		for (int i = 0; i < t.Length - 1; i++)
 		{
-			pLengthes_[i] = new Vector2(float.Parse(t[i]), float.Parse(t[i + 1]));
+			pLengthes_[i] = new Vector2(float.Parse(t[i], CultureInfo.InvariantCulture), float.Parse(t[i + 1], CultureInfo.InvariantCulture));
 		}
 		
 		// Weights use the same boundary format as lengths: n values give n-1 adjacent ranges.
@@ -100,7 +101,7 @@ public class FishData: ContentData
 		pWeights_ = new Vector2[s.Length - 1];
 		for (int i = 0; i < s.Length - 1; ++i)
 		{
-			pWeights_[i] = new Vector2(float.Parse(s[i]), float.Parse(s[i+1]));
+			pWeights_[i] = new Vector2(float.Parse(s[i], CultureInfo.InvariantCulture), float.Parse(s[i+1], CultureInfo.InvariantCulture));
 		}
 		
 		vRageOccurTimeRange_ = XMLManager.v2GetAttribute(pNode, "rageoccur");

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
+using System.Globalization;
 
 public class FishManager
 {
@@ -163,12 +164,12 @@ public class FishManager
 
 		for(int ii = 0; ii < sTempExpGrade.Length; ++ii)
 		{
-			Fish.pExpGradeMulti_[ii] = new PFloat("expgmhash", float.Parse(sTempExpGrade[ii]), false);
+			Fish.pExpGradeMulti_[ii] = new PFloat("expgmhash", float.Parse(sTempExpGrade[ii], CultureInfo.InvariantCulture), false);
 			Fish.pExpGradeMulti_[ii].randRefreshCount();
 		}
 		for(int ii = 0; ii < sTempExpSize.Length; ++ii)
 		{
-			Fish.pExpSizeMulti_[ii] = new PFloat("expsmhash", float.Parse(sTempExpSize[ii]), false);
+			Fish.pExpSizeMulti_[ii] = new PFloat("expsmhash", float.Parse(sTempExpSize[ii], CultureInfo.InvariantCulture), false);
 			Fish.pExpSizeMulti_[ii].randRefreshCount();
 		}
 
@@ -176,12 +177,12 @@ public class FishManager
 		Fish.pGoldSizeMulti_ = new PFloat[5];
 		for(int ii = 0; ii < sTempGoldGrade.Length; ++ii)
 		{
-			Fish.pGoldGradeMulti_[ii] = new PFloat("goldgmhash", float.Parse(sTempGoldGrade[ii]), false);
+			Fish.pGoldGradeMulti_[ii] = new PFloat("goldgmhash", float.Parse(sTempGoldGrade[ii], CultureInfo.InvariantCulture), false);
 			Fish.pGoldGradeMulti_[ii].randRefreshCount();
 		}
 		for(int ii = 0; ii < sTempGoldSize.Length; ++ii)
 		{
-			Fish.pGoldSizeMulti_[ii] = new PFloat("goldsmhash", float.Parse(sTempGoldSize[ii]), false);
+			Fish.pGoldSizeMulti_[ii] = new PFloat("goldsmhash", float.Parse(sTempGoldSize[ii], CultureInfo.InvariantCulture), false);
 			Fish.pGoldSizeMulti_[ii].randRefreshCount();
 		}
 
@@ -221,11 +222,11 @@ public class FishManager
 		// that many entries, or float.Parse or the index will throw.
 		for(int ii = 0; ii < sBaseTemp.Length; ii++)
 		{
-			pSizeOutBase_[ii] 				= float.Parse(sNotBaseTemp[ii]);	
-			pSizeBase_[ii] = float.Parse(sBaseTemp[ii]);
-			pSizeAdd_[ii] = float.Parse(sAddTemp[ii]);
-			pSizeView_[ii] = float.Parse(sViewTemp[ii]);
-			pSizeGetFishProbMulti[ii] = float.Parse(sProbTemp[ii]);
+			pSizeOutBase_[ii] 				= float.Parse(sNotBaseTemp[ii], CultureInfo.InvariantCulture);	
+			pSizeBase_[ii] = float.Parse(sBaseTemp[ii], CultureInfo.InvariantCulture);
+			pSizeAdd_[ii] = float.Parse(sAddTemp[ii], CultureInfo.InvariantCulture);
+			pSizeView_[ii] = float.Parse(sViewTemp[ii], CultureInfo.InvariantCulture);
+			pSizeGetFishProbMulti[ii] = float.Parse(sProbTemp[ii], CultureInfo.InvariantCulture);
 		}
 
 		iDeliveryCount_.setValue(XMLManager.iGetAttribute(pNode["J9CPMW_FISH"]["delivery"], "max", 0));
@@ -238,7 +239,7 @@ public class FishManager
 		{
 			if(sGradePointTemp.Length > ii)
 			{
-				pGradePoint_[ii] = float.Parse(sGradePointTemp[ii]);
+				pGradePoint_[ii] = float.Parse(sGradePointTemp[ii], CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -250,7 +251,7 @@ public class FishManager
 			pSizePoint_[iSize] = new float[5];
 			for(int jj = 0; jj < 5; jj++)
 			{
-				pSizePoint_[iSize][jj] = float.Parse(sTemp[jj]);
+				pSizePoint_[iSize][jj] = float.Parse(sTemp[jj], CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -260,10 +261,10 @@ public class FishManager
 			// The probabilities are stored as a running total: "10,20,30" becomes {10,30,60}.
 			string[] sTemp = XMLManager.sGetAttribute(pN, "prob", null).Split(new char[]{','});
 			float[] temp = new float[sTemp.Length];
-			temp[0] = float.Parse(sTemp[0]);
+			temp[0] = float.Parse(sTemp[0], CultureInfo.InvariantCulture);
 			for(int ii = 1; ii < temp.Length; ii++)
 			{
-				temp[ii] = float.Parse(sTemp[ii ]) + temp[ii - 1]; 
+				temp[ii] = float.Parse(sTemp[ii ], CultureInfo.InvariantCulture) + temp[ii - 1]; 
 			}
 			pDicSizeDetail_.Add(XMLManager.sGetAttribute(pN, "size", null), temp);
 		}

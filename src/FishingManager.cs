@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Xml;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class FishingManager : MonoBehaviour
 {
@@ -1347,8 +1348,8 @@ public class FishingManager : MonoBehaviour
 		string	sTemp			= XMLManager.sGetAttribute(pHooking, "waiting", null);
 		string[]
 				pTokens_		= sTemp.Split(',');
-		fMinHookingTime_		= float.Parse(pTokens_[0]);
-		fMaxHookingTime_		= float.Parse(pTokens_[1]);
+		fMinHookingTime_		= float.Parse(pTokens_[0], CultureInfo.InvariantCulture);
+		fMaxHookingTime_		= float.Parse(pTokens_[1], CultureInfo.InvariantCulture);
 		
 		sTemp					= XMLManager.sGetAttribute(pHooking, "multi", null);
 		pTokens_				= sTemp.Split(',');
@@ -1357,7 +1358,7 @@ public class FishingManager : MonoBehaviour
 		{
 			// Only the first five comma-separated values are read, one per hook state 1 to 5.
 			// Fewer than five tokens throws while parsing, and any extra tokens are ignored.
-			fHookingMulti_[i]	= float.Parse(pTokens_[i]); //NEW
+			fHookingMulti_[i]	= float.Parse(pTokens_[i], CultureInfo.InvariantCulture); //NEW
 		}
 
 		FishManager.Initialize();

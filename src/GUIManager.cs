@@ -7,6 +7,7 @@ using System.Security.Cryptography;
 using System.Xml;
 using UnityEngine;
 using ICSharpCode.SharpZipLib.Zip;
+using System.Globalization;
 
 public class GUIManager : MonoBehaviour
 {
@@ -1047,7 +1048,7 @@ public class GUIManager : MonoBehaviour
 	public static Rect ParseRect(string sValue)
 	{
 		string [] pValues = sValue.Split(',');
-		return new Rect(float.Parse(pValues[0]), float.Parse(pValues[1]), float.Parse(pValues[2]), float.Parse(pValues[3]));
+		return new Rect(float.Parse(pValues[0], CultureInfo.InvariantCulture), float.Parse(pValues[1], CultureInfo.InvariantCulture), float.Parse(pValues[2], CultureInfo.InvariantCulture), float.Parse(pValues[3], CultureInfo.InvariantCulture));
 	}
 
 	/// <summary>
@@ -1142,11 +1143,11 @@ public class GUIManager : MonoBehaviour
 		string [] pColors = sColors.Split(',');
 		if(pColors.Length == 4)
 		{
-			return new Color(float.Parse(pColors[0]) / 255f, float.Parse(pColors[1]) / 255f, float.Parse(pColors[2]) / 255f, float.Parse(pColors[3]) / 255f);
+			return new Color(float.Parse(pColors[0], CultureInfo.InvariantCulture) / 255f, float.Parse(pColors[1], CultureInfo.InvariantCulture) / 255f, float.Parse(pColors[2], CultureInfo.InvariantCulture) / 255f, float.Parse(pColors[3], CultureInfo.InvariantCulture) / 255f);
 		}
 		// Any part count other than four is read as RGB with full alpha; fewer than three parts
 		// throws.
-		return new Color(float.Parse(pColors[0]) / 255f, float.Parse(pColors[1]) / 255f, float.Parse(pColors[2]) / 255f, 1f);
+		return new Color(float.Parse(pColors[0], CultureInfo.InvariantCulture) / 255f, float.Parse(pColors[1], CultureInfo.InvariantCulture) / 255f, float.Parse(pColors[2], CultureInfo.InvariantCulture) / 255f, 1f);
 	}
 
 	/// <summary>

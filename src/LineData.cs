@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 //===============================================================
 [System.Serializable]
@@ -23,7 +24,7 @@ public class LineData : GearData
 		
 		fTensionGrade_.Clear();
 		foreach(string sGrade in XMLManager.sGetAttribute(pNode, "tensiongrade", "0.15,0.4,0.8").Split(','))
-			fTensionGrade_.Add(float.Parse(sGrade));
+			fTensionGrade_.Add(float.Parse(sGrade, CultureInfo.InvariantCulture));
 	}
 	
 	/// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// A map button of the lobby world map; it holds the areas of its kind.
@@ -35,6 +36,6 @@ public class MapData
 	public static Vector3 ParseVector(string sValue)
 	{
 		string[] sV = sValue.Split(',');
-		return new Vector3(float.Parse(sV[0]), float.Parse(sV[1]), sV.Length > 2 ? float.Parse(sV[2]) : 0f);
+		return new Vector3(float.Parse(sV[0], CultureInfo.InvariantCulture), float.Parse(sV[1], CultureInfo.InvariantCulture), sV.Length > 2 ? float.Parse(sV[2], CultureInfo.InvariantCulture) : 0f);
 	}
 }

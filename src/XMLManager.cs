@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.IO;
 using System.Text;
+using System.Globalization;
 using System.Xml;
 using System.Collections.Generic;
 
@@ -64,12 +65,16 @@ public class XMLManager : MonoBehaviour {
 		XmlDocument pRoot_ = new XmlDocument();
 		// No resolver, so external DTDs and entities are not fetched.
 		pRoot_.XmlResolver = null;
-		// A 404 or an empty body reports null. Other errors with a body reach LoadXml, which
-		// throws on malformed text.
+		// A 404 or an empty body reports null. Other errors with a body reach LoadXml, and
+		// malformed text also reports null.
 		if((pWWW.error != null && pWWW.error.Contains ("404 Not Found")) || string.IsNullOrEmpty(pWWW.text)) {
 			pRet.Invoke(null);
 		} else {
-			pRoot_.LoadXml (pWWW.text);
+			try {
+				pRoot_.LoadXml (pWWW.text);
+			} catch (XmlException) {
+				pRoot_ = null;
+			}
 			pRet.Invoke(pRoot_);
 		}
 	}
@@ -81,6 +86,9 @@ public class XMLManager : MonoBehaviour {
 			// On mobile, the file is read as a Resources asset by path without extension. A
 			// missing asset makes pText null.
 			TextAsset pText = (TextAsset)DataManager.GetResource(sPath + "/" + Path.GetFileNameWithoutExtension (sFileName), typeof(TextAsset));
+			if(pText == null) {
+				return null;
+			}
 			XmlDocument pPlayerSettings = new XmlDocument();
 			pPlayerSettings.XmlResolver = null;
 			pPlayerSettings.LoadXml(pText.ToString());
@@ -246,9 +254,9 @@ public class XMLManager : MonoBehaviour {
 		
 		if(pNode.Attributes[sName] != null) {
 			float fRet = 0;
-			// float.TryParse uses the current culture, so the decimal separator depends on the
-			// device locale.
-			if(float.TryParse (pNode.Attributes[sName].Value, out fRet)) {
+			// float.TryParse uses the invariant culture, so the decimal separator does not depend
+			// on the device locale.
+			if(float.TryParse (pNode.Attributes[sName].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fRet)) {
 				return fRet;
 			} else {
 				Log.Print ("parse failed float : " + sName);
@@ -314,7 +322,7 @@ public class XMLManager : MonoBehaviour {
 		if(pNode.Attributes[sName] != null) {
 			// Needs at least two comma-separated parts. Fewer throws IndexOutOfRangeException.
 			string[] sV = pNode.Attributes[sName].Value.Split (new char[] {','});
-			return new Vector2 (float.Parse (sV[0]), float.Parse (sV[1]));
+			return new Vector2 (float.Parse (sV[0], CultureInfo.InvariantCulture), float.Parse (sV[1], CultureInfo.InvariantCulture));
 		}
 		
 		return Vector2.zero;
@@ -325,7 +333,7 @@ public class XMLManager : MonoBehaviour {
 	{
 		if(pNode.Attributes[sName] != null) {
 			string[] sV = pNode.Attributes[sName].Value.Split (new char[] {','});
-			return new Vector3 (float.Parse (sV[0]), float.Parse (sV[1]), float.Parse (sV[2]));
+			return new Vector3 (float.Parse (sV[0], CultureInfo.InvariantCulture), float.Parse (sV[1], CultureInfo.InvariantCulture), float.Parse (sV[2], CultureInfo.InvariantCulture));
 		}
 		
 		return Vector3.zero;
@@ -339,9 +347,9 @@ public class XMLManager : MonoBehaviour {
 			
 			// Three parts give w = 0. One or two parts give zero.
 			if(sV.Length >= 4) {
-				return new Vector4 (float.Parse (sV[0]), float.Parse (sV[1]), float.Parse (sV[2]), float.Parse (sV[3]));
+				return new Vector4 (float.Parse (sV[0], CultureInfo.InvariantCulture), float.Parse (sV[1], CultureInfo.InvariantCulture), float.Parse (sV[2], CultureInfo.InvariantCulture), float.Parse (sV[3], CultureInfo.InvariantCulture));
 			} else if(sV.Length == 3) {
-				return new Vector4 (float.Parse (sV[0]), float.Parse (sV[1]), float.Parse (sV[2]), 0);
+				return new Vector4 (float.Parse (sV[0], CultureInfo.InvariantCulture), float.Parse (sV[1], CultureInfo.InvariantCulture), float.Parse (sV[2], CultureInfo.InvariantCulture), 0);
 			} else {
 				return Vector4.zero;
 			}
