@@ -39,6 +39,7 @@ public class SFXInfo
 
 		bDelay_ = bDelay;
 		initGameObject();
+		fTime_ = fTime;
 		bWillReduceBGM_ = bWillReduceBGM;
 	}
 	/// <summary>
@@ -154,6 +155,7 @@ public class SFXInfo
 		pGameObject_.audio.loop = true;
 		pGameObject_.name = iLoopTail_.ToString();
 		pGameObject_.audio.clip = SFXManager.shared.pSFXs_[ (int)iLoopTail_ ];
+		pGameObject_.audio.Play();
 
 		fTime_ = SFXManager.shared.pSFXs_[ (int)iLoopTail_ ].length;
 	}
@@ -192,6 +194,7 @@ public class SFXInfo
 			if (bLoop_) {
 				if (bRandom_) {
 					this.randomClip();
+					pGameObject_.audio.Play();
 				}
 				return false;
 			} else {
@@ -369,6 +372,7 @@ public class SFXManager : MonoBehaviour
 	{
 		// Loads the general set first if the clip array was never created.
 		if (pSFXs_ == null) {
+			this.initSystemSounds();
 			this.initSounds();
 		}
 
@@ -601,7 +605,7 @@ public class SFXManager : MonoBehaviour
 					return;
 				}
 			}
-			SFXInfo pInfo = new SFXInfo(iKey, fTime, bLoop, pTransform_.position, true, bWillReduceBGM);
+			SFXInfo pInfo = new SFXInfo(iKey, fTime, false, pTransform_.position, true, bWillReduceBGM);
 			pDelayedSFXs_.Add(pInfo);
 		}
 	}
