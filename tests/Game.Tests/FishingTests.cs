@@ -18,12 +18,14 @@ namespace Game.Tests
 			int iMark_;
 
 			// A player past the treasure tutorial (or, with false, the saved player as it is), from the title to the
-			// lobby with the area popup open.
-			public Hand( bool bPastTutorial = true )
+			// lobby with the area popup open; with sLocale, on a device set to that locale.
+			public Hand( bool bPastTutorial = true, string sLocale = null )
 			{
 				if( bPastTutorial )
 					Play.PastTutorial();
 				ProcessStartInfo pInfo = new ProcessStartInfo( "dotnet", "\"" + typeof( Host.Program ).Assembly.Location + "\"" );
+				if( sLocale != null )
+					pInfo.Environment["LC_ALL"] = sLocale;
 				pInfo.RedirectStandardInput = pInfo.RedirectStandardOutput = pInfo.RedirectStandardError = true;
 				pInfo.WorkingDirectory = Path.GetDirectoryName( typeof( Host.Program ).Assembly.Location );
 				pProcess_ = Process.Start( pInfo );
@@ -164,6 +166,17 @@ namespace Game.Tests
 				Assert.Contains( "scene loaded : eFishingExitPopup", s );
 				s = h.Do( "tap 501 703", "wait 10" );
 				Assert.Contains( "scene loaded : eLobby", s );
+			}
+		}
+
+		// The game's data write decimals with a point; a device whose locale writes them with a comma reads them alike.
+		[Fact]
+		public void OnADeviceWithACommaDecimalLocaleTheFishIsCaught()
+		{
+			using( Hand h = new Hand( true, "de_DE.UTF-8" ) )
+			{
+				h.Enter();
+				Assert.Contains( "scene loaded : eResultPopup", h.Catch() );
 			}
 		}
 
