@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Enchant, boxes, coupons, vending and mail (issue 6, jobs 4-7).
+	// Enchant, boxes, coupons, vending and mail.
 	public class EnchantBoxVendingMailTests
 	{
 		// A later start of the saved player (Play.PastTutorial), at the title with quest 1's offer closed.

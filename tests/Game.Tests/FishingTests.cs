@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Fishing from the lobby (issue 5), played by a hand that reads the screen before it acts:
+	// Fishing from the lobby, played by a hand that reads the screen before it acts:
 	// the bite comes after a random wait, so the hook is tapped when PERFECT shows.
 	public class FishingTests
 	{

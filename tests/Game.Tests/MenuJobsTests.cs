@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Fishbook, ranking, rally, options and tutorials (issue 7, jobs 4-8).
+	// Fishbook, ranking, rally, options and tutorials.
 	public class MenuJobsTests
 	{
 		const string Next = "tap 293 1093", Cast = "drag 320 300 320 800 1", Flick = "drag 320 800 320 200 0.1";

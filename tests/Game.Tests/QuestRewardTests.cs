@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Quests, daily rewards, VIP, level up and its shops, event item expiry (issue 7, jobs 1-3 and 9; issue 11).
+	// Quests, daily rewards, VIP, level up and its shops, event item expiry.
 	public class QuestRewardTests
 	{
 		// A new player through the treasure tutorial (MenuJobsTests) to the free title: its daily popups are taken.

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Shop, cash shop and inventory (issue 6, jobs 1-3).
+	// Shop, cash shop and inventory.
 	public class ShopInventoryTests
 	{
 		// A player past the tutorial (Play.PastTutorial: 1,000 gold, 10 cash, rod/reel/line_01 worn) on the title,
