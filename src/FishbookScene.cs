@@ -630,10 +630,9 @@ public class FishbookScene : UIScene
 		foreach (FishbookSet dataFbSet in pSelectedCategory_.pFishbookSet.Values)
 		{
 			// Only sets within six rows above or below the current scroll position are drawn; the
-			// rest are skipped but still counted. Each row is 161 unscaled units in this test,
-			// matching the spacing used for drawing. With a
-			// scroll of 0 this draws rows 0 to 5; a row index exactly six rows away is also
-			// skipped.
+			// rest are skipped but still counted. Each row is 161 unscaled units in this test, the
+			// spacing drawing uses. With a scroll of 0 this draws rows 0 to 5; a row index exactly
+			// six rows away is also skipped.
 			if(i <= getScroll("fishbook").vPos_.y / GUIManager.fY_ / 161f - 6 || i >= getScroll("fishbook").vPos_.y / GUIManager.fY_ / 161f + 6)
 			{
 				i++;

@@ -79,8 +79,7 @@ public class VendingItemInfoPopupScene : UIScene
 		// Y offsets for the set list, scaled like every other rect; x, y and z are handed to the
 		// set data draw as three spacing values.
 		vSetOffsetY_ = new Vector3(GUIManager.GetY(38, Anchor.eUL), GUIManager.GetY(36, Anchor.eUL), GUIManager.GetY(57, Anchor.eUL));
-		// rSetBG_ is still unset here because setRects runs later, so this call gets whatever that
-		// field holds at this point.
+		// rSetBG_ was placed by setRects, which initPopup ran above.
 		setScrollViewRect("set", rSetBG_, GUIManager.GetRectAResize(0, 0, 532, 392, Anchor.eUL));
 		
 		bAllowEscape_	= true;
