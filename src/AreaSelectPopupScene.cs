@@ -70,6 +70,7 @@ public class AreaSelectPopupScene : UIScene
 	Rect					rEnter_;
 	
 	bool					bHaveShip_;
+	string					sNeedShip_;
 
 	int						iAllFishes_;
 	int						iMyFishes_;
@@ -182,7 +183,7 @@ public class AreaSelectPopupScene : UIScene
 		
 		if(bHaveShip_ == false)
 		{
-			string		sShip	= pSelectedArea_.canEnterHardLevel(PlayerManager.shared.iLevel_.iRealValue) ? pSelectedArea_.getHardLevelAreaData().sNeedBoatName_ : pSelectedArea_.sNeedBoatName_;
+			string		sShip	= sNeedShip_;
 			
 			// If the required boat name is not a known ship, nothing happens.
 			if(DataManager.shared.pShipDatas_.ContainsKey(sShip)){
@@ -308,7 +309,7 @@ public class AreaSelectPopupScene : UIScene
 		GUI.Label(rMyFishSize_, sMyFishSize_, pMyFishInfo_);
 		GUI.Label(rMyFishPoint_, sMyFishPoint_, pMyFishInfo_);
 		
-		string		sNeedShip	= GUIManager.GetText(pSelectedArea_.canEnterHardLevel(PlayerManager.shared.iLevel_.iRealValue) ? pSelectedArea_.getHardLevelAreaData().sNeedBoatName_ : pSelectedArea_.sNeedBoatName_);
+		string		sNeedShip	= GUIManager.GetText(sNeedShip_);
 		
 		// The match is made on localized text, so a boat key that translates to the same word as
 		// "text_none" also reads as no boat required.
@@ -642,6 +643,7 @@ public class AreaSelectPopupScene : UIScene
 		{
 			pAreaData = pSelectedArea_.getHardLevelAreaData();
 		}
+		sNeedShip_	= pAreaData.sNeedBoatName_;
 		
 		// An empty name or "none" means no boat is needed; otherwise the boat counts as owned only
 		// when its stat is positive.
