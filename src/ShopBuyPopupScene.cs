@@ -813,8 +813,8 @@ public class ShopBuyPopupScene : UIScene
 	// 추천이템 구매
 	public void buyRecommendedItem(ItemData pData)
 	{
-		// The recommended count comes from the bundle tables only for estones and potions;
-		// everything else counts as one.
+		// The recommended count comes from the bundle tables for the bundled kinds (estones,
+		// potions, bait and keys); everything else counts as one.
 		int iCount 				= 1;
 		
 		switch(pData.iType3_)
@@ -827,6 +827,12 @@ public class ShopBuyPopupScene : UIScene
 			break;
 		case ContentTypeDepth3.ePotion :
 			iCount = PotionData.pBundle_[iBundle_].iRealValue;
+			break;
+		case ContentTypeDepth3.eBait :
+			iCount = BaitData.pBundle_[iBundle_].iRealValue;
+			break;
+		case ContentTypeDepth3.eKey :
+			iCount = KeyData.pBundle_[iBundle_].iRealValue;
 			break;
 		default:
 			iCount = 1;

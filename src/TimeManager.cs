@@ -236,6 +236,8 @@ public class TimeManager {
 	{
 		DateTime pCurrTime = shared.getCurrDateTime ();
 		TimeSpan pSpan = GetNextWeeklyClosestDate (pCurrTime, iDay, iHour, iMin).Subtract(pCurrTime);
+		// On the reset day before the reset time, the next-week date is a week past today's reset.
+		if(pSpan.TotalDays > 7) pSpan = pSpan.Subtract(TimeSpan.FromDays(7));
 		return (int)pSpan.TotalSeconds;
 	}
 	
