@@ -813,8 +813,8 @@ public class ShopBuyPopupScene : UIScene
 	// 추천이템 구매
 	public void buyRecommendedItem(ItemData pData)
 	{
-		// The recommended count comes from the bundle tables for the bundled kinds (estones,
-		// potions, bait and keys); everything else counts as one.
+		// The recommended count is the bundle that the price is multiplied by (getRealBundle);
+		// items without bundles count as one.
 		int iCount 				= 1;
 		
 		switch(pData.iType3_)
@@ -828,14 +828,8 @@ public class ShopBuyPopupScene : UIScene
 		case ContentTypeDepth3.ePotion :
 			iCount = PotionData.pBundle_[iBundle_].iRealValue;
 			break;
-		case ContentTypeDepth3.eBait :
-			iCount = BaitData.pBundle_[iBundle_].iRealValue;
-			break;
-		case ContentTypeDepth3.eKey :
-			iCount = KeyData.pBundle_[iBundle_].iRealValue;
-			break;
 		default:
-			iCount = 1;
+			iCount = pData.getRealBundle(iBundle_);
 			break;
 		}
 	
